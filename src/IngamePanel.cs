@@ -6,6 +6,7 @@ using System.Linq;
 using Actions;
 using UnityEngine;
 using Random = UnityEngine.Random;
+using Action = System.Action;
 
 public class IngamePanel : MouseResponder {
 

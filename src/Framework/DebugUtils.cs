@@ -1,0 +1,8 @@
+/// <summary>Logging helper.</summary>
+public static class DebugUtils
+{
+	public static void Log(object message)
+	{
+		UnityEngine.Debug.Log(message);
+	}
+}

@@ -1,0 +1,4 @@
+/// <summary>The inventory HUD panel.</summary>
+public class InventoryPanel : GenericPanel<InventoryPanel>
+{
+}

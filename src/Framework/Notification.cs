@@ -1,0 +1,6 @@
+/// <summary>A notification as its observers receive it.</summary>
+public class Notification
+{
+	public string name;
+	public object sender;
+}

@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One run of the game, started as the host starts it (same scene table, same stand-in) with profiles in a
+/// temporary folder and a fixed seed, and driven as the host drives it.
+/// </summary>
+public sealed class Play : IDisposable
+{
+	public readonly string data;
+
+	public Play(int seed = 1, string data = null)
+	{
+		this.data = data ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Game.Boot(this.data, seed);
+		Check();
+	}
+
+	public Screen Top
+	{
+		get { return App.screenStack.Top(); }
+	}
+
+	public string TopName
+	{
+		get { return Top != null ? Top.name : null; }
+	}
+
+	public void Wait(float seconds)
+	{
+		Game.Wait(seconds);
+		Check();
+	}
+
+	public void Frames(int count = 2)
+	{
+		for (int i = 0; i < count; i++) StandIn.Step(Game.FRAME);
+		Check();
+	}
+
+	/// <summary>The control the host's commands would reach by that name.</summary>
+	public MouseResponder Control(string name)
+	{
+		MouseResponder control = MouseResponder.Named(name);
+		Assert.True(control != null, "no control " + name + " on " + TopName);
+		return control;
+	}
+
+	public void Click(string name)
+	{
+		Click(Control(name));
+	}
+
+	public void Click(MouseResponder control)
+	{
+		Assert.True(control.reachable, control.name + " cannot be reached");
+		StandIn.mousePosition = control.transform.position;
+		MouseResponder.Click(control);
+		Frames();
+	}
+
+	public void Type(string text)
+	{
+		StandIn.TypeText(text);
+		Frames();
+	}
+
+	public void Key(KeyCode key)
+	{
+		StandIn.PressKey(key);
+		Frames();
+	}
+
+	/// <summary>Text of the TextMesh of that name in the top screen.</summary>
+	public string Text(string name)
+	{
+		return Top.GetComponentsInChildren<TextMesh>().First(t => t.name == name).text;
+	}
+
+	/// <summary>Logos over, profile Bob made, main menu on top.</summary>
+	public void ToMainMenu(string profile = "Bob")
+	{
+		Wait(8);
+		if (TopName == "newProfile")
+		{
+			Type(profile);
+			Click("m_btnOk");
+		}
+		Assert.Equal("main_menu", TopName);
+	}
+
+	void Check()
+	{
+		if (StandIn.exceptions.Count > 0)
+		{
+			Exception[] errors = StandIn.exceptions.ToArray();
+			StandIn.exceptions.Clear();
+			throw new AggregateException(errors);
+		}
+	}
+
+	public void Dispose()
+	{
+		StandIn.Reset();
+		if (Directory.Exists(data)) Directory.Delete(data, true);
+	}
+}
