@@ -121,7 +121,7 @@ public static class Program
 	{
 		System.Console.WriteLine("scenes: " + string.Join(", ", StandIn.LoadedScenes()));
 		System.Console.WriteLine("stack: " + string.Join(", ", App.screenStack.Screens().Select(s => s.name)));
-		System.Console.WriteLine("controls: " + string.Join(", ", MouseResponder.Controls().Where(r => !(r is Screen)).Select(r => r.name).Distinct()));
+		System.Console.WriteLine("controls: " + string.Join(", ", MouseResponder.Controls().Where(r => r is Button || r.onMouseClick != null || r.onMouseDown != null || r.onMouseEnter != null).Select(r => r.name).Distinct()));
 		Screen top = App.screenStack.Top();
 		if (top == null) return;
 		var texts = top.GetComponentsInChildren<TextMesh>().Where(t => t.text.Length > 0 && GameElement.IsShown(t)).Select(t => t.name + ": " + t.text.Replace("\n", " "));

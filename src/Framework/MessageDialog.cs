@@ -50,7 +50,7 @@ public class MessageDialog : Screen
 	{
 		if (m_closed) return;
 		m_closed = true;
-		if (m_screenStack != null) m_screenStack.Pop(this);
 		if (m_request.onClose != null) m_request.onClose(this);
+		if (m_screenStack != null) m_screenStack.Pop(this);
 	}
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A modal dialog that asks for a T. DoShow loads the dialog's scene on top of the screen stack; the dialog
-/// sets result and calls Close, which pops it and hands it to onClose.
+/// sets result and calls Close, which hands it to onClose and pops it.
 /// </summary>
 public class RequestDialog<T> : Screen
 {
@@ -51,7 +51,7 @@ public class RequestDialog<T> : Screen
 	{
 		if (m_closed) return;
 		m_closed = true;
-		if (m_screenStack != null) m_screenStack.Pop(this);
 		if (m_onClose != null) m_onClose(this);
+		if (m_screenStack != null) m_screenStack.Pop(this);
 	}
 }

@@ -58,7 +58,8 @@ namespace UnityEngine
             get
             {
                 Transform parent = transform.m_parent;
-                return m_activeSelf && !m_destroyed && (parent == null || parent.gameObject.activeInHierarchy);
+                // As in Unity, a prefab asset is in no scene, so it is never active in a hierarchy.
+                return m_activeSelf && !m_destroyed && !m_isAsset && (parent == null || parent.gameObject.activeInHierarchy);
             }
         }
 
