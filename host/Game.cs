@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>Starts the game on the engine stand-in, as the Unity player would.</summary>
@@ -19,18 +21,11 @@ public static class Game
 		StandIn.Step(FRAME);
 	}
 
-	/// <summary>The repository's Assets folder, looked for upward from the program and from the working folder.</summary>
+	/// <summary>The repository's Assets folder, as the build recorded it.</summary>
 	static string FindAssets()
 	{
-		foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
-		{
-			for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-			{
-				string assets = Path.Combine(dir.FullName, "Assets");
-				if (Directory.Exists(Path.Combine(assets, "Resources"))) return assets;
-			}
-		}
-		throw new DirectoryNotFoundException("Assets/Resources not found");
+		AssemblyMetadataAttribute assets = typeof(Game).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "Assets");
+		return Path.GetFullPath(assets.Value);
 	}
 
 	public static void Wait(float seconds)

@@ -64,6 +64,36 @@ public sealed class Play : IDisposable
 		Frames();
 	}
 
+	/// <summary>Mouse on the control, button held down (the host's press).</summary>
+	public void Press(MouseResponder control)
+	{
+		Assert.True(control.reachable, control.name + " cannot be reached");
+		StandIn.mousePosition = control.transform.position;
+		StandIn.mouseButton = true;
+		MouseResponder.PressByName(control);
+		Frames();
+	}
+
+	/// <summary>Mouse over the control (the host's enter).</summary>
+	public void Enter(MouseResponder control)
+	{
+		StandIn.mousePosition = control.transform.position;
+		MouseResponder.Enter(control);
+		Frames();
+	}
+
+	public void Move(float dx, float dy)
+	{
+		StandIn.mousePosition += new Vector3(dx, dy, 0);
+		Frames();
+	}
+
+	public void Release()
+	{
+		StandIn.mouseButton = false;
+		Frames();
+	}
+
 	public void Type(string text)
 	{
 		StandIn.TypeText(text);
