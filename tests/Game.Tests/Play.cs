@@ -124,6 +124,24 @@ public sealed class Play : IDisposable
 		Assert.Equal("main_menu", TopName);
 	}
 
+	/// <summary>
+	/// A returning player (prologue seen) in that mode presses Play, which starts level 1 with the in-game
+	/// panel; another level is then started as the map's buttons start it.
+	/// </summary>
+	public void ToLevel(int level, int index = -1, int gameType = 0)
+	{
+		ToMainMenu();
+		Profiles.current.options.gameType = gameType;
+		GameState.Set("PrewStoryComplet");
+		Click("m_playButton");
+		if (level != 1 || index >= 0)
+		{
+			if (index < 0) LevelController.StartLevel(level);
+			else LevelController.StartLevel(level, index);
+			Frames();
+		}
+	}
+
 	void Check()
 	{
 		if (StandIn.exceptions.Count > 0)
