@@ -10,6 +10,12 @@ public static class Game
 	/// <summary>Seconds of one frame.</summary>
 	public const float FRAME = 1f / 30f;
 
+	/// <summary>
+	/// Frames run after an input, so that its effects take place: a scene loads at the end of a frame, starts
+	/// in the next, and what it opens in its start loads at that frame's end and starts in the third.
+	/// </summary>
+	public const int SETTLE_FRAMES = 3;
+
 	/// <summary>A fresh start: profiles saved under dataFolder, random numbers from seed, then the first scene.</summary>
 	public static void Boot(string dataFolder, int seed)
 	{
@@ -26,6 +32,11 @@ public static class Game
 	{
 		AssemblyMetadataAttribute assets = typeof(Game).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "Assets");
 		return Path.GetFullPath(assets.Value);
+	}
+
+	public static void Settle()
+	{
+		for (int i = 0; i < SETTLE_FRAMES; i++) StandIn.Step(FRAME);
 	}
 
 	public static void Wait(float seconds)

@@ -13,9 +13,6 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-	/// <summary>Frames run after an input command, so that its effects (scene loads) take place.</summary>
-	const int SETTLE_FRAMES = 2;
-
 	public static int Main(string[] args)
 	{
 		string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
@@ -106,7 +103,7 @@ public static class Program
 				System.Console.WriteLine("unknown command " + command);
 				return;
 		}
-		for (int i = 0; i < SETTLE_FRAMES; i++) StandIn.Step(Game.FRAME);
+		Game.Settle();
 	}
 
 	static void Report()

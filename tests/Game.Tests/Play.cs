@@ -37,7 +37,7 @@ public sealed class Play : IDisposable
 		Check();
 	}
 
-	public void Frames(int count = 2)
+	public void Frames(int count = Game.SETTLE_FRAMES)
 	{
 		for (int i = 0; i < count; i++) StandIn.Step(Game.FRAME);
 		Check();
