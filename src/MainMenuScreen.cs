@@ -177,7 +177,12 @@ public class MainMenuScreen : Screen
         if (App.DEMO && GameState.Has("GAME_COMPLETE"))
             App.LoadLevel("demo_screen");
         else
+        {
+            // The map uses the in-game panel from its start on, so the panel loads first.
+            if (IngamePanel.instance == null)
+                Application.LoadLevelAdditive(App.GetLevelName("ingame_panel"));
             App.LoadScreen("scene_map");
+        }
     }
 
 

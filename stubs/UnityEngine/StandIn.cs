@@ -334,7 +334,9 @@ namespace UnityEngine
             SceneEntry entry;
             if (!s_scenes.TryGetValue(sceneName, out entry))
             {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it is not in the scene table");
+                Exception missing = new InvalidOperationException("Scene '" + name + "' couldn't be loaded because it is not in the scene table");
+                exceptions.Add(missing);
+                Debug.LogError(missing.Message);
                 return;
             }
             if (!additive)

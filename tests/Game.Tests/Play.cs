@@ -115,7 +115,7 @@ public sealed class Play : IDisposable
 	/// <summary>Logos over, profile Bob made, main menu on top.</summary>
 	public void ToMainMenu(string profile = "Bob")
 	{
-		Wait(8);
+		if (TopName != "main_menu") Wait(8);
 		if (TopName == "newProfile")
 		{
 			Type(profile);

@@ -1,0 +1,272 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelFlowTests
+{
+	/// <summary>The zone prefab as the map expects it: level buttons named by number, a bonus button tagged BonusLevel.</summary>
+	static void BuildZone(params int[] levels)
+	{
+		GameObject zone = Resources.Load<GameObject>("map/zone_1");
+		foreach (int level in levels)
+		{
+			bool bonus = level == 5;
+			Sprite button = new GameObject(level.ToString()).AddComponent(bonus ? typeof(JournalPicture) : typeof(Sprite)) as Sprite;
+			button.transform.SetParent(zone.transform, false);
+			button.transform.localPosition = new Vector3(200 * level, 500, 0);
+			if (bonus)
+			{
+				button.tag = "BonusLevel";
+				((JournalPicture)button).PositionForBonusGame = new List<Vector3> { new Vector3(-100, 0, 0), new Vector3(0, 100, 0), new Vector3(100, 0, 0) };
+			}
+		}
+	}
+
+	[Fact]
+	public void PlayOnANewProfileTellsTheStoryOfLevelZeroThenOpensTheMap()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMainMenu();
+			play.Click("m_playButton");
+			play.Click("m_buttonOK");
+			Assert.Equal("scene_story", play.TopName);
+			Assert.NotNull(IngamePanel.instance);
+			Assert.Equal("0", Profiles.current.lastLevel);
+			Assert.Equal("Long ago a traveller found an old map in the attic.", play.Text("m_storyText"));
+			play.Click("m_btnNext");
+			Assert.Equal("Its marks led far away, to places nobody had seen for years.", play.Text("m_storyText"));
+			play.Click("m_btnNext");
+			Assert.Equal("scene_map", play.TopName);
+		}
+	}
+
+	[Fact]
+	public void PlayForAReturningPlayerStartsPlayingWithThePanel()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMainMenu();
+			Profiles.current.options.gameType = 0;
+			GameState.Set("PrewStoryComplet");
+			play.Click("m_playButton");
+			Assert.Equal("scene_pairs", Scene.CurrentScene.name);
+			Assert.True(IngamePanel.instance.m_visible);
+			Assert.Equal("1", Profiles.current.lastLevel);
+		}
+	}
+
+	[Fact]
+	public void TheMapOpensFromTheMainMenuOnTheZoneOfTheHighestLevel()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMainMenu();
+			GameState.Set("max_level", 12f);
+			play.Click("m_mapButton");
+			Assert.Equal("scene_map", play.TopName);
+			Assert.NotNull(GameObject.Find("zone_2"));
+			play.Wait(0.2f);
+			Assert.Equal("2", IngamePanel.instance.t_chapterNumber_labe.Text);
+			play.Click("arrowPrev");
+			Assert.NotNull(GameObject.Find("zone_1"));
+			play.Click("arrowNext");
+			play.Click("arrowNext");
+			Assert.NotNull(GameObject.Find("zone_2"));
+		}
+	}
+
+	[Fact]
+	public void AMapButtonStartsItsLevelAndShowsTheStarsOfItsScore()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMainMenu();
+			Profiles.current.options.gameType = 0;
+			BuildZone(1, 2);
+			GameState.Set("max_level", 1f);
+			GameState.Set("level_1_score", 70f);
+			play.Click("m_mapButton");
+			Transform button1 = GameObject.Find("zone_1").transform.GetChild(0);
+			Assert.Equal(new[] { "StarOne", "StarTwo" }, Enumerable.Range(0, button1.childCount).Select(i => button1.GetChild(i).name));
+			play.Wait(1.2f);
+			play.Click("2");
+			Assert.Equal("scene_pairs", Scene.CurrentScene.name);
+			Assert.Equal("2", Profiles.current.lastLevel);
+			Assert.Equal(LevelController.LevelMode.Tripples, LevelController.levelMode);
+		}
+	}
+
+	[Fact]
+	public void ABonusButtonFansOutItsThreeGamesAndStartsTheOneChosen()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMainMenu();
+			Profiles.current.options.gameType = 0;
+			BuildZone(4, 5);
+			GameState.Set("max_level", 4f);
+			GameState.Set("level_4_score", 100f);
+			play.Click("m_mapButton");
+			play.Wait(1.2f);
+			play.Click("5");
+			play.Wait(0.5f);
+			JournalPicture memory = (JournalPicture)play.Control("205");
+			Assert.Equal(new Vector3(-100, 0, 0), memory.transform.localPosition);
+			play.Click(memory);
+			Assert.Equal("scene_memory", Scene.CurrentScene.name);
+			Assert.Equal("5", Profiles.current.lastLevel);
+			Assert.Equal(0, LevelController.memoryAttributes.bonusLevelIndex);
+		}
+	}
+
+	[Fact]
+	public void StartLevelOpensTheSceneOfEachModeAndRestartReopensIt()
+	{
+		using (Play play = new Play())
+		{
+			play.ToLevel(1);
+			foreach (KeyValuePair<int, string> level in new Dictionary<int, string> { { 9, "scene_puzzle_1" }, { 10, "scene_sliders" }, { 7, "scene_pairs" } })
+			{
+				LevelController.StartLevel(level.Key);
+				play.Frames();
+				Assert.Equal(level.Value, Scene.CurrentScene.name);
+				Assert.Equal(level.Key.ToString(), Profiles.current.lastLevel);
+			}
+			Assert.Equal(LevelController.LevelMode.Heap, LevelController.levelMode);
+			Scene heap = Scene.CurrentScene;
+			LevelController.RestartCurrentLevel();
+			play.Frames();
+			Assert.NotSame(heap, Scene.CurrentScene);
+			Assert.Equal(LevelController.LevelMode.Heap, LevelController.levelMode);
+		}
+	}
+
+	[Fact]
+	public void TheGameTypeShortensTheLevel()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMainMenu();
+			Profiles.current.options.gameType = Profiles.GameType.b30;
+			LevelController.ResetLevelDataPairs();
+			LevelController.LoadLevelData(1);
+			Assert.Equal(96, LevelController.pairsAttributes.baseTime);
+			Profiles.current.options.gameType = Profiles.GameType.b45;
+			LevelController.ResetLevelDataPairs();
+			LevelController.LoadLevelData(1);
+			Assert.Equal(0, LevelController.pairsAttributes.baseTime);
+		}
+	}
+
+	[Fact]
+	public void ProgressKeepsTheBestScoreAndTheHighestLevel()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMainMenu();
+			GameState.Set("max_level", 0f);
+			Profiles.current.lastLevel = "3";
+			LevelController.levelMode = LevelController.LevelMode.Halfs;
+			LevelController.currentScore = 80;
+			LevelController.SaveLevelScoreForStars();
+			LevelController.currentScore = 50;
+			LevelController.SaveLevelScoreForStars();
+			LevelController.SaveMaxCompleteLevel();
+			Assert.Equal(80f, GameState.Get("level_3_score"));
+			Assert.Equal(4f, GameState.Get("levelMode_3"));
+			Assert.Equal("3", GameState.Get("max_level"));
+
+			Profiles.current.lastLevel = "4";
+			LevelController.SaveMaxCompleteLevel();
+			Assert.Equal(5f, GameState.Get("max_level"));
+			Assert.Equal(-1f, GameState.Get("level_5_score"));
+			Assert.True(GameState.Has("level_5_completed"));
+		}
+	}
+
+	[Fact]
+	public void ThePanelHelpsRestartsAndSpendsHints()
+	{
+		using (Play play = new Play())
+		{
+			play.ToLevel(1);
+			Assert.Equal("Find the pairs of identical pictures. Click one, then its twin.", play.Text("m_text"));
+			play.Click("m_btnOk");
+			LevelController.hintsCount = 1;
+			play.Click("m_hintButton");
+			Assert.Equal(0, LevelController.hintsCount);
+			Assert.Equal("0", IngamePanel.instance.m_textHintsCount.Text);
+			Assert.Equal("common/hint", AudioSystem.lastSound);
+			play.Click("m_hintButton");
+			Assert.Equal("common/no_hint", AudioSystem.lastSound);
+
+			Scene level = Scene.CurrentScene;
+			play.Click("m_returnButton");
+			Assert.NotSame(level, Scene.CurrentScene);
+			Assert.Equal("scene_pairs", Scene.CurrentScene.name);
+		}
+	}
+
+	[Fact]
+	public void TheSandWatchGivesTimeInTheTimedMode()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMainMenu();
+			GameState.Set("sand_watch_count", 2);
+			play.ToLevel(1, gameType: 1);
+			play.Click("m_btnOk");
+			Assert.Equal("2", IngamePanel.instance.m_sandWatch.transform.GetChild(0).GetComponent<TextMesh>().text);
+			float left = HOGenerator.levelTimer.timeToFire;
+			play.Click("m_sandWatch");
+			Assert.InRange(HOGenerator.levelTimer.timeToFire, left + 19.5f, left + 20f);
+			Assert.Equal(1, LevelController.sandWatchCount);
+			Assert.Equal("+20", IngamePanel.instance.t_time_plus.Text);
+		}
+	}
+
+	[Fact]
+	public void TheProgressBarLightsAStarAtEachThreshold()
+	{
+		using (Play play = new Play())
+		{
+			play.ToLevel(1);
+			LevelController.currentScore = 65;
+			IngamePanel.instance.ProgresBarAction();
+			Assert.True(IngamePanel.instance.s_starOne.visible);
+			Assert.True(IngamePanel.instance.s_starTwo.visible);
+			Assert.False(IngamePanel.instance.s_starThree.visible);
+			// Past two stars the bar counts from 60, a frame per thirtieth of the three-star score (98.3).
+			Assert.Equal(79, IngamePanel.instance.progresLine.frame);
+		}
+	}
+
+	[Fact]
+	public void TheEndOfLevelRanksThePlayerAndLeadsOn()
+	{
+		using (Play play = new Play())
+		{
+			play.ToLevel(1);
+			LevelController.currentScore = 1500;
+			GameState.Set("stats_leveltime", 125);
+			App.LoadLevel("scene_endlevel");
+			play.Frames();
+			Assert.Equal("2:05", play.Text("m_levelTime"));
+			play.Wait(4.1f);
+			List<PlayerModel> rows = play.Top.GetComponentsInChildren<PlayerModel>().ToList();
+			Assert.Equal(6, rows.Count);
+			Assert.Equal(new[] { "Bob", "1500" }, rows.Single(r => r.GetScore == 1500).GetComponentsInChildren<TextMesh>().Select(t => t.text));
+			play.Click("m_btnOk");
+			Assert.Equal("scene_map", play.TopName);
+
+			Profiles.current.lastLevel = "14";
+			App.LoadLevel("scene_endlevel");
+			play.Frames();
+			play.Click("m_btnOk");
+			Assert.True(GameState.Has("GAME_COMPLETE"));
+			Assert.Equal("demo_screen", play.TopName);
+		}
+	}
+}
