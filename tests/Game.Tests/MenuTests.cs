@@ -51,6 +51,23 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void AnEmptyNameOrTheDisabledCancelMakesNoProfile()
+	{
+		using (Play play = new Play())
+		{
+			play.Wait(8);
+			play.Click("m_btnCancel");
+			play.Type("A");
+			play.Key(KeyCode.Backspace);
+			Assert.Equal(string.Empty, play.Text("m_text"));
+			play.Click("m_btnOk");
+			play.Key(KeyCode.Return);
+			Assert.Equal("newProfile", play.TopName);
+			Assert.Null(Profiles.current);
+		}
+	}
+
+	[Fact]
 	public void TheProfilesScreenSelectsAddsRefusesAndDeletes()
 	{
 		using (Play play = new Play())
@@ -147,7 +164,7 @@ public class MenuTests
 			Assert.Equal(0.5f, AudioSystem.MusicVolume);
 			Assert.False(UnityEngine.Screen.fullScreen);
 			Assert.False(App.useSystemCursor);
-			Assert.False(File.ReadAllText(Path.Combine(play.data, "profiles", "Bob.xml")).Contains("musicVolume=\"0.5\""));
+			Assert.DoesNotContain("musicVolume=\"0.5\"", File.ReadAllText(Path.Combine(play.data, "profiles", "Bob.xml")));
 		}
 	}
 
