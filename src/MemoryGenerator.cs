@@ -56,6 +56,9 @@ public static class MemoryGenerator
 		s_won = false;
 		s_pairsTotal = layers.Sum();
 
+		// The total is read back as the pairs levels do, so a win adds to the saved total.
+		if (GameState.Has("score_total")) int.TryParse(GameState.Get("score_total", 0).ToString(), out LevelController.totalScore);
+		else LevelController.totalScore = 0;
 		if (GameState.Has("hints_count")) int.TryParse(GameState.Get("hints_count", 0).ToString(), out LevelController.hintsCount);
 		LevelController.currentScore = 0;
 
@@ -202,6 +205,8 @@ public static class MemoryGenerator
 		Object.Destroy(levelTimer);
 
 		LevelController.SaveMaxCompleteLevel();
+		// Sand watches used in this level are saved before the reward is added to the saved count.
+		if (GameState.Has("sand_watch_count")) GameState.Set("sand_watch_count", LevelController.sandWatchCount);
 		IngamePanel.instance.GetCorrectCountOfSW();
 		LevelController.SaveLevelScoreForStars();
 		GameState.Set("score_total", LevelController.totalScore);

@@ -377,16 +377,18 @@ public class mg_15_sphere : GameElement
 
         Actions.SingleAction action_1 = Actions.CallFunc.Create(() =>
         {
-            OnFigureDone();
+            // The snap in DoUpdate has already finished the figure (m_isBuild) when the sphere
+            // came within its window on the way to zero; a second call would skip a figure.
+            if (!m_isBuild) OnFigureDone();
         });
         
         Actions.SingleAction action_2 = Actions.Nop.Create(2.0f);
 
         Actions.SingleAction sequence_0 = Actions.Sequence.Create(action_0, action_1, action_2);
 
-        // Rotate to zero, finish the figure, then wait 2 s. This repeats once for each figure
-        // index left after the current one.
-        Actions.SingleAction repeat = Actions.Repeat.Create(sequence_0, m_starPoses.Length - m_currentFigure);
+        // Rotate to zero, finish the figure, then wait 2 s. This repeats for the current figure
+        // and each one not chosen yet (figures are chosen at random, not in index order).
+        Actions.SingleAction repeat = Actions.Repeat.Create(sequence_0, m_currentFigures.Count - m_compliteFigures.Count + 1);
 
         RunAction(repeat);
     }

@@ -22,13 +22,15 @@ public class Timer : MonoBehaviour
 		Init(DEFAULT_TIME, null, false);
 	}
 
-	/// <summary>Starts counting down from time; destroyOnFire removes the timer once it has fired.</summary>
+	/// <summary>
+	/// Starts counting down from time; destroyOnFire removes the timer once it has fired. A paused timer stays
+	/// paused (the stars scene pauses its level timer for the tutorial before it sets the countdown).
+	/// </summary>
 	public void Init(float time, Action<Timer> onFire, bool destroyOnFire)
 	{
 		timeToFire = time;
 		m_onFire = onFire;
 		m_destroyOnFire = destroyOnFire;
-		m_paused = false;
 		m_running = true;
 	}
 
