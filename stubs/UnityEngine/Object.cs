@@ -54,12 +54,6 @@ namespace UnityEngine
             if (Alive(obj)) StandIn.DestroyNow(obj);
         }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
-            if (go != null) go.transform.root.gameObject.m_keepOnLoad = true;
-        }
-
         /// <summary>Deep copy of a GameObject (or of a component's GameObject, returning the copied component).</summary>
         public static T Instantiate<T>(T original) where T : Object
         {

@@ -44,7 +44,6 @@ namespace UnityEngine
         public Texture mainTexture { get; set; }
 
         public void SetFloat(string name, float value) { m_floats[name] = value; }
-        public float GetFloat(string name) { float v; m_floats.TryGetValue(name, out v); return v; }
     }
 
     public sealed class Font : Object

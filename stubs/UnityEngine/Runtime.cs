@@ -73,7 +73,6 @@ namespace UnityEngine
     {
         public static bool fullScreen { get; set; }
         public static int width { get { return 1920; } }
-        public static int height { get { return 1080; } }
     }
 
     public enum KeyCode

@@ -343,7 +343,7 @@ namespace UnityEngine
             {
                 foreach (GameObject go in s_objects.ToArray())
                 {
-                    if (go.transform.m_parent == null && !go.m_keepOnLoad) DestroyNow(go);
+                    if (go.transform.m_parent == null) DestroyNow(go);
                 }
             }
             s_suspendAwake++;

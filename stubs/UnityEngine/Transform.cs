@@ -64,11 +64,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root
-        {
-            get { return m_parent == null ? this : m_parent.root; }
-        }
-
         public int childCount { get { return m_children.Count; } }
 
         public Transform GetChild(int index)
