@@ -6,19 +6,18 @@ public class AudioItem
 {
 	public float volume;
 
-	private readonly string m_path;
 	private readonly GameObject m_owner;
 	private bool m_playing;
 
-	private AudioItem(string path, GameObject owner)
+	private AudioItem(GameObject owner)
 	{
-		m_path = path;
 		m_owner = owner;
 	}
 
+	/// <summary>The sound at path (no clip files ship, so it is not heard), for the owner's lifetime.</summary>
 	public static AudioItem Create(string path, GameObject owner, Func<float> volumeGetter)
 	{
-		return new AudioItem(path, owner) { volume = volumeGetter() };
+		return new AudioItem(owner) { volume = volumeGetter() };
 	}
 
 	public bool playing

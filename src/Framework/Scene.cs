@@ -6,10 +6,7 @@ public class Scene : Screen
 {
 	public enum ZoneScrollType
 	{
-		Bottom,
-		Top,
-		Left,
-		Right
+		Bottom
 	}
 
 	/// <summary>Children of a scene whose names start with this are its zone scroll arrows.</summary>
