@@ -56,7 +56,7 @@ namespace UnityEngine
                 {
                     if (!(f.GetValue(component) as Object)) f.SetValue(component, Make(f.FieldType, f.Name, component.gameObject, entry, depth));
                 }
-                else if (element != null && (typeof(Object).IsAssignableFrom(element) || !element.IsPrimitive && element.IsClass && element != typeof(string)))
+                else if (element != null && (typeof(Object).IsAssignableFrom(element) || !element.IsPrimitive && element != typeof(string)))
                 {
                     IList list = (IList)f.GetValue(component);
                     int count;

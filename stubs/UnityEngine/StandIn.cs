@@ -367,19 +367,42 @@ namespace UnityEngine
             AwakeHierarchy(root);
         }
 
-        /// <summary>A prefab placeholder: a blank object named after the file, carrying the components it lists.</summary>
-        internal static GameObject BuildPrefab(string name, string[] componentTypes)
+        /// <summary>
+        /// A prefab placeholder: a blank object named after the file, carrying the components it lists, one a
+        /// line. A line "child NAME ..." adds a child object instead, with the components, "tag=TAG",
+        /// "position=X,Y" and the entry counts of serialized lists ("FIELD=COUNT") that follow its name.
+        /// </summary>
+        internal static GameObject BuildPrefab(string name, string[] lines)
         {
             s_buildingAsset++;
             try
             {
                 GameObject go = new GameObject(name);
-                SceneEntry none = new SceneEntry(name, typeof(Transform));
-                foreach (string typeName in componentTypes.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
+                foreach (string line in lines.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
                 {
-                    System.Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
-                    if (type == null) throw new InvalidOperationException("Prefab " + name + " names an unknown component " + typeName);
-                    SceneBuilder.Fill(go.AddComponent(type), none, 0);
+                    string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (words[0] != "child")
+                    {
+                        SceneBuilder.Fill(go.AddComponent(PrefabType(name, line)), new SceneEntry(name, typeof(Transform)), 0);
+                        continue;
+                    }
+                    GameObject child = new GameObject(words[1]);
+                    child.transform.SetParent(go.transform, false);
+                    SceneEntry entry = new SceneEntry(words[1], typeof(Transform));
+                    List<Component> components = new List<Component>();
+                    foreach (string word in words.Skip(2))
+                    {
+                        string[] pair = word.Split('=');
+                        if (pair.Length == 1) components.Add(child.AddComponent(PrefabType(name, word)));
+                        else if (pair[0] == "tag") child.tag = pair[1];
+                        else if (pair[0] == "position")
+                        {
+                            float[] xy = pair[1].Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                            child.transform.localPosition = new Vector3(xy[0], xy[1], 0);
+                        }
+                        else entry.Counts[pair[0]] = int.Parse(pair[1]);
+                    }
+                    foreach (Component c in components) SceneBuilder.Fill(c, entry, 0);
                 }
                 return go;
             }
@@ -387,6 +410,13 @@ namespace UnityEngine
             {
                 s_buildingAsset--;
             }
+        }
+
+        static System.Type PrefabType(string prefab, string typeName)
+        {
+            System.Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
+            if (type == null) throw new InvalidOperationException("Prefab " + prefab + " names an unknown component " + typeName);
+            return type;
         }
     }
 }

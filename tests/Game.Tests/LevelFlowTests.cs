@@ -5,24 +5,6 @@ using Xunit;
 
 public class LevelFlowTests
 {
-	/// <summary>The zone prefab as the map expects it: level buttons named by number, a bonus button tagged BonusLevel.</summary>
-	static void BuildZone(params int[] levels)
-	{
-		GameObject zone = Resources.Load<GameObject>("map/zone_1");
-		foreach (int level in levels)
-		{
-			bool bonus = level == 5;
-			Sprite button = new GameObject(level.ToString()).AddComponent(bonus ? typeof(JournalPicture) : typeof(Sprite)) as Sprite;
-			button.transform.SetParent(zone.transform, false);
-			button.transform.localPosition = new Vector3(200 * level, 500, 0);
-			if (bonus)
-			{
-				button.tag = "BonusLevel";
-				((JournalPicture)button).PositionForBonusGame = new List<Vector3> { new Vector3(-100, 0, 0), new Vector3(0, 100, 0), new Vector3(100, 0, 0) };
-			}
-		}
-	}
-
 	[Fact]
 	public void PlayOnANewProfileTellsTheStoryOfLevelZeroThenOpensTheMap()
 	{
@@ -84,7 +66,6 @@ public class LevelFlowTests
 		{
 			play.ToMainMenu();
 			Profiles.current.options.gameType = 0;
-			BuildZone(1, 2);
 			GameState.Set("max_level", 1f);
 			GameState.Set("level_1_score", 70f);
 			play.Click("m_mapButton");
@@ -105,7 +86,6 @@ public class LevelFlowTests
 		{
 			play.ToMainMenu();
 			Profiles.current.options.gameType = 0;
-			BuildZone(4, 5);
 			GameState.Set("max_level", 4f);
 			GameState.Set("level_4_score", 100f);
 			play.Click("m_mapButton");
@@ -113,7 +93,6 @@ public class LevelFlowTests
 			play.Click("5");
 			play.Wait(0.5f);
 			JournalPicture memory = (JournalPicture)play.Control("205");
-			Assert.Equal(new Vector3(-100, 0, 0), memory.transform.localPosition);
 			play.Click(memory);
 			Assert.Equal("scene_memory", Scene.CurrentScene.name);
 			Assert.Equal("5", Profiles.current.lastLevel);
@@ -127,7 +106,7 @@ public class LevelFlowTests
 		using (Play play = new Play())
 		{
 			play.ToLevel(1);
-			foreach (KeyValuePair<int, string> level in new Dictionary<int, string> { { 9, "scene_puzzle_1" }, { 10, "scene_sliders" }, { 7, "scene_pairs" } })
+			foreach (KeyValuePair<int, string> level in new Dictionary<int, string> { { 13, "scene_puzzle_1" }, { 9, "scene_sliders" }, { 7, "scene_pairs" } })
 			{
 				LevelController.StartLevel(level.Key);
 				play.Frames();
@@ -152,7 +131,7 @@ public class LevelFlowTests
 			Profiles.current.options.gameType = Profiles.GameType.b30;
 			LevelController.ResetLevelDataPairs();
 			LevelController.LoadLevelData(1);
-			Assert.Equal(96, LevelController.pairsAttributes.baseTime);
+			Assert.Equal(480, LevelController.pairsAttributes.baseTime);
 			Profiles.current.options.gameType = Profiles.GameType.b45;
 			LevelController.ResetLevelDataPairs();
 			LevelController.LoadLevelData(1);

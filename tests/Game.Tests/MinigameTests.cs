@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Memory (bonus level 5, first game), sliders (level 10) and puzzle (level 9).</summary>
+/// <summary>Memory (bonus level 5, first game), sliders (level 9) and puzzle (level 13).</summary>
 public class MinigameTests
 {
 	static void OpenPair(Play play, string pairID)
@@ -100,7 +100,7 @@ public class MinigameTests
 			play.Wait(1);
 			Timer timer = MemoryGenerator.levelTimer;
 			Assert.Equal(string.Format("{0}:{1:00}", (int)timer.timeToFire / 60, (int)timer.timeToFire % 60), IngamePanel.instance.textTimeLeft);
-			play.Wait(120);
+			play.Wait(600);
 			Assert.Equal("Time is over!", play.Text("m_text"));
 			play.Click("m_btnOk");
 			play.Click("m_btnOk");
@@ -150,7 +150,7 @@ public class MinigameTests
 			{
 				play.ToLevel(1);
 				LevelController.sliderAttributes.pieces = 3;
-				Start(play, 10);
+				Start(play, 9);
 				Assert.Equal("Slide the pieces into the gap until the picture is whole.", play.Text("m_text"));
 				play.Click("m_btnOk");
 				// Cycling the gap one way round the 2x2 grid comes back to the solved picture.
@@ -164,9 +164,9 @@ public class MinigameTests
 				}
 				Assert.Equal("scene_story", play.TopName);
 				Assert.Equal("Behind the altar, a stone picture slid open.", play.Text("m_storyText"));
-				Assert.True(GameState.Has("level_10_completed"));
-				Assert.Equal(100f, Saved("level_10_score"));
-				Assert.Equal((float)LevelController.LevelMode.Sliders, Saved("levelMode_10"));
+				Assert.True(GameState.Has("level_9_completed"));
+				Assert.Equal(100f, Saved("level_9_score"));
+				Assert.Equal((float)LevelController.LevelMode.Sliders, Saved("levelMode_9"));
 			}
 			finally
 			{
@@ -181,7 +181,7 @@ public class MinigameTests
 		using (Play play = new Play())
 		{
 			play.ToLevel(1);
-			Start(play, 10);
+			Start(play, 9);
 			play.Click("m_btnOk");
 			// 15 pieces: a 4x4 grid with one gap.
 			List<Sprite> pieces = Pieces();
@@ -216,7 +216,7 @@ public class MinigameTests
 		{
 			play.ToLevel(1);
 			GameState.Set("hints_count", 3f);
-			Start(play, 9);
+			Start(play, 13);
 			Assert.Equal("message_dialog", play.TopName);
 			Assert.Equal("Put the pieces of the picture together.", play.Text("m_text"));
 			play.Click("m_btnOk");
@@ -224,8 +224,8 @@ public class MinigameTests
 			play.Click("m_skipButton");
 			Assert.Equal("scene_story", play.TopName);
 			Assert.Equal("The first mark was a ruined chapel by the sea.", play.Text("m_storyText"));
-			Assert.True(GameState.Has("level_9_completed"));
-			Assert.Equal(3f, Saved("level_9_score"));
+			Assert.True(GameState.Has("level_13_completed"));
+			Assert.Equal(3f, Saved("level_13_score"));
 			Assert.Equal(2f, Saved("hints_count"));
 		}
 	}
@@ -237,23 +237,23 @@ public class MinigameTests
 		{
 			play.ToLevel(1, gameType: 1);
 			GameState.Set("hints_count", 0f);
-			Start(play, 9);
+			Start(play, 13);
 			play.Click("m_btnOk");
 			play.Click("m_skipButton");
 			Assert.Equal("scene_puzzle_1", play.TopName);
 
 			GameState.Set("hints_count", 2f);
-			Start(play, 9);
+			Start(play, 13);
 			Assert.Equal("scene_puzzle_1", play.TopName);
 			play.Wait(0.2f);
 			play.Click("m_skipButton");
 			Assert.Equal("scene_story", play.TopName);
-			Assert.Equal(1f, Saved("level_9_score"));
+			Assert.Equal(1f, Saved("level_13_score"));
 			Assert.True(LevelController.useSkip);
 			Assert.Equal(1f, Saved("hints_count"));
 
 			// Skipping a completed level again is free.
-			Start(play, 9);
+			Start(play, 13);
 			play.Wait(0.2f);
 			play.Click("m_skipButton");
 			Assert.Equal("scene_story", play.TopName);

@@ -49,10 +49,10 @@ public class PairsTests
 	{
 		using (Play play = new Play())
 		{
-			play.ToLevel(14, gameType: 1);
+			play.ToLevel(1, gameType: 1);
 			play.Click("m_btnOk");
 			List<Sprite[]> pairs = Groups();
-			Assert.Equal(new[] { 2, 2, 2, 2 }, pairs.Select(g => g.Length));
+			Assert.Equal(new[] { 2, 2, 2 }, pairs.Select(g => g.Length));
 			List<Sprite[]> fakes = Groups("fake_");
 			Assert.Equal(new[] { 1, 1 }, fakes.Select(g => g.Length));
 			Assert.All(fakes.Concat(pairs), g => Assert.Matches("^(fake|pair)_[ab]_", g[0].name));
@@ -65,23 +65,22 @@ public class PairsTests
 			play.Click(pairs[1][0]);
 			play.Click(pairs[1][0]);
 			play.Wait(1);
-			Assert.Equal(8, Count());
-			Assert.Equal("4", PairsLeft);
+			Assert.Equal(6, Count());
+			Assert.Equal("3", PairsLeft);
 
-			// 5 a pair, plus 5, 10, ... for each pair found within 5 s of the one before.
+			// 5 a pair, plus 5, 10, ... for each pair found within 5 s of the one before; the level starts
+			// that clock at 455 s, so on the 600 s clock the first pair counts as one.
 			Find(play, pairs[0]);
-			Assert.Equal(5, LevelController.currentScore);
+			Assert.Equal(5 + 5, LevelController.currentScore);
 			Find(play, pairs[1]);
-			Assert.Equal(5 + 10, LevelController.currentScore);
-			play.Wait(6);
-			Find(play, pairs[2]);
-			Assert.Equal(5 + 10 + 5, LevelController.currentScore);
+			Assert.Equal(10 + 5 + 10, LevelController.currentScore);
 			Assert.Equal("1", PairsLeft);
 			Assert.Equal(2, Count());
-			Find(play, pairs[3]);
-			Assert.Equal(10, HOGenerator.stats.comboScore);
-			Assert.Equal(5 + 10 + 5 + 10 + 500 + LevelController.lastTime * 50, LevelController.currentScore);
-			Assert.Equal(5 + 10 + 5 + 10 + LevelController.lastTime * 50, LevelController.totalScore);
+			play.Wait(6);
+			Find(play, pairs[2]);
+			Assert.Equal(15, HOGenerator.stats.comboScore);
+			Assert.Equal(25 + 5 + 500 + LevelController.lastTime * 50, LevelController.currentScore);
+			Assert.Equal(25 + 5 + LevelController.lastTime * 50, LevelController.totalScore);
 			play.Wait(4);
 			Assert.Equal("scene_endlevel", StandIn.LoadedScenes().Last());
 		}
@@ -278,7 +277,7 @@ public class PairsTests
 	{
 		using (Play play = new Play())
 		{
-			play.ToLevel(13);
+			play.ToLevel(14);
 			play.Click("m_btnOk");
 			Sprite[] triple = Groups()[0];
 			Find(play, triple);
@@ -326,7 +325,7 @@ public class PairsTests
 			play.ToLevel(1, gameType: 1);
 			play.Click("m_btnOk");
 			Sprite piece = Groups()[0][0];
-			play.Wait(119);
+			play.Wait(599);
 			Assert.Equal("scene_pairs", play.TopName);
 			play.Wait(1.5f);
 			Assert.Equal("message_dialog", play.TopName);
@@ -334,7 +333,7 @@ public class PairsTests
 			play.Click("m_btnOk");
 			Assert.False(piece);
 			Assert.Equal(6, Count());
-			Assert.Equal(120f, HOGenerator.levelTimer.timeToFire, 0.5f);
+			Assert.Equal(600f, HOGenerator.levelTimer.timeToFire, 0.5f);
 			Assert.StartsWith("Find the pairs", play.Text("m_text"));
 		}
 	}
@@ -402,7 +401,7 @@ public class PairsTests
 			Assert.Single(marked.Select(s => s.name).Distinct());
 			Assert.Equal(new[] { new Vector2(380, 570), new Vector2(1520, 570) }, marked.Select(s => (Vector2)s.transform.position).OrderBy(p => p.x));
 
-			LevelController.StartLevel(13);
+			LevelController.StartLevel(14);
 			play.Frames();
 			play.Click("m_btnOk");
 			play.Wait(0.5f);

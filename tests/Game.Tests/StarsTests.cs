@@ -105,10 +105,10 @@ public class StarsTests
 			// The stars tutorial is open on the first game, and the level timer waits for it.
 			Tutorial tutorial = play.Control("m_buttonOk").transform.parent.GetComponent<Tutorial>();
 			Assert.Equal("Turn the sphere until the stars draw the figure.", tutorial.GetComponentsInChildren<TextMesh>().First(t => t.name == "m_text").text);
-			Assert.Equal("2:00", IngamePanel.instance.textTimeLeft);
+			Assert.Equal("10:00", IngamePanel.instance.textTimeLeft);
 			play.Click("m_buttonOk");
 			play.Wait(0.6f);
-			Assert.Equal("1:59", IngamePanel.instance.textTimeLeft);
+			Assert.Equal("9:59", IngamePanel.instance.textTimeLeft);
 
 			LevelController.RestartCurrentLevel(2);
 			play.Frames();
@@ -164,7 +164,7 @@ public class StarsTests
 		{
 			Begin(play, 1);
 			Screen game = play.Top;
-			play.Wait(121);
+			play.Wait(601);
 			Assert.Equal("Time is over!", play.Text("m_text"));
 			play.Click("m_btnOk");
 			Assert.Equal("Stars", play.TopName);
@@ -199,7 +199,7 @@ public class StarsTests
 
 			Turn(play, sphere, 5);
 			Assert.Equal("1/3", IngamePanel.instance.m_starsText.Text);
-			play.Wait(121);
+			play.Wait(601);
 			play.Click("m_btnOk");
 			Assert.Equal("scene_endlevel", play.TopName);
 			Assert.Equal(543f, Saved("level_5_score"));
@@ -215,14 +215,14 @@ public class StarsTests
 			GameState.Set("sand_watch_count", 3f);
 			mg_15_sphere sphere = Begin(play, 1);
 			play.Click("m_sandWatch");
-			Assert.Equal("2:19", IngamePanel.instance.textTimeLeft);
+			Assert.Equal("10:19", IngamePanel.instance.textTimeLeft);
 			SolveAll(play, sphere);
 			Assert.Equal(109f, Saved("level_5_score"));
 		}
 		using (Play play = new Play())
 		{
 			mg_15_sphere sphere = Begin(play, 0);
-			play.Wait(130);
+			play.Wait(610);
 			Assert.Equal("Stars", play.TopName);
 			SolveAll(play, sphere);
 			Assert.Equal("scene_endlevel", play.TopName);
