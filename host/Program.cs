@@ -119,9 +119,16 @@ public static class Program
 		System.Console.WriteLine("scenes: " + string.Join(", ", StandIn.LoadedScenes()));
 		System.Console.WriteLine("stack: " + string.Join(", ", App.screenStack.Screens().Select(s => s.name)));
 		System.Console.WriteLine("controls: " + string.Join(", ", MouseResponder.Controls().Where(r => r is Button || r.onMouseClick != null || r.onMouseDown != null || r.onMouseEnter != null).Select(r => r.name).Distinct()));
-		Screen top = App.screenStack.Top();
-		if (top == null) return;
-		var texts = top.GetComponentsInChildren<TextMesh>().Where(t => t.text.Length > 0 && GameElement.IsShown(t)).Select(t => t.name + ": " + t.text.Replace("\n", " "));
-		System.Console.WriteLine("texts: " + string.Join(" | ", texts));
+		Texts("texts", App.screenStack.Top());
+		if (IngamePanel.instance != null && IngamePanel.instance.m_visible) Texts("panel", IngamePanel.instance);
+		if (MinigamePanel.visible) Texts("minigame panel", StandIn.LoadedScenes().Select(s => GameObject.Find(s).GetComponent<MinigamePanel>()).FirstOrDefault(p => p != null));
+	}
+
+	/// <summary>The visible texts below the object, a line headed by what they belong to.</summary>
+	static void Texts(string heading, Component holder)
+	{
+		if (holder == null) return;
+		var texts = holder.GetComponentsInChildren<TextMesh>().Where(t => t.text.Length > 0 && GameElement.IsShown(t)).Select(t => t.name + ": " + t.text.Replace("\n", " "));
+		System.Console.WriteLine(heading + ": " + string.Join(" | ", texts));
 	}
 }

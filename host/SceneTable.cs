@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -32,8 +33,15 @@ public static class SceneTable
 		panel.Prefabs["m_tutorialObj"] = typeof(Tutorial);
 		panel.Counts["m_animsStars"] = 1;
 		panel.Counts["m_animsMatchTree"] = 4;
-		// The sand watch shows its count in a label, its first child.
+		// The sand watch shows its count in a label, its first child, which held 0.
 		panel.Types["m_sandWatch"] = typeof(TextButton);
+		panel.Texts["m_label"] = "0";
+		// The panel's controls sit under m_layersParent, which Hide moves off the screen; the menu button stays.
+		foreach (FieldInfo field in typeof(IngamePanel).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
+			if (serialized && typeof(Component).IsAssignableFrom(field.FieldType) && field.DeclaringType == typeof(IngamePanel) && field.Name != "m_menuButton") panel.Parents[field.Name] = "m_layersParent";
+		}
 
 		Add("scene_story", typeof(Script_scene_story));
 		SceneEntry map = Add("scene_map", typeof(script_scene_map));

@@ -700,6 +700,9 @@ public class script_scene_map : Screen
         else
         {
             IngamePanel.Show();
+            // A loaded panel shows the map's components at once, so that the level's buttons (return,
+            // help) are not left on the map for the delay below.
+            IngamePanel.instance.ShowHideIngamePanelComponents();
         }
 
         App.screenStack.Top().AddTimer(0.1f, t =>

@@ -108,6 +108,8 @@ namespace UnityEngine
                 Component c = child.AddComponent(type);
                 Type[] more;
                 if (entry.Components.TryGetValue(name, out more)) foreach (Type t in more) child.AddComponent(t);
+                string text;
+                if (c is TextMesh && entry.Texts.TryGetValue(name, out text)) ((TextMesh)c).text = text;
                 Fill(c, entry, depth + 1);
                 return c;
             }

@@ -33,6 +33,10 @@ namespace UnityEngine
         public Dictionary<string, Type> Types = new Dictionary<string, Type>();
         /// <summary>Further components on the object of a field (by name) that the code asks that object for.</summary>
         public Dictionary<string, Type[]> Components = new Dictionary<string, Type[]>();
+        /// <summary>Fields (by name) whose object the scene held under the object of another field of the root.</summary>
+        public Dictionary<string, string> Parents = new Dictionary<string, string>();
+        /// <summary>First texts of labels (TextMesh fields, by name) that the code reads back.</summary>
+        public Dictionary<string, string> Texts = new Dictionary<string, string>();
     }
 
     public static class StandIn
@@ -359,12 +363,18 @@ namespace UnityEngine
                     if (named.Value != null) SceneBuilder.Fill(go.AddComponent(named.Value), entry, 1);
                 }
                 SceneBuilder.Fill(main, entry, 0);
+                foreach (KeyValuePair<string, string> parent in entry.Parents) Child(root, parent.Key).SetParent(Child(root, parent.Value), false);
             }
             finally
             {
                 s_suspendAwake--;
             }
             AwakeHierarchy(root);
+        }
+
+        static Transform Child(GameObject root, string name)
+        {
+            return root.transform.m_children.First(c => c.name == name);
         }
 
         /// <summary>

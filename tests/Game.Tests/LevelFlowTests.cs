@@ -203,6 +203,12 @@ public class LevelFlowTests
 			Assert.InRange(HOGenerator.levelTimer.timeToFire, left + 19.5f, left + 20f);
 			Assert.Equal(1, LevelController.sandWatchCount);
 			Assert.Equal("+20", IngamePanel.instance.t_time_plus.Text);
+			// The last one gives no time, and neither does a click with none left.
+			play.Click("m_sandWatch");
+			left = HOGenerator.levelTimer.timeToFire;
+			play.Click("m_sandWatch");
+			Assert.InRange(HOGenerator.levelTimer.timeToFire, left - 0.2f, left);
+			Assert.Equal("0", IngamePanel.instance.m_sandWatch.transform.GetChild(0).GetComponent<TextMesh>().text);
 		}
 	}
 

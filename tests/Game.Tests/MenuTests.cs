@@ -272,13 +272,18 @@ public class MenuTests
 			Assert.Equal("ingame_menu", play.TopName);
 			play.Click("m_btnMap");
 			Assert.Equal("scene_map", play.TopName);
+			play.Wait(1.2f);
+			play.Click("1");
 
+			// Out of the level, the panel's controls are out of reach, in the main menu and on the map.
 			play.Click("m_menuButton");
 			play.Click("m_btnMainMenu");
 			Assert.Equal("Leave the level for the main menu?", play.Text("m_text"));
 			play.Click("m_btnYes");
 			Assert.Equal("main_menu", play.TopName);
-			Assert.False(IngamePanel.instance.m_visible);
+			Assert.Null(MouseResponder.Named("m_returnButton"));
+			play.Click("m_mapButton");
+			Assert.Null(MouseResponder.Named("m_returnButton"));
 		}
 	}
 
