@@ -227,19 +227,21 @@ public class MouseResponder : MonoBehaviourEx
 
 	public static void Press(MouseResponder responder)
 	{
-		TextEdit.MousePressed(responder);
 		s_pressed = responder;
 		if (responder) responder.MouseDown();
 	}
 
-	/// <summary>The button goes up over the responder; a click if it is the one that was pressed.</summary>
+	/// <summary>
+	/// The button goes up over the responder; a click if it is the one that was pressed. Only then does the press
+	/// take a text field's focus, so that a control clicked away from the field (a dialog's Cancel) acts first.
+	/// </summary>
 	public static void Release(MouseResponder responder)
 	{
 		MouseResponder pressed = s_pressed;
 		s_pressed = null;
-		if (!responder) return;
-		responder.MouseUp();
+		if (responder) responder.MouseUp();
 		if (responder == pressed && responder) responder.MouseClick();
+		TextEdit.MousePressed(pressed);
 	}
 
 	/// <summary>Delivers a whole click (enter, down, up, click) to the responder, as the host does by name.</summary>

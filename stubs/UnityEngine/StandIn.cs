@@ -106,10 +106,11 @@ namespace UnityEngine
             set { s_mouseHeld = value; }
         }
 
-        /// <summary>The key goes down in the next frame and up in the one after.</summary>
+        /// <summary>The key goes down in the next frame and up in the one after; Backspace also types '\b', as in Unity.</summary>
         public static void PressKey(KeyCode key)
         {
             s_keys.Add(key);
+            if (key == KeyCode.Backspace) s_typed += '\b';
         }
 
         public static void TypeText(string text)

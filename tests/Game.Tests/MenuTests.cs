@@ -81,6 +81,12 @@ public class MenuTests
 			Assert.Equal("message_dialog", play.TopName);
 			Assert.Equal("A player of that name already exists.", play.Text("m_text"));
 			play.Click("m_btnOk");
+			play.Click("m_btnNew");
+			play.Type("Tomm");
+			play.Key(KeyCode.Backspace);
+			Assert.Equal("Tom", play.Text("m_text"));
+			play.Click("m_btnCancel");
+			Assert.Single(Profiles.GetProfileNames());
 			for (int i = 0; i < 5; i++)
 			{
 				play.Click("m_btnNew");
@@ -92,10 +98,19 @@ public class MenuTests
 			Assert.Equal("There can be no more than six players.", play.Text("m_text"));
 			play.Click("m_btnOk");
 
+			string anna = Path.Combine(play.data, "profiles", "Anna.xml");
 			play.Click("textZone0");
+			play.Click("m_btnDelete");
+			play.Click("m_btnNo");
+			Assert.True(File.Exists(anna));
+			play.Click("m_btnDelete");
+			play.Click("m_btnYes");
+			Assert.False(File.Exists(anna));
+			Assert.Equal(5, Profiles.GetProfileNames().Count());
+			play.Click("textZone1");
 			play.Click("m_btnOk");
 			Assert.Equal("main_menu", play.TopName);
-			Assert.Equal("Anna", Profiles.current.name);
+			Assert.Equal("P1", Profiles.current.name);
 			Assert.True(File.Exists(Path.Combine(play.data, "profiles", "P4.xml")));
 		}
 	}
