@@ -71,7 +71,17 @@ namespace UnityEngine
 
     public sealed class Screen
     {
-        public static bool fullScreen { get; set; }
+        internal static bool s_fullScreen;
+
+        public static bool fullScreen
+        {
+            get { return s_fullScreen; }
+            set
+            {
+                s_fullScreen = value;
+                StandIn.KeepFullScreen();
+            }
+        }
         public static int width { get { return 1920; } }
     }
 

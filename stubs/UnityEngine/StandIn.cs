@@ -53,11 +53,25 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by scripts during frames: logged and kept, and the frame goes on, as in Unity.</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
 
-        /// <summary>Points Application.dataPath and persistentDataPath at folders of this machine.</summary>
+        /// <summary>Points Application.dataPath and persistentDataPath at folders of this machine; reads the full-screen setting kept there.</summary>
         public static void SetPaths(string dataPath, string persistentDataPath)
         {
             Application.dataPath = dataPath;
             Application.persistentDataPath = persistentDataPath;
+            Screen.s_fullScreen = File.Exists(FullScreenFile) && File.ReadAllText(FullScreenFile).Trim() == bool.TrueString;
+        }
+
+        /// <summary>The player keeps its full-screen setting between runs; the stand-in keeps it in the data folder.</summary>
+        static string FullScreenFile
+        {
+            get { return Path.Combine(Application.persistentDataPath, "fullScreen.txt"); }
+        }
+
+        internal static void KeepFullScreen()
+        {
+            if (Application.persistentDataPath == null) return;
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FullScreenFile, Screen.s_fullScreen.ToString());
         }
 
         public static void RegisterScene(SceneEntry entry)
@@ -84,7 +98,7 @@ namespace UnityEngine
             Input.s_mousePosition = Vector3.zero;
             quitRequested = false;
             exceptions.Clear();
-            Screen.fullScreen = false;
+            Screen.s_fullScreen = false;
         }
 
         public static IEnumerable<string> LoadedScenes()
