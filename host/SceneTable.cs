@@ -51,6 +51,8 @@ public static class SceneTable
 		stars.Components["m_astroSphere"] = new[] { typeof(SphereCollider) };
 		stars.Counts["m_indicator"] = 5;
 		stars.Counts["m_starPoses"] = 3;
+		// A drag that starts at 0,0,0 counts as none: the sphere sits at the centre of the screen.
+		stars.Positions["m_astroSphere"] = new Vector3(App.ScreenWidth / 2, App.ScreenHeight / 2, 0);
 
 		Add("scene_endlevel", typeof(Script_scene_endlevel)).Counts["m_players"] = 5;
 	}

@@ -103,6 +103,8 @@ namespace UnityEngine
             {
                 GameObject child = new GameObject(name);
                 child.transform.SetParent(parent.transform, false);
+                Vector3 position;
+                if (entry.Positions.TryGetValue(name, out position)) child.transform.localPosition = position;
                 if (type == typeof(GameObject)) return child;
                 if (type == typeof(Transform)) return child.transform;
                 Component c = child.AddComponent(type);

@@ -33,6 +33,8 @@ namespace UnityEngine
         public Dictionary<string, Type> Types = new Dictionary<string, Type>();
         /// <summary>Further components on the object of a field (by name) that the code asks that object for.</summary>
         public Dictionary<string, Type[]> Components = new Dictionary<string, Type[]>();
+        /// <summary>Local positions of the objects of fields (by name) that the code cannot work with at 0,0,0.</summary>
+        public Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>();
     }
 
     public static class StandIn
