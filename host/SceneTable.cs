@@ -53,6 +53,7 @@ public static class SceneTable
 		stars.Counts["m_starPoses"] = 3;
 		// A drag that starts at 0,0,0 counts as none: the sphere sits at the centre of the screen.
 		stars.Positions["m_astroSphere"] = new Vector3(App.ScreenWidth / 2, App.ScreenHeight / 2, 0);
+		Add("minigame_panel", typeof(MinigamePanel));
 
 		Add("scene_endlevel", typeof(Script_scene_endlevel)).Counts["m_players"] = 5;
 	}

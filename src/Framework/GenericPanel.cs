@@ -15,6 +15,14 @@ public class GenericPanel<T> : MonoBehaviourEx where T : GenericPanel<T>
 		if (s_instance != null) s_instance.gameObject.SetActive(false);
 	}
 
+	/// <summary>Shows the loaded panel; false when none is loaded.</summary>
+	public static bool Show()
+	{
+		if (s_instance == null) return false;
+		s_instance.gameObject.SetActive(true);
+		return true;
+	}
+
 	void Awake()
 	{
 		s_instance = (T)this;

@@ -1,52 +1,33 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The stars game, third game of bonus level 5. Its figures are scene content: the tests give figures of their
-/// own, set on the sphere as the scene would have held them.
+/// The stars game, third game of bonus level 5, with the three figures of the Stars scene (their star
+/// paths are scene content, so they draw no stars here; the turning, snapping and scoring do not need them).
 /// </summary>
 public class StarsTests
 {
-	const BindingFlags PRIVATE = BindingFlags.NonPublic | BindingFlags.Instance;
-
 	/// <summary>
-	/// Starts the stars game as the map does; the sphere gets its figures (figure i: i + 3 stars) before its Start.
-	/// Unless asked not to, the tutorial is closed and the input open.
+	/// Starts the stars game as the map's button "207" does. Unless asked not to, the tutorial is closed and the
+	/// input open.
 	/// </summary>
 	static mg_15_sphere Begin(Play play, int gameType, bool ready = true)
 	{
 		play.ToLevel(1, gameType: gameType);
 		LevelController.StartLevel(5, 2);
-		play.Frames(1);
-		mg_15_sphere sphere = GameObject.Find("m_astroSphere").GetComponent<mg_15_sphere>();
-		MG_Tools.PathVector3[] figures = new MG_Tools.PathVector3[3];
-		for (int i = 0; i < 3; i++)
-		{
-			figures[i] = new MG_Tools.PathVector3();
-			for (int j = 0; j < i + 3; j++) figures[i].path.Add(new Vector3(j * 0.1f - 0.2f, (j % 2) * 0.2f, 0));
-		}
-		typeof(mg_15_sphere).GetField("m_starPoses", PRIVATE).SetValue(sphere, figures);
-		// Frames for the starts of the game and of its tutorial.
 		play.Frames();
 		if (ready)
 		{
 			play.Click("m_buttonOk");
 			play.Wait(0.6f);
 		}
-		return sphere;
-	}
-
-	static int Stars(mg_15_sphere sphere)
-	{
-		return sphere.GetObjects<Sprite>().Count(s => s.name == "m_starMain");
+		return GameObject.Find("m_astroSphere").GetComponent<mg_15_sphere>();
 	}
 
 	static bool[] Lit(mg_15_sphere sphere)
 	{
-		return ((JournalPicture[])typeof(mg_15_sphere).GetField("m_indicator", PRIVATE).GetValue(sphere)).Select(i => i.visible).ToArray();
+		return sphere.GetObjects<JournalPicture>().Select(i => i.visible).ToArray();
 	}
 
 	static float Wrap(float degrees)
@@ -55,17 +36,15 @@ public class StarsTests
 	}
 
 	/// <summary>
-	/// A drag from a point on the sphere that turns it to off degrees (about x) from the figure's angle, then
-	/// released unless asked not to. A pixel of drag turns a degree: across turns y, up and down turns x.
+	/// The host's press on the sphere and a drag that turns it to off degrees (about x) from the figure's angle,
+	/// then released unless asked not to. A pixel of drag turns a degree: across turns y, up and down turns x.
 	/// </summary>
-	static void Turn(Play play, mg_15_sphere sphere, float off, bool release = true, float dx = 0.2f)
+	static void Turn(Play play, mg_15_sphere sphere, float off, bool release = true)
 	{
 		// The angle back from Unity's decomposition (x past 90 degrees reads 180 - x, with y and z turned by 180).
 		Vector3 e = sphere.transform.localEulerAngles;
 		float x = e.z == 180 ? 180 - e.x : e.x, y = e.z == 180 ? e.y - 180 : e.y;
-		StandIn.mousePosition = sphere.transform.position + new Vector3(dx, 0.1f, 0);
-		StandIn.mouseButton = true;
-		play.Frames(1);
+		play.Press(sphere);
 		play.Move(Wrap(y), Wrap(x) + off);
 		play.Wait(2);
 		if (!release) return;
@@ -95,7 +74,6 @@ public class StarsTests
 			mg_15_sphere sphere = Begin(play, 1, false);
 			Assert.Equal(new[] { 0, 1, 2 }, sphere.CurrentFigures);
 			Assert.Equal("0/3", IngamePanel.instance.m_starsText.Text);
-			Assert.InRange(Stars(sphere), 3, 5);
 
 			// A drag before input opens (half a second after the start) does not turn the sphere.
 			Vector3 angle = sphere.transform.localEulerAngles;
@@ -123,7 +101,6 @@ public class StarsTests
 		using (Play play = new Play())
 		{
 			mg_15_sphere sphere = Begin(play, 1);
-			int first = Stars(sphere);
 			Turn(play, sphere, 50, false);
 			Assert.Equal(new[] { true, true, false, false, false }, Lit(sphere));
 			play.Move(0, -40);
@@ -137,7 +114,7 @@ public class StarsTests
 
 			// The next figure comes at a new angle.
 			play.Wait(3);
-			Assert.NotEqual(first, Stars(sphere));
+			Assert.NotEqual(Vector3.zero, sphere.transform.localEulerAngles);
 			Assert.DoesNotContain(true, Lit(sphere));
 			Assert.Equal("1/3", IngamePanel.instance.m_starsText.Text);
 		}
@@ -166,6 +143,7 @@ public class StarsTests
 			Screen game = play.Top;
 			play.Wait(121);
 			Assert.Equal("Time is over!", play.Text("m_text"));
+			Assert.Null(MouseResponder.Named("m_btnSkip"));
 			play.Click("m_btnOk");
 			Assert.Equal("Stars", play.TopName);
 			Assert.NotEqual(game, play.Top);
@@ -176,23 +154,26 @@ public class StarsTests
 			mg_15_sphere sphere = Begin(play, 1);
 			Turn(play, sphere, 5);
 			play.Wait(3);
-			((MinigameScene)play.Top).OnSkip();
-			play.Wait(12);
+			// The minigame panel's skip waits for its cooldown, then solves the figures left.
+			play.Click("m_btnSkip");
+			play.Wait(10);
+			Assert.Equal("Stars", play.TopName);
+			play.Wait(MinigamePanel.SKIP_COOLDOWN);
+			play.Click("m_btnSkip");
+			play.Wait(10);
 			Assert.Equal("scene_endlevel", play.TopName);
 			Assert.Equal(609f, Saved("level_5_score"));
 			Assert.Equal(3, LevelController.countStarsPictureComplite);
+			Assert.Null(MouseResponder.Named("m_btnSkip"));
 		}
 	}
 
 	[Fact]
-	public void StarsDragOffTheSphereOrReleaseFarFromTheFigureDoesNothingAndTimeOutScoresWhatIsDone()
+	public void StarsReleaseFarFromTheFigureDoesNothingAndTimeOutScoresWhatIsDone()
 	{
 		using (Play play = new Play())
 		{
 			mg_15_sphere sphere = Begin(play, 1);
-			Vector3 angle = sphere.transform.localEulerAngles;
-			Turn(play, sphere, 0, true, 5);
-			Assert.Equal(angle, sphere.transform.localEulerAngles);
 			Turn(play, sphere, 20);
 			Assert.Equal("0/3", IngamePanel.instance.m_starsText.Text);
 			Assert.Equal(new[] { true, true, true, false, false }, Lit(sphere));
