@@ -37,6 +37,8 @@ namespace UnityEngine
         public Dictionary<string, string> Parents = new Dictionary<string, string>();
         /// <summary>First texts of labels (TextMesh fields, by name) that the code reads back.</summary>
         public Dictionary<string, string> Texts = new Dictionary<string, string>();
+        /// <summary>Local positions of the objects of fields (by name) that the code cannot work with at 0,0,0.</summary>
+        public Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>();
     }
 
     public static class StandIn
