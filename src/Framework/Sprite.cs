@@ -5,6 +5,7 @@ using UnityEngine;
 /// (the point of the quad that sits at the object's position, from its lower left corner) and a size that
 /// is the frame size of its texture unless set.
 /// </summary>
+[RequireComponent(typeof(MeshFilter))]
 [RequireComponent(typeof(MeshRenderer))]
 [RequireComponent(typeof(MeshCollider))]
 public class Sprite : GameElement
@@ -140,7 +141,10 @@ public class Sprite : GameElement
 	/// <summary>Rebuilds the quad for the current size and hot spot.</summary>
 	public void Resize()
 	{
-		GetComponent<Renderer>().size = size;
+		Vector2 s = size, h = m_hotSpot;
+		Mesh mesh = GetComponent<MeshFilter>().mesh;
+		mesh.vertices = new[] { new Vector3(-h.x, -h.y), new Vector3(s.x - h.x, -h.y), new Vector3(-h.x, s.y - h.y), new Vector3(s.x - h.x, s.y - h.y) };
+		mesh.triangles = new[] { 0, 2, 1, 2, 3, 1 };
 	}
 
 	/// <summary>Plays the sheet from the first frame; onFinish is cleared and runs when a StartToEnd play ends.</summary>

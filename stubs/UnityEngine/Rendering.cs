@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: renderers, colliders, text meshes, animations, materials and textures.
+// Stand-in for the Unity engine: meshes, renderers, colliders, text meshes, animations, materials and textures.
 // Nothing is drawn; the components keep the state the game sets and reads.
 using System;
 using System.Collections.Generic;
@@ -126,6 +126,56 @@ namespace UnityEngine
         public string text { get { return m_text; } }
     }
 
+    /// <summary>Keeps its vertices; as in Unity, assigning the triangles recalculates the bounds from them.</summary>
+    public sealed class Mesh : Object
+    {
+        internal Bounds m_bounds;
+        int[] m_triangles = new int[0];
+
+        public Mesh() { vertices = new Vector3[0]; }
+
+        public Vector3[] vertices { get; set; }
+
+        public int[] triangles
+        {
+            get { return m_triangles; }
+            set
+            {
+                m_triangles = value;
+                Vector3 min = vertices.Length > 0 ? vertices[0] : Vector3.zero, max = min;
+                foreach (Vector3 v in vertices)
+                {
+                    min = new Vector3(Math.Min(min.x, v.x), Math.Min(min.y, v.y), Math.Min(min.z, v.z));
+                    max = new Vector3(Math.Max(max.x, v.x), Math.Max(max.y, v.y), Math.Max(max.z, v.z));
+                }
+                m_bounds = new Bounds((min + max) * 0.5f, max - min);
+            }
+        }
+    }
+
+    public sealed class MeshFilter : Component
+    {
+        internal Mesh m_sharedMesh;
+        bool m_instanced;
+
+        /// <summary>As in Unity, the first read gives this filter its own copy of the shared mesh (or a new mesh).</summary>
+        public Mesh mesh
+        {
+            get
+            {
+                if (m_sharedMesh == null) m_sharedMesh = new Mesh();
+                else if (!m_instanced) m_sharedMesh = new Mesh { vertices = m_sharedMesh.vertices, triangles = m_sharedMesh.triangles };
+                m_instanced = true;
+                return m_sharedMesh;
+            }
+        }
+
+        internal override void CopyFrom(Component source)
+        {
+            m_sharedMesh = ((MeshFilter)source).m_sharedMesh;
+        }
+    }
+
     public class Renderer : Component
     {
         Material m_sharedMaterial;
@@ -154,25 +204,23 @@ namespace UnityEngine
             set { sharedMaterial = value; }
         }
 
-        /// <summary>The world box that the object's size spans; set by whoever gives the mesh its size.</summary>
+        /// <summary>The world box of the mesh of the object's MeshFilter (rotation left out); without one, an empty box.</summary>
         public Bounds bounds
         {
             get
             {
-                Vector3 scale = transform.lossyScale;
-                return new Bounds(transform.position, new Vector3(Math.Abs(size.x * scale.x), Math.Abs(size.y * scale.y), 0));
+                MeshFilter filter = GetComponent<MeshFilter>();
+                Bounds local = filter != null && filter.m_sharedMesh != null ? filter.m_sharedMesh.m_bounds : new Bounds();
+                Vector3 scale = transform.lossyScale, size = Vector3.Scale(local.size, scale);
+                return new Bounds(transform.position + Vector3.Scale(local.center, scale), new Vector3(Math.Abs(size.x), Math.Abs(size.y), Math.Abs(size.z)));
             }
         }
-
-        /// <summary>Mesh size in local units (the stand-in's substitute for a mesh).</summary>
-        public Vector2 size { get; set; }
 
         internal override void CopyFrom(Component source)
         {
             Renderer r = (Renderer)source;
             enabled = r.enabled;
             m_sharedMaterial = r.m_sharedMaterial;
-            size = r.size;
         }
     }
 
