@@ -19,7 +19,27 @@ public static class MemoryGenerator
 		/// <summary>Name of the picture; the two cards of a pair share it.</summary>
 		public string pairID;
 		public Sprite backImage;
-		public Sprite faceImage;
+		private readonly Sprite m_faceImage;
+
+		public Cell(Sprite faceImage)
+		{
+			m_faceImage = faceImage;
+		}
+
+		/// <summary>Shows the picture or the back.</summary>
+		public void Turn(bool faceUp)
+		{
+			if (faceUp)
+			{
+				m_faceImage.Show();
+				backImage.Hide();
+			}
+			else
+			{
+				m_faceImage.Hide();
+				backImage.Show();
+			}
+		}
 	}
 
 	public class Statistics
@@ -27,14 +47,14 @@ public static class MemoryGenerator
 		public int hintsUsed;
 	}
 
-	public const int COLUMNS = 6;
-	public const float CARD_SPACING = 170f;
-	public const float LAYER_OFFSET = 20f;
-	public const float LAYER_Z = -300f;
-	public const float TURN_BACK_TIME = 0.7f;
-	public const int POINTS_FOR_PAIR = 5;
-	public const int NO_HINT_BONUS = 500;
-	public const int POINTS_PER_SECOND_LEFT = 50;
+	private const int COLUMNS = 6;
+	private const float CARD_SPACING = 170f;
+	private const float LAYER_OFFSET = 20f;
+	private const float LAYER_Z = -300f;
+	private const float TURN_BACK_TIME = 0.7f;
+	private const int POINTS_FOR_PAIR = 5;
+	private const int NO_HINT_BONUS = 500;
+	private const int POINTS_PER_SECOND_LEFT = 50;
 
 	public static List<Cell> gameCells = new List<Cell>();
 	public static Timer levelTimer = null;
@@ -109,18 +129,18 @@ public static class MemoryGenerator
 			UI.middle.y - (index / columns - (rows - 1) / 2f) * CARD_SPACING + layer * LAYER_OFFSET,
 			LAYER_Z - layer * 10f);
 
-		Cell cell = new Cell { layer = layer, pairID = face.name };
-		cell.faceImage = Sprite.Create("memory_face_" + face.name, Shader.Find("vexillum/Sprites/Normal"), face);
+		Sprite faceImage = Sprite.Create("memory_face_" + face.name, Shader.Find("vexillum/Sprites/Normal"), face);
+		Cell cell = new Cell(faceImage) { layer = layer, pairID = face.name };
 		cell.backImage = Sprite.Create("memory_" + layer + "_" + index, Shader.Find("vexillum/Sprites/Normal"), back);
-		foreach (Sprite sprite in new[] { cell.faceImage, cell.backImage })
+		foreach (Sprite sprite in new[] { faceImage, cell.backImage })
 		{
 			sprite.transform.parent = Scene.CurrentScene.transform;
 			sprite.HotSpotToCenter();
 			sprite.transform.localPosition = position;
 		}
-		cell.faceImage.transform.localPosition = position + new Vector3(0, 0, 1);
-		cell.faceImage.ignoreMouse = true;
-		cell.faceImage.Hide();
+		faceImage.transform.localPosition = position + new Vector3(0, 0, 1);
+		faceImage.ignoreMouse = true;
+		faceImage.Hide();
 		cell.backImage.onMouseClick += (responder) => Open(cell);
 		return cell;
 	}
@@ -130,7 +150,7 @@ public static class MemoryGenerator
 		if (s_turningBack || cell.isOpened || s_won) return;
 		AudioSystem.PlaySound("common/open_note");
 		cell.isOpened = true;
-		Turn(cell, true);
+		cell.Turn(true);
 		if (s_firstOpen == null)
 		{
 			s_firstOpen = cell;
@@ -158,24 +178,10 @@ public static class MemoryGenerator
 		{
 			first.isOpened = false;
 			cell.isOpened = false;
-			Turn(first, false);
-			Turn(cell, false);
+			first.Turn(false);
+			cell.Turn(false);
 			s_turningBack = false;
 		});
-	}
-
-	private static void Turn(Cell cell, bool faceUp)
-	{
-		if (faceUp)
-		{
-			cell.faceImage.Show();
-			cell.backImage.Hide();
-		}
-		else
-		{
-			cell.faceImage.Hide();
-			cell.backImage.Show();
-		}
 	}
 
 	/// <summary>Refreshes the time left text.</summary>

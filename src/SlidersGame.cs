@@ -11,12 +11,12 @@ namespace PuzzleSystem
 	/// </summary>
 	public static class SlidersGame
 	{
-		public const float CENTER_X = 960f;
-		public const float CENTER_Y = 555f;
-		public const float PIECE_Z = -10f;
-		public const float SLIDE_TIME = 0.15f;
+		private const float CENTER_X = 960f;
+		private const float CENTER_Y = 555f;
+		private const float PIECE_Z = -10f;
+		private const float SLIDE_TIME = 0.15f;
 		/// <summary>Random slides per cell when shuffling.</summary>
-		public const int SHUFFLE_MOVES = 40;
+		private const int SHUFFLE_MOVES = 40;
 
 		private static int s_side;
 		/// <summary>Which piece sits in each cell (row by row from the top left); -1 is the empty cell.</summary>

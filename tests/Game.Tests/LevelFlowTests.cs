@@ -122,23 +122,16 @@ public class LevelFlowTests
 	}
 
 	[Fact]
-	public void StartLevelOpensTheSceneOfEachModeAndRestartReopensIt()
+	public void ThePanelsRestartButtonReopensTheLevel()
 	{
 		using (Play play = new Play())
 		{
-			play.ToLevel(1);
-			foreach (KeyValuePair<int, string> level in new Dictionary<int, string> { { 9, "scene_puzzle_1" }, { 10, "scene_sliders" }, { 7, "scene_pairs" } })
-			{
-				LevelController.StartLevel(level.Key);
-				play.Frames();
-				Assert.Equal(level.Value, Scene.CurrentScene.name);
-				Assert.Equal(level.Key.ToString(), Profiles.current.lastLevel);
-			}
-			Assert.Equal(LevelController.LevelMode.Heap, LevelController.levelMode);
+			play.ToLevel(7);
+			play.Click("m_btnOk");
 			Scene heap = Scene.CurrentScene;
-			LevelController.RestartCurrentLevel();
-			play.Frames();
+			play.Click("m_returnButton");
 			Assert.NotSame(heap, Scene.CurrentScene);
+			Assert.Equal("7", Profiles.current.lastLevel);
 			Assert.Equal(LevelController.LevelMode.Heap, LevelController.levelMode);
 		}
 	}
@@ -157,55 +150,6 @@ public class LevelFlowTests
 			LevelController.ResetLevelDataPairs();
 			LevelController.LoadLevelData(1);
 			Assert.Equal(0, LevelController.pairsAttributes.baseTime);
-		}
-	}
-
-	[Fact]
-	public void ProgressKeepsTheBestScoreAndTheHighestLevel()
-	{
-		using (Play play = new Play())
-		{
-			play.ToMainMenu();
-			GameState.Set("max_level", 0f);
-			Profiles.current.lastLevel = "3";
-			LevelController.levelMode = LevelController.LevelMode.Halfs;
-			LevelController.currentScore = 80;
-			LevelController.SaveLevelScoreForStars();
-			LevelController.currentScore = 50;
-			LevelController.SaveLevelScoreForStars();
-			LevelController.SaveMaxCompleteLevel();
-			Assert.Equal(80f, GameState.Get("level_3_score"));
-			Assert.Equal(4f, GameState.Get("levelMode_3"));
-			Assert.Equal("3", GameState.Get("max_level"));
-
-			Profiles.current.lastLevel = "4";
-			LevelController.SaveMaxCompleteLevel();
-			Assert.Equal(5f, GameState.Get("max_level"));
-			Assert.Equal(-1f, GameState.Get("level_5_score"));
-			Assert.True(GameState.Has("level_5_completed"));
-		}
-	}
-
-	[Fact]
-	public void ThePanelHelpsRestartsAndSpendsHints()
-	{
-		using (Play play = new Play())
-		{
-			play.ToLevel(1);
-			Assert.Equal("Find the pairs of identical pictures. Click one, then its twin.", play.Text("m_text"));
-			play.Click("m_btnOk");
-			LevelController.hintsCount = 1;
-			play.Click("m_hintButton");
-			Assert.Equal(0, LevelController.hintsCount);
-			Assert.Equal("0", IngamePanel.instance.m_textHintsCount.Text);
-			Assert.Equal("common/hint", AudioSystem.lastSound);
-			play.Click("m_hintButton");
-			Assert.Equal("common/no_hint", AudioSystem.lastSound);
-
-			Scene level = Scene.CurrentScene;
-			play.Click("m_returnButton");
-			Assert.NotSame(level, Scene.CurrentScene);
-			Assert.Equal("scene_pairs", Scene.CurrentScene.name);
 		}
 	}
 

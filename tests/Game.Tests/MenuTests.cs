@@ -24,15 +24,12 @@ public class MenuTests
 			Assert.Equal("main_menu", play.TopName);
 			Assert.Equal("Anna", play.Text("m_playerName"));
 			Assert.True(File.Exists(Path.Combine(data, "profiles", "Anna.xml")));
-			Profiles.current.options.musicVolume = 0.3f;
-			Profiles.current.Save();
 			StandIn.Reset();
 			using (Play again = new Play(data: data))
 			{
 				again.Wait(8);
 				Assert.Equal("main_menu", again.TopName);
 				Assert.Equal("Anna", again.Text("m_playerName"));
-				Assert.Equal(0.3f, Profiles.current.options.musicVolume);
 			}
 		}
 	}

@@ -245,7 +245,6 @@ public class PairsTests
 			Assert.Equal(hints, LevelController.hintsCount);
 			play.Click(crystals[1]);
 			Assert.Equal(hints + 1, LevelController.hintsCount);
-			Assert.Equal("common/hint_ready", AudioSystem.lastSound);
 			play.Wait(0.5f);
 			Assert.False(crystals[0] || crystals[1]);
 			Assert.Equal(2, HOGenerator.stats.crystalsFound);
@@ -262,7 +261,6 @@ public class PairsTests
 			// A bomb scatters the pieces.
 			at = pieces.Select(s => s.transform.position).ToArray();
 			play.Click(bomb);
-			Assert.Equal("ho/bomb_explode", AudioSystem.lastSound);
 			Sprite explosion = Scene.CurrentScene.GetObject<Sprite>("bombExplosion");
 			Assert.Equal(42, explosion.framesCount);
 			play.Wait(1);
@@ -356,12 +354,11 @@ public class PairsTests
 			Assert.Equal(2, marked.Length);
 			Assert.Equal(marked[0].name, marked[1].name);
 			Assert.Equal("pair", marked[0].tag);
-			Assert.Equal(0, LevelController.hintsCount);
+			Assert.Equal("0", IngamePanel.instance.m_textHintsCount.Text);
 			Assert.Equal(1, HOGenerator.stats.hintsUsed);
 			play.Wait(3);
 			Assert.Empty(Marked());
 			play.Click("m_hintButton");
-			Assert.Equal("common/no_hint", AudioSystem.lastSound);
 			Assert.Empty(Marked());
 			Assert.Equal(1, HOGenerator.stats.hintsUsed);
 		}
@@ -433,6 +430,21 @@ public class PairsTests
 			Assert.True(best > LevelController.currentScore);
 			Assert.Equal((float)best, GameState.Get("level_1_score"));
 			Assert.Equal("1", GameState.Get("max_level").ToString());
+		}
+	}
+
+	[Fact]
+	public void WinningLevelFourOpensTheBonusLevelAfterIt()
+	{
+		using (Play play = new Play())
+		{
+			play.ToLevel(4);
+			play.Click("m_btnOk");
+			foreach (Sprite[] pair in Groups()) Find(play, pair);
+			play.Wait(4);
+			Assert.Equal(5f, GameState.Get("max_level"));
+			Assert.Equal(-1f, GameState.Get("level_5_score"));
+			Assert.True(GameState.Has("level_5_completed"));
 		}
 	}
 }

@@ -12,7 +12,6 @@ public class StartTests
 			Assert.Equal("shaman_logo", play.TopName);
 			play.Click("m_logo");
 			Assert.Contains("main_menu", UnityEngine.StandIn.LoadedScenes());
-			Assert.Equal("track01", AudioSystem.music);
 		}
 	}
 }

@@ -27,10 +27,5 @@ namespace Actions
 		{
 			m_target.transform.position = m_from + m_delta * t;
 		}
-
-		public override SingleAction Reverse()
-		{
-			return new MoveBy(m_duration, -m_delta);
-		}
 	}
 }

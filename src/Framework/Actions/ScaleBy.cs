@@ -28,7 +28,7 @@ namespace Actions
 			m_target.transform.localScale = m_from * (1f + (m_factor - 1f) * t);
 		}
 
-		public override SingleAction Reverse()
+		public SingleAction Reverse()
 		{
 			return new ScaleBy(m_duration, 1f / m_factor);
 		}

@@ -1,5 +1,3 @@
-using System.Linq;
-
 namespace Actions
 {
 	/// <summary>Runs its actions one after another.</summary>
@@ -33,11 +31,6 @@ namespace Actions
 				m_index++;
 			}
 			return true;
-		}
-
-		public override SingleAction Reverse()
-		{
-			return new Sequence(m_actions.Reverse().Select(a => a.Reverse()).ToArray());
 		}
 	}
 }
