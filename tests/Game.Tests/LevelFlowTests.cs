@@ -211,6 +211,7 @@ public class LevelFlowTests
 			play.Click("m_btnOk");
 			Assert.True(GameState.Has("GAME_COMPLETE"));
 			Assert.Equal("demo_screen", play.TopName);
+			Assert.False(IngamePanel.instance.m_visible);
 		}
 	}
 }

@@ -299,14 +299,14 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void TheDemoEndScreenHidesThePanelAndLeadsToTheMenu()
+	public void TheMapOfAFinishedDemoIsTheDemoEndScreenThatLeadsToTheMenu()
 	{
 		using (Play play = new Play())
 		{
-			play.ToLevel(1);
-			App.LoadLevel("demo_screen");
-			play.Frames();
-			Assert.False(IngamePanel.instance.m_visible);
+			play.ToMainMenu();
+			GameState.Set("GAME_COMPLETE");
+			play.Click("m_mapButton");
+			Assert.Equal("demo_screen", play.TopName);
 			play.Click("m_btnMainMenu");
 			Assert.Equal("main_menu", play.TopName);
 		}

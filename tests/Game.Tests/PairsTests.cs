@@ -185,8 +185,8 @@ public class PairsTests
 			Sprite[] onPile = pairs.First(g => g[0].transform.position.x == UI.middle.x);
 			Drag(play, onPile[0], 2000, 100);
 			Assert.Equal(new Vector2(App.ScreenWidth - HOGenerator.OFFSET_RIGHT, UI.middle.y + 100), (Vector2)onPile[0].transform.position);
-			Drag(play, onPile[0], 10, 0);
-			Drag(play, onPile[1], 0, 0);
+			Drag(play, onPile[0], 0, 0);
+			Drag(play, onPile[1], 10, 0);
 			play.Wait(1);
 			Assert.Equal("2", PairsLeft);
 			Assert.Equal(4, Count());
@@ -249,23 +249,24 @@ public class PairsTests
 			Assert.False(crystals[0] || crystals[1]);
 			Assert.Equal(2, HOGenerator.stats.crystalsFound);
 
-			// Leaves lie over the pieces; one dragged down a row snaps to the free slot there.
+			// Leaves lie over the pieces; one dropped near the free slot a row down snaps to it.
 			Assert.All(leaves, l => Assert.True(l.transform.position.z < pieces.Min(p => p.transform.position.z)));
 			Vector3 leafAt = leaves[0].transform.position;
 			float dy = leafAt.y > 500 ? -290 : 290;
-			Drag(play, leaves[0], 0, dy);
+			Drag(play, leaves[0], 40, dy);
 			play.Wait(0.2f);
 			Assert.Equal(leafAt.y + dy, leaves[0].transform.position.y, 10f);
 			Assert.Equal(leafAt.x, leaves[0].transform.position.x);
 
-			// A bomb scatters the pieces.
+			// A bomb draws the pieces to it and scatters them.
 			at = pieces.Select(s => s.transform.position).ToArray();
+			Vector2 blast = bomb.transform.position;
 			play.Click(bomb);
 			Sprite explosion = Scene.CurrentScene.GetObject<Sprite>("bombExplosion");
 			Assert.Equal(42, explosion.framesCount);
 			play.Wait(1);
 			Assert.False(bomb);
-			Assert.All(pieces.Select((s, i) => s.transform.position != at[i]), Assert.True);
+			Assert.All(pieces.Select((s, i) => s.transform.position != at[i] && (Vector2)s.transform.position != blast), Assert.True);
 			play.Wait(1);
 			Assert.False(explosion);
 		}
