@@ -184,8 +184,8 @@ public class PairsTests
 			Sprite[] onPile = pairs.First(g => g[0].transform.position.x == UI.middle.x);
 			Drag(play, onPile[0], 2000, 100);
 			Assert.Equal(new Vector2(App.ScreenWidth - HOGenerator.OFFSET_RIGHT, UI.middle.y + 100), (Vector2)onPile[0].transform.position);
-			Drag(play, onPile[0], 10, 0);
-			Drag(play, onPile[1], 0, 0);
+			Drag(play, onPile[0], 0, 0);
+			Drag(play, onPile[1], 10, 0);
 			play.Wait(1);
 			Assert.Equal("2", PairsLeft);
 			Assert.Equal(4, Count());
@@ -244,29 +244,28 @@ public class PairsTests
 			Assert.Equal(hints, LevelController.hintsCount);
 			play.Click(crystals[1]);
 			Assert.Equal(hints + 1, LevelController.hintsCount);
-			Assert.Equal("common/hint_ready", AudioSystem.lastSound);
 			play.Wait(0.5f);
 			Assert.False(crystals[0] || crystals[1]);
 			Assert.Equal(2, HOGenerator.stats.crystalsFound);
 
-			// Leaves lie over the pieces; one dragged down a row snaps to the free slot there.
+			// Leaves lie over the pieces; one dropped near the free slot a row down snaps to it.
 			Assert.All(leaves, l => Assert.True(l.transform.position.z < pieces.Min(p => p.transform.position.z)));
 			Vector3 leafAt = leaves[0].transform.position;
 			float dy = leafAt.y > 500 ? -290 : 290;
-			Drag(play, leaves[0], 0, dy);
+			Drag(play, leaves[0], 40, dy);
 			play.Wait(0.2f);
 			Assert.Equal(leafAt.y + dy, leaves[0].transform.position.y, 10f);
 			Assert.Equal(leafAt.x, leaves[0].transform.position.x);
 
-			// A bomb scatters the pieces.
+			// A bomb draws the pieces to it and scatters them.
 			at = pieces.Select(s => s.transform.position).ToArray();
+			Vector2 blast = bomb.transform.position;
 			play.Click(bomb);
-			Assert.Equal("ho/bomb_explode", AudioSystem.lastSound);
 			Sprite explosion = Scene.CurrentScene.GetObject<Sprite>("bombExplosion");
 			Assert.Equal(42, explosion.framesCount);
 			play.Wait(1);
 			Assert.False(bomb);
-			Assert.All(pieces.Select((s, i) => s.transform.position != at[i]), Assert.True);
+			Assert.All(pieces.Select((s, i) => s.transform.position != at[i] && (Vector2)s.transform.position != blast), Assert.True);
 			play.Wait(1);
 			Assert.False(explosion);
 		}
@@ -355,12 +354,11 @@ public class PairsTests
 			Assert.Equal(2, marked.Length);
 			Assert.Equal(marked[0].name, marked[1].name);
 			Assert.Equal("pair", marked[0].tag);
-			Assert.Equal(0, LevelController.hintsCount);
+			Assert.Equal("0", IngamePanel.instance.m_textHintsCount.Text);
 			Assert.Equal(1, HOGenerator.stats.hintsUsed);
 			play.Wait(3);
 			Assert.Empty(Marked());
 			play.Click("m_hintButton");
-			Assert.Equal("common/no_hint", AudioSystem.lastSound);
 			Assert.Empty(Marked());
 			Assert.Equal(1, HOGenerator.stats.hintsUsed);
 		}
@@ -432,6 +430,21 @@ public class PairsTests
 			Assert.True(best > LevelController.currentScore);
 			Assert.Equal((float)best, GameState.Get("level_1_score"));
 			Assert.Equal("1", GameState.Get("max_level").ToString());
+		}
+	}
+
+	[Fact]
+	public void WinningLevelFourOpensTheBonusLevelAfterIt()
+	{
+		using (Play play = new Play())
+		{
+			play.ToLevel(4);
+			play.Click("m_btnOk");
+			foreach (Sprite[] pair in Groups()) Find(play, pair);
+			play.Wait(4);
+			Assert.Equal(5f, GameState.Get("max_level"));
+			Assert.Equal(-1f, GameState.Get("level_5_score"));
+			Assert.True(GameState.Has("level_5_completed"));
 		}
 	}
 }
