@@ -60,6 +60,35 @@ public class LevelFlowTests
 	}
 
 	[Fact]
+	public void TheDoorOpensWhenTheZonesLevelsHoldTheirStarsAndLeadsToTheNextZone()
+	{
+		using (Play play = new Play())
+		{
+			play.ToMainMenu();
+			Profiles.current.lastLevel = "9";
+			GameState.Set("max_level", 9f);
+			foreach (int level in new[] { 1, 2, 3, 4, 6, 7, 8 }) GameState.Set("level_" + level + "_score", 100f);
+			// Passing level 4 scores the bonus level -1 (no stars): its three games count instead.
+			GameState.Set("level_5_score", -1f);
+			// One level short of its stars, the door stays shut.
+			play.Click("m_mapButton");
+			play.Wait(1.2f);
+			Assert.Null(play.Control("s_btnDoor").onMouseClick);
+			Assert.Equal("1", play.Text("zoneProgresNum"));
+
+			GameState.Set("level_9_score", 100f);
+			GameState.Set("max_level", 10f);
+			play.Click("arrowNext");
+			play.Click("arrowPrev");
+			play.Wait(0.2f);
+			play.Click("s_btnDoor");
+			play.Wait(1.2f);
+			Assert.NotNull(GameObject.Find("zone_2"));
+			Assert.NotNull(MouseResponder.Named("11"));
+		}
+	}
+
+	[Fact]
 	public void AMapButtonStartsItsLevelAndShowsTheStarsOfItsScore()
 	{
 		using (Play play = new Play())
