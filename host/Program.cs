@@ -121,7 +121,7 @@ public static class Program
 		System.Console.WriteLine("controls: " + string.Join(", ", MouseResponder.Controls().Where(r => r is Button || r.onMouseClick != null || r.onMouseDown != null || r.onMouseEnter != null).Select(r => r.name).Distinct()));
 		Texts("texts", App.screenStack.Top());
 		if (IngamePanel.instance != null && IngamePanel.instance.m_visible) Texts("panel", IngamePanel.instance);
-		if (MinigamePanel.visible) Texts("minigame panel", StandIn.LoadedScenes().Select(s => GameObject.Find(s).GetComponent<MinigamePanel>()).FirstOrDefault(p => p != null));
+		if (MinigamePanel.visible) Texts("minigame panel", GameObject.Find("minigame_panel").GetComponent<MinigamePanel>());
 	}
 
 	/// <summary>The visible texts below the object, a line headed by what they belong to.</summary>

@@ -121,8 +121,7 @@ public class LevelFlowTests
 			play.Wait(1.2f);
 			play.Click("5");
 			play.Wait(0.5f);
-			JournalPicture memory = (JournalPicture)play.Control("205");
-			play.Click(memory);
+			play.Click("205");
 			Assert.Equal("scene_memory", Scene.CurrentScene.name);
 			Assert.Equal("5", Profiles.current.lastLevel);
 			Assert.Equal(0, LevelController.memoryAttributes.bonusLevelIndex);
