@@ -118,7 +118,11 @@ public static class Program
 	{
 		System.Console.WriteLine("scenes: " + string.Join(", ", StandIn.LoadedScenes()));
 		System.Console.WriteLine("stack: " + string.Join(", ", App.screenStack.Screens().Select(s => s.name)));
-		System.Console.WriteLine("controls: " + string.Join(", ", MouseResponder.Controls().Where(r => r is Button || r.onMouseClick != null || r.onMouseDown != null || r.onMouseEnter != null).Select(r => r.name).Distinct()));
+		// One a name: the frontmost, which a click by that name reaches.
+		var controls = MouseResponder.Controls().Where(r => r is Button || r.onMouseClick != null || r.onMouseDown != null || r.onMouseEnter != null)
+			.GroupBy(r => r.name).Select(g => g.OrderBy(r => r.transform.position.z).First()).ToList();
+		System.Console.WriteLine("controls: " + string.Join(", ", controls.Select(r => r.name)));
+		System.Console.WriteLine("positions: " + string.Join(", ", controls.Select(r => Mathf.RoundToInt(r.transform.position.x) + " " + Mathf.RoundToInt(r.transform.position.y))));
 		Texts("texts", App.screenStack.Top());
 		if (IngamePanel.instance != null && IngamePanel.instance.m_visible) Texts("panel", IngamePanel.instance);
 		if (MinigamePanel.visible) Texts("minigame panel", GameObject.Find("minigame_panel").GetComponent<MinigamePanel>());

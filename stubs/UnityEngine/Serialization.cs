@@ -118,6 +118,8 @@ namespace UnityEngine
             if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(0, 0);
             if (type == typeof(Material)) return new Material(Shader.Find("Standard"));
             if (type == typeof(Shader)) return Shader.Find("Standard");
+            Vector3 vector;
+            if (type == typeof(Vector3) && entry.Positions.TryGetValue(name, out vector)) return vector;
             if (type == typeof(TextAsset)) return new TextAsset(string.Empty);
             // Anything else: a blank asset, or an entry of a plain serialized class.
             return Activator.CreateInstance(type, true);

@@ -37,7 +37,8 @@ namespace UnityEngine
         public Dictionary<string, string> Parents = new Dictionary<string, string>();
         /// <summary>First texts of labels (TextMesh fields, by name) that the code reads back.</summary>
         public Dictionary<string, string> Texts = new Dictionary<string, string>();
-        /// <summary>Local positions of the objects of fields (by name) that the code cannot work with at 0,0,0.</summary>
+        /// <summary>Local positions of the objects of fields (by name) that the code cannot work with at 0,0,0, and the
+        /// values of a serialized list's vectors (by field name and index, "field_0").</summary>
         public Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>();
     }
 
@@ -397,7 +398,8 @@ namespace UnityEngine
         /// <summary>
         /// A prefab placeholder: a blank object named after the file, carrying the components it lists, one a
         /// line. A line "child NAME ..." adds a child object instead, with the components, "tag=TAG",
-        /// "position=X,Y" and the entry counts of serialized lists ("FIELD=COUNT") that follow its name.
+        /// "position=X,Y" and the entry counts of serialized lists ("FIELD=COUNT") or the values of a list of vectors
+        /// ("FIELD=X,Y,Z;X,Y,Z") that follow its name.
         /// </summary>
         internal static GameObject BuildPrefab(string name, string[] lines)
         {
@@ -422,10 +424,13 @@ namespace UnityEngine
                         string[] pair = word.Split('=');
                         if (pair.Length == 1) components.Add(child.AddComponent(PrefabType(name, word)));
                         else if (pair[0] == "tag") child.tag = pair[1];
-                        else if (pair[0] == "position")
+                        else if (pair[0] == "position") child.transform.localPosition = ParseVector(pair[1]);
+                        else if (pair[1].Contains(','))
                         {
-                            float[] xy = pair[1].Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-                            child.transform.localPosition = new Vector3(xy[0], xy[1], 0);
+                            // A list of vectors by its values, x,y,z;x,y,z;…
+                            string[] vectors = pair[1].Split(';');
+                            entry.Counts[pair[0]] = vectors.Length;
+                            for (int i = 0; i < vectors.Length; i++) entry.Positions[pair[0] + "_" + i] = ParseVector(vectors[i]);
                         }
                         else entry.Counts[pair[0]] = int.Parse(pair[1]);
                     }
@@ -437,6 +442,13 @@ namespace UnityEngine
             {
                 s_buildingAsset--;
             }
+        }
+
+        /// <summary>"x,y" or "x,y,z".</summary>
+        static Vector3 ParseVector(string text)
+        {
+            float[] v = text.Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
         }
 
         static System.Type PrefabType(string prefab, string typeName)
