@@ -123,6 +123,9 @@ public static class Program
 			.GroupBy(r => r.name).Select(g => g.OrderBy(r => r.transform.position.z).First()).ToList();
 		System.Console.WriteLine("controls: " + string.Join(", ", controls.Select(r => r.name)));
 		System.Console.WriteLine("positions: " + string.Join(", ", controls.Select(r => Mathf.RoundToInt(r.transform.position.x) + " " + Mathf.RoundToInt(r.transform.position.y))));
+		// The music first: it is the first source of the audio system's object.
+		var playing = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).OrderBy(a => a.name != AudioSystem.OBJECT_NAME);
+		System.Console.WriteLine("audio: " + string.Join(", ", playing.Select(a => a.clip.name + " " + a.volume.ToString("0.##", CultureInfo.InvariantCulture))));
 		Texts("texts", App.screenStack.Top());
 		if (IngamePanel.instance != null && IngamePanel.instance.m_visible) Texts("panel", IngamePanel.instance);
 		if (MinigamePanel.visible) Texts("minigame panel", GameObject.Find("minigame_panel").GetComponent<MinigamePanel>());

@@ -23,6 +23,7 @@ namespace UnityEngine
         internal bool m_activeSelf = true;
         /// <summary>Prefab templates and loaded resources: outside every scene, never updated or found.</summary>
         internal bool m_isAsset;
+        internal bool m_dontDestroyOnLoad;
         string m_tag = "Untagged";
 
         public GameObject() : this("New Game Object")

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Object with Unity's "fake null", Destroy and Instantiate.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -52,6 +53,19 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj)
         {
             if (Alive(obj)) StandIn.DestroyNow(obj);
+        }
+
+        /// <summary>The object (or a component's object) stays when a scene loads in place of the others.</summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? ((Component)target).gameObject;
+            go.m_dontDestroyOnLoad = true;
+        }
+
+        /// <summary>The components of that type on the active objects of the loaded scenes.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Component
+        {
+            return StandIn.Objects().Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<T>()).ToArray();
         }
 
         /// <summary>Deep copy of a GameObject (or of a component's GameObject, returning the copied component).</summary>

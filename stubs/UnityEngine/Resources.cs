@@ -82,6 +82,10 @@ namespace UnityEngine
                 case ".prefab":
                     asset = StandIn.BuildPrefab(name, File.ReadAllLines(file));
                     break;
+                case ".wav":
+                    asset = AudioClip.FromWav(File.ReadAllBytes(file));
+                    if (asset == null) return null;
+                    break;
                 default:
                     return null;
             }

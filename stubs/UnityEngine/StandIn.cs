@@ -365,7 +365,7 @@ namespace UnityEngine
             {
                 foreach (GameObject go in s_objects.ToArray())
                 {
-                    if (go.transform.m_parent == null) DestroyNow(go);
+                    if (go.transform.m_parent == null && !go.m_dontDestroyOnLoad) DestroyNow(go);
                 }
             }
             s_suspendAwake++;

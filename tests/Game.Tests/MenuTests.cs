@@ -150,7 +150,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void OptionsApplyAtOnceAndCancelRestoresThem()
+	public void OptionsApplyAtOnceToThePlayingMusicAndCancelRestoresThem()
 	{
 		using (Play play = new Play())
 		{
@@ -160,7 +160,9 @@ public class MenuTests
 			LinearSlider music = play.Top.GetComponentsInChildren<LinearSlider>().First(s => s.name == "m_sliderMusicVolume");
 			play.Click(music.rightButton);
 			Assert.Equal(0.6f, Profiles.current.options.musicVolume, 4);
-			Assert.Equal(0.6f, AudioSystem.MusicVolume, 4);
+			AudioSource track = GameObject.Find(AudioSystem.OBJECT_NAME).GetComponent<AudioSource>();
+			Assert.Equal("track01", track.clip.name);
+			Assert.Equal(0.6f, track.volume, 4);
 			play.Press(music.slider);
 			play.Move(100, 0);
 			play.Release();
@@ -173,7 +175,8 @@ public class MenuTests
 			play.Key(KeyCode.Escape);
 			Assert.Equal("main_menu", play.TopName);
 			Assert.Equal(0.5f, Profiles.current.options.musicVolume);
-			Assert.Equal(0.5f, AudioSystem.MusicVolume);
+			Assert.Equal(0.5f, track.volume);
+			Assert.True(track.isPlaying);
 			Assert.False(UnityEngine.Screen.fullScreen);
 			Assert.False(App.useSystemCursor);
 			Assert.DoesNotContain("musicVolume=\"0.5\"", File.ReadAllText(Path.Combine(play.data, "profiles", "Bob.xml")));
