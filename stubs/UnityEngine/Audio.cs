@@ -29,13 +29,18 @@ namespace UnityEngine
 
     public sealed class AudioSource : Behaviour
     {
+        float m_volume = 1f;
         float m_startTime;
         bool m_playing;
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
 
-        public float volume { get; set; } = 1f;
+        public float volume
+        {
+            get { return m_volume; }
+            set { m_volume = value; }
+        }
 
         /// <summary>Plays the clip from its start.</summary>
         public void Play()
@@ -52,7 +57,7 @@ namespace UnityEngine
         /// <summary>A clip that does not loop stops playing once its length has run.</summary>
         public bool isPlaying
         {
-            get { return m_playing && IsAlive && (loop || Time.time - m_startTime < clip.length); }
+            get { return m_playing && (loop || Time.time - m_startTime < clip.length); }
         }
     }
 }

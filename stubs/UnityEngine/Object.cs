@@ -55,11 +55,10 @@ namespace UnityEngine
             if (Alive(obj)) StandIn.DestroyNow(obj);
         }
 
-        /// <summary>The object (or a component's object) stays when a scene loads in place of the others.</summary>
+        /// <summary>The object stays when a scene loads in place of the others.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? ((Component)target).gameObject;
-            go.m_dontDestroyOnLoad = true;
+            ((GameObject)target).m_dontDestroyOnLoad = true;
         }
 
         /// <summary>The components of that type on the active objects of the loaded scenes.</summary>
