@@ -1017,12 +1017,12 @@ public class IngamePanel : MouseResponder {
 		Timer timer = new Timer ();
 		
 		Debug.Log("!! sandWatchCount = "+LevelController.sandWatchCount.ToString());
+		// Time or moves are added when there was an hourglass to use, the last one included.
+		bool hadSandWatch = GetSandWatchCount() > 0;
 		m_sandWatch.transform.GetChild(0)
 			.GetComponent<TextMesh>().text = DecreaseSandWatchCount(1).ToString();
 		LevelController.sandWatchCount = GetSandWatchCount();
-		// The check runs after decreasing, so using the last hourglass, 1 to 0, gives no bonus.
-		// Time or moves are added only while at least one remains afterward.
-		if (LevelController.sandWatchCount  > 0) {
+		if (hadSandWatch) {
 			AudioSystem.PlaySound ("common/use_sw");
 			AddTimeWhenUseSandWatch ();
 			

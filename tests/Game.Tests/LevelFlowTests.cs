@@ -175,8 +175,10 @@ public class LevelFlowTests
 			Assert.InRange(HOGenerator.levelTimer.timeToFire, left + 19.5f, left + 20f);
 			Assert.Equal(1, LevelController.sandWatchCount);
 			Assert.Equal("+20", IngamePanel.instance.t_time_plus.Text);
-			// The last one gives no time, and neither does a click with none left.
+			// The last one gives time too; a click with none left does not.
+			left = HOGenerator.levelTimer.timeToFire;
 			play.Click("m_sandWatch");
+			Assert.InRange(HOGenerator.levelTimer.timeToFire, left + 19.5f, left + 20f);
 			left = HOGenerator.levelTimer.timeToFire;
 			play.Click("m_sandWatch");
 			Assert.InRange(HOGenerator.levelTimer.timeToFire, left - 0.2f, left);
