@@ -678,7 +678,8 @@ public class MatchThreeGenerator
             listWithBomb.AddRange(tempBomb);
 
 
-            _totalMatches = ListToEnumarable(listWithBomb);
+            // A chip in the range of several bombs is cleared once.
+            _totalMatches = ListToEnumarable(listWithBomb).Distinct();
 
             _state = GameActiosState.BombExplosion;
             Debug.Log(_totalMatches.Count() + @" Bomb Boom _______" + bombRange.Count());

@@ -86,6 +86,15 @@ public class MatchThreeTests
 		Settle(play);
 	}
 
+	/// <summary>A designer's testMatch.xml in root, beside the data folder, which the game prefers to its own.</summary>
+	static void DesignerBoard(Play play, string root, IEnumerable<int> cells)
+	{
+		Directory.CreateDirectory(Path.Combine(root, "Assets"));
+		Directory.CreateSymbolicLink(Path.Combine(root, "Assets", "Resources"), Path.Combine(Application.dataPath, "Resources"));
+		File.WriteAllText(Path.Combine(root, "testMatch.xml"), "<game><levels>" + string.Join(",", cells) + "</levels></game>");
+		StandIn.SetPaths(Path.Combine(root, "Assets"), play.data);
+	}
+
 	static string Panel(Func<IngamePanel, LocalizedText> text)
 	{
 		return text(IngamePanel.instance).Text;
@@ -295,6 +304,40 @@ public class MatchThreeTests
 	}
 
 	[Fact]
+	public void ABombInTheRangeOfAnotherGoesOffWithItAndEachChipCountsOnce()
+	{
+		string root = Path.Combine(Path.GetTempPath(), "m3-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			using (Play play = new Play())
+			{
+				// Green drops into row 6 for a line of five, then red moves into column 3 for a line of four.
+				DesignerBoard(play, root, new[] { 0, 1, 2, 3, 4, 5, 0, 1, 2, 3, 4, 2, 3, 4, 5, 0, 1, 2, 3, 4, 5, 0, 4, 5, 0, 1, 2, 3, 4, 5,
+					0, 1, 2, 0, 1, 2, 1, 4, 5, 0, 1, 2, 3, 4, 2, 3, 4, 5, 0, 1, 2, 3, 4, 5, 0, 4, 5, 3, 1, 2, 3, 4, 5, 0, 1, 2, 3, 3, 1, 3,
+					3, 5, 0, 1, 2, 3, 4 });
+				Level(play, variant: a => { a.isTestMatch = true; a.firstCToF = 6; a.countFirstCToF = 20; });
+				Swap(play, 5, 2, 6, 2);
+				Swap(play, 5, 2, 5, 3);
+				Chips five = At(6, 2), four = At(6, 3);
+				Assert.Equal(new[] { "FiveDestroy", "FourDestroy" }, new[] { five.Type, four.Type });
+				List<Chips> yellow = GameObject.Find("chips").GetComponentsInChildren<Chips>().Where(c => c.tag == "MatchYellow").ToList();
+				int goal = int.Parse(Panel(p => p.t_firstCTof_Num));
+				play.Click(five.GetComponent<MouseResponder>());
+				play.Click(five.GetComponent<MouseResponder>());
+				play.Wait(0.8f);
+				Assert.False(four.GetComponent<MeshRenderer>().enabled);
+				int hit = yellow.Count(c => !c.GetComponent<MeshRenderer>().enabled);
+				Assert.Equal(3, hit);
+				Assert.Equal(goal - hit, int.Parse(Panel(p => p.t_firstCTof_Num)));
+			}
+		}
+		finally
+		{
+			if (Directory.Exists(root)) Directory.Delete(root, true);
+		}
+	}
+
+	[Fact]
 	public void AnAnchorIsCollectedOnTheLastRow()
 	{
 		using (Play play = new Play())
@@ -342,12 +385,8 @@ public class MatchThreeTests
 		{
 			using (Play play = new Play())
 			{
-				// A designer's testMatch.xml beside the data folder, which the game prefers: no swap makes a line.
-				Directory.CreateDirectory(Path.Combine(root, "Assets"));
-				Directory.CreateSymbolicLink(Path.Combine(root, "Assets", "Resources"), Path.Combine(Application.dataPath, "Resources"));
-				File.WriteAllText(Path.Combine(root, "testMatch.xml"),
-					"<game><levels>" + string.Join(",", Enumerable.Range(0, 77).Select(i => (2 * (i / 11) + i % 11) % 6)) + "</levels></game>");
-				StandIn.SetPaths(Path.Combine(root, "Assets"), play.data);
+				// No swap makes a line.
+				DesignerBoard(play, root, Enumerable.Range(0, 77).Select(i => (2 * (i / 11) + i % 11) % 6));
 				Level(play, variant: TestBoard);
 				Assert.Equal("MatchGreen", At(0, 3).tag);
 				Chips chip = At(0, 0);
