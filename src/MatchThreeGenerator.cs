@@ -727,7 +727,8 @@ public class MatchThreeGenerator
 
             }
 
-            // A hint erase removes just the clicked chip and spends a hint.
+            // A hint erase removes just the clicked chip and spends a hint. The rounds it sets off
+            // go on as after a swap, with no second erase and no move counted.
             if (_state == GameActiosState.EraseMatch)
             {
                 _totalMatches = OneMatch(goOne.gameObject);
@@ -735,6 +736,8 @@ public class MatchThreeGenerator
                 DecreaseHintCount();
 
                 _commonTotalMatch = true;
+                _state = GameActiosState.Animating;
+                _decreaseMoveFlag = false;
             }
 
 

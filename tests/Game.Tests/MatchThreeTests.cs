@@ -210,8 +210,10 @@ public class MatchThreeTests
 		using (Play play = new Play())
 		{
 			Level(play, variant: TestBoard);
-			Chips chip = At(0, 0);
+			// Column 1 falls into a white line, cleared in a second round that costs nothing more.
+			Chips chip = At(6, 1), white = At(4, 1);
 			Erase(play, chip);
+			Assert.False(white);
 			Assert.False(chip);
 			Assert.Equal(9, LevelController.hintsCount);
 			Assert.Equal("9", Panel(p => p.m_textHintsCount));
