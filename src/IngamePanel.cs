@@ -396,7 +396,9 @@ public class IngamePanel : MouseResponder {
 					for(int i = 2;i>=0;i--){
 						bool foundNext = false;
 						string pairID= string.Empty;
-						foreach(MemoryGenerator.Cell cells in MemoryGenerator.gameCells){
+						// Unopened cells come first, so a partner that is already open is still
+						// found after the first cell.
+						foreach(MemoryGenerator.Cell cells in MemoryGenerator.gameCells.OrderBy(c => c.isOpened)){
 							if (!foundNext) {
 								// Only the first cell must be unopened. Its partner is matched by
 								// pairID alone on the same layer, so it may already be open.

@@ -72,12 +72,14 @@ public class MinigameTests
 			Assert.False(a.isOpened || other.isOpened);
 			Assert.Equal("3", IngamePanel.instance.m_textPairsLeft.Text);
 
-			// A paid hint circles the unopened pair of the top layer.
+			// A paid hint circles the pair of the top layer whose first card is turned.
 			play.Wait(3);
+			play.Click(cells[4].backImage);
 			play.Click("m_hintButton");
 			Assert.All(cells, c => Assert.Equal(c.layer == 1 ? 1 : 0, c.backImage.transform.childCount));
+			play.Click(cells[5].backImage);
 			OpenPair(play, a.pairID);
-			Assert.Equal("2", IngamePanel.instance.m_textPairsLeft.Text);
+			Assert.Equal("1", IngamePanel.instance.m_textPairsLeft.Text);
 			OpenAllPairs(play);
 			play.Wait(3.5f);
 			Assert.Equal("scene_endlevel", play.TopName);
