@@ -2911,7 +2911,9 @@ public class MatchThreeGenerator
     /// </summary>
     public static void Swap(GameObject a, GameObject b, Sprite[,] currentArray)
     {
-        AudioSystem.PlaySound("matchthree/swap_fishek", false);
+        // Only a swap on the board itself is heard, not one tried on a copy.
+        if (currentArray == _completedMatchesArray)
+            AudioSystem.PlaySound("matchthree/swap_fishek", false);
         _backupGA = a; //save our GameObjects to back up variables
         _backupGB = b;
         Chips chipA = a.GetComponent<Chips>();

@@ -106,6 +106,8 @@ public class MatchThreeTests
 		using (Play play = new Play())
 		{
 			Level(play, helpSeen: false);
+			// The search for a possible move swaps only in its copy of the board, which is not heard.
+			Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.clip.name == "swap_fishek");
 			play.Click("m_buttonOk");
 			Assert.Equal(Localization.GetString("help_match_1", "help"), play.Text("m_text"));
 			play.Click("m_btnOk");
