@@ -1085,6 +1085,8 @@ public class MatchThreeGenerator
             _levelTilesTitles[item.GetComponent<Chips>().Row, item.GetComponent<Chips>().Column].Split(new[] { '_' },
                 StringSplitOptions.RemoveEmptyEntries);
 
+        // The cell's grass takes one hit a match, however many parts its title has.
+        bool grassHit = false;
         foreach (var container in containers)
         {
             if (container.Contains('/'))
@@ -1099,9 +1101,10 @@ public class MatchThreeGenerator
             }
 
 
-            if (_tilesGrassArr[item.GetComponent<Chips>().Row, item.GetComponent<Chips>().Column]
+            if (!grassHit && _tilesGrassArr[item.GetComponent<Chips>().Row, item.GetComponent<Chips>().Column]
                 != null)
             {
+                grassHit = true;
                 GameObject go = _tilesGrassArr[item.GetComponent<Chips>().Row, item.GetComponent<Chips>().Column];
 
                 // Chips hit by a chained bomb take one extra grass layer, but never drop the count

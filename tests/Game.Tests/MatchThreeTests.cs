@@ -369,7 +369,8 @@ public class MatchThreeTests
 			Level(play, variant: a => { a.isTestMatch = true; a.isEmptyTiles = true; a.tilesLevelNum = 1; });
 			Swap(play, 4, 1, 4, 0);
 			Assert.Equal("2", Panel(p => p.t_Empty_tiles_num_matchThree));
-			// The grass left takes two hits: the first turns it into one-hit grass.
+			// The grass left takes two hits, one a match although its cell's title has two parts: the first
+			// turns it into one-hit grass.
 			Sprite grass = GameObject.Find("grassParent").GetComponentsInChildren<Sprite>().Single();
 			Erase(play, At(6, 1));
 			Assert.Equal("1", Panel(p => p.t_Empty_tiles_num_matchThree));
