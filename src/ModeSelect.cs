@@ -49,6 +49,7 @@ public class ModeSelect : RequestDialog<int>
             {
 
                 bool temp = true;
+                System.Action apply = null;
                 if (LevelController.isInLevel)
                 {
                     // Only a real mode switch while inside a level asks for confirmation and may
@@ -58,12 +59,13 @@ public class ModeSelect : RequestDialog<int>
                         Debug.Log(LevelController.levelsCount);
                         string dialog =  App.isPhone? "yesno_dialog_mobile" : "yesno_dialog";
 
-                        // The confirmation is asynchronous, so temp is still true when the code
-                        // below runs; the mode is saved and the dialog closed before the answer
-                        // arrives.
+                        // The confirmation is asynchronous, so the mode is saved and the dialog
+                        // closed only once the answer arrives, and only a yes saves it.
+                        temp = false;
                         RequestDialog<bool>.DoShow(dialog, (d) =>
                             {
                                 temp = d.result;
+                                apply();
                                 if (d.result && IngamePanel.instance != null)
                                 {
 								// Match-three levels reset by their bonus level index, other
@@ -86,31 +88,35 @@ public class ModeSelect : RequestDialog<int>
                     }
                 }
 
-                if (temp)
+                apply = () =>
                 {
-                    if (m_checkBoxCasual.Value)
+                    if (temp)
                     {
-                        Profiles.current.options.gameType = 0;
+                        if (m_checkBoxCasual.Value)
+                        {
+                            Profiles.current.options.gameType = 0;
+                        }
+                        else if (m_checkBoxHard.Value)
+                        {
+                            Profiles.current.options.gameType = 1;
+                        }
+                        else
+                        {
+                            // Unreachable while the radio pairing holds, because one box is always
+                            // checked.
+                            Profiles.current.options.gameType = -1;
+                        }
+                        Profiles.current.Save();
+                        // Hints are seeded to 10 only once per game state, so changing mode never
+                        // refills them.
+                        if (!GameState.Has("hints_count"))
+                        {
+                            GameState.Set("hints_count", 10f);
+                        }
                     }
-                    else if (m_checkBoxHard.Value)
-                    {
-                        Profiles.current.options.gameType = 1;
-                    }
-                    else
-                    {
-                        // Unreachable while the radio pairing holds, because one box is always
-                        // checked.
-                        Profiles.current.options.gameType = -1;
-                    }
-                    Profiles.current.Save();
-                    // Hints are seeded to 10 only once per game state, so changing mode never
-                    // refills them.
-                    if (!GameState.Has("hints_count"))
-                    {
-                        GameState.Set("hints_count", 10f);
-                    }
-                }
-                Close();
+                    Close();
+                };
+                if (temp) apply();
             };
     }
 

@@ -229,6 +229,32 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void InALevelTheModeChangesOnlyOnceTheRestartIsConfirmed()
+	{
+		using (Play play = new Play())
+		{
+			play.ToLevel(1);
+			play.Click("m_btnOk");
+			play.Click("m_menuButton");
+			play.Click("m_btnOptions");
+			play.Click("m_buttonMode");
+			play.Click("m_checkBoxHard");
+			play.Click("m_buttonOK");
+			Assert.Equal("Changing the mode restarts the level. Go on?", play.Text("m_text"));
+			play.Click("m_btnNo");
+			Assert.Equal(0, Profiles.current.options.gameType);
+			Assert.Equal("options", play.TopName);
+			play.Click("m_buttonMode");
+			play.Click("m_checkBoxHard");
+			play.Click("m_buttonOK");
+			play.Click("m_btnYes");
+			Assert.Equal(1, Profiles.current.options.gameType);
+			Assert.Equal("scene_pairs", Scene.CurrentScene.name);
+			Assert.InRange(HOGenerator.levelTimer.timeToFire, 599f, 600f);
+		}
+	}
+
+	[Fact]
 	public void ExitAsksFirstAndYesQuits()
 	{
 		using (Play play = new Play())
