@@ -96,8 +96,10 @@ public class ProfilesScreen : Screen
 
         m_btnOk.onMouseClick += (btnOk) =>
         {
-            // Assumes a valid selection; with no profiles _selectedIndex is -1 and indexing
-            // throws.
+            // With no profiles _selectedIndex is -1: there is nothing to choose, so the screen
+            // waits for a new profile.
+            if (_selectedIndex == -1)
+                return;
             Profiles.SetCurrent(_lables[_selectedIndex].text);
             Profiles.ApplyCurrent();
             NotificationCenter.Post("ProfileChoosed", this);
