@@ -179,8 +179,8 @@ public class ProfilesScreen : Screen
     }
 
     /// <summary>
-    /// Case-insensitive, trimmed comparison, so "Bob " clashes with "BOB"; the name that is added
-    /// is not trimmed.
+    /// Case-insensitive comparison of both names trimmed, so "Bob " clashes with "BOB" and with
+    /// "Bob "; the name that is added is not trimmed.
     /// </summary>
     bool IsExistName(string name)
     {
@@ -189,7 +189,7 @@ public class ProfilesScreen : Screen
         foreach (var inOne in _lables)
         {
 
-            if (name.ToUpper() == inOne.text.ToUpper())
+            if (name.ToUpper() == inOne.text.Trim().ToUpper())
             {
                 return true;
             }
