@@ -408,10 +408,6 @@ public class Script_scene_endlevel : QuestScene
 			barX = 1.0f;
 		}
 
-		// A zero ratio is shown as a full bar.
-		if(barX == 0){
-			barX = 1.0f;
-		}
 		_progresBarCoroutine = EndLelvelProgresCoroution(barX);
 		StartCoroutine(_progresBarCoroutine);
 

@@ -227,4 +227,20 @@ public class LevelFlowTests
 			Assert.False(IngamePanel.instance.m_visible);
 		}
 	}
+
+	[Fact]
+	public void AZeroScoreEndsTheLevelWithAnEmptyBar()
+	{
+		using (Play play = new Play())
+		{
+			play.ToLevel(1);
+			LevelController.currentScore = 0;
+			// The bar's sheet, as in the scene: 91 frames.
+			IngamePanel.instance.progresLine.framesCount = 91;
+			App.LoadLevel("scene_endlevel");
+			play.Wait(3);
+			Assert.Equal(0, IngamePanel.instance.progresLine.frame);
+			Assert.False(IngamePanel.instance.s_starOne.visible);
+		}
+	}
 }
