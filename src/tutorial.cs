@@ -101,9 +101,7 @@ public class Tutorial : MonoBehaviour
                 ShowAnim(m_animsStars, m_currentIndex);
                 break;
             case LevelController.LevelMode.MatchThree:
-                // The index differs from m_currentIndex here, so ShowAnim runs its clamp-and-wrap
-                // branch before showing.
-                ShowAnim(m_animsMatchTree, m_currentIndex+1);
+                ShowAnim(m_animsMatchTree, m_currentIndex);
                 break;
         }
     }

@@ -97,6 +97,8 @@ public class MatchThreeTests
 		using (Play play = new Play())
 		{
 			Level(play, helpSeen: false);
+			Transform tutorial = play.Control("m_buttonOk").transform.parent;
+			Assert.Equal("Swap two chips next to each other to make a line of three.", tutorial.GetComponentsInChildren<TextMesh>().First(t => t.name == "m_text").text);
 			play.Click("m_buttonOk");
 			Assert.Equal(Localization.GetString("help_match_1", "help"), play.Text("m_text"));
 			play.Click("m_btnOk");
