@@ -702,7 +702,7 @@ public partial class LevelController
                     }
                     if (node.Attributes.GetNamedItem("score") != null)
                     {
-                        int.TryParse(node.Attributes.GetNamedItem("score").Value, out starAtrributes.score);
+                        int.TryParse(node.Attributes.GetNamedItem("score").Value, out memoryAttributes.score);
                     }
                     // The bonus index is stored on the object so the scene can report or restart
                     // the same child.
@@ -789,7 +789,7 @@ public partial class LevelController
                     }
                     if (node.Attributes.GetNamedItem("score") != null)
                     {
-                        int.TryParse(node.Attributes.GetNamedItem("score").Value, out starAtrributes.score);
+                        int.TryParse(node.Attributes.GetNamedItem("score").Value, out matchThreeAttributes.score);
                     }
                     matchThreeAttributes.bonusLevelIndex = index;
                     bonuselevels.Add(matchThreeAttributes);
