@@ -537,9 +537,9 @@ public class Script_scene_endlevel : QuestScene
 			}
 
 			if(!IngamePanel.instance.s_starTwo.visible){
-				// The second star is tied to frame 60 rather than a percentage, matching the
-				// 30-frames-per-band layout used in Stars mode.
-				if(IngamePanel.instance.progresLine.frame >= 60){
+				// In Stars mode the second star is tied to frame 60, matching its 30-frames-per-band
+				// layout; the linear mapping of other modes uses the percentage like the other stars.
+				if(LevelController.levelMode == LevelController.LevelMode.Stars ? IngamePanel.instance.progresLine.frame >= 60 : currentPercent >= LevelController.needProgresForTwoStar){
 					IngamePanel.instance.s_starTwo.visible = true;
 				}
 			}
