@@ -371,6 +371,7 @@ public class Script_scene_endlevel : QuestScene
         {
             img = Resources.Load("story_pics_small/" + "_MEMORY") as Texture2D;
             m_storyText.text = Localization.GetString("story_bonus_level", "common");
+            m_storyText.AlignWords(TEXT_ALIGN_SIZE);
         }
 
 
