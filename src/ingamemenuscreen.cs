@@ -109,6 +109,7 @@ public class IngameMenuScreen : Screen
         m_btnContinue.Disable();
 		m_btnOptions.Disable();
 		m_btnMainMenu.Disable();
+		m_btnMap.Disable();
         m_fade.ignoreMouse = true;
     }
 
