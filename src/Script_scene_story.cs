@@ -176,9 +176,9 @@ public class Script_scene_story : QuestScene
 		{
 			AudioSystem.PlaySound("common/open_note", false);
 
-			// Unlike ShowText, the "_small" suffix is not stripped here, so later pages use the
-			// raw texture name in the key.
-			m_storyText.text = Localization.GetString(group + "_" + chapter + "_" + allFiles[index].name, "stories");
+			// As in ShowText, the "_small" suffix is dropped so the key matches the full-size
+			// picture's key.
+			m_storyText.text = Localization.GetString(group + "_" + chapter + "_" + allFiles[index].name.Replace("_small", string.Empty), "stories");
 			m_storyText.AlignWords(TEXT_ALIGN_SIZE);
 			
 			m_layerImage.texture = allFiles[index];
