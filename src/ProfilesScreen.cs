@@ -96,8 +96,10 @@ public class ProfilesScreen : Screen
 
         m_btnOk.onMouseClick += (btnOk) =>
         {
-            // Assumes a valid selection; with no profiles _selectedIndex is -1 and indexing
-            // throws.
+            // With no profiles _selectedIndex is -1: there is nothing to choose, so the screen
+            // waits for a new profile.
+            if (_selectedIndex == -1)
+                return;
             Profiles.SetCurrent(_lables[_selectedIndex].text);
             Profiles.ApplyCurrent();
             NotificationCenter.Post("ProfileChoosed", this);
@@ -177,8 +179,8 @@ public class ProfilesScreen : Screen
     }
 
     /// <summary>
-    /// Case-insensitive, trimmed comparison, so "Bob " clashes with "BOB"; the name that is added
-    /// is not trimmed.
+    /// Case-insensitive comparison of both names trimmed, so "Bob " clashes with "BOB" and with
+    /// "Bob "; the name that is added is not trimmed.
     /// </summary>
     bool IsExistName(string name)
     {
@@ -187,7 +189,7 @@ public class ProfilesScreen : Screen
         foreach (var inOne in _lables)
         {
 
-            if (name.ToUpper() == inOne.text.ToUpper())
+            if (name.ToUpper() == inOne.text.Trim().ToUpper())
             {
                 return true;
             }

@@ -108,6 +108,8 @@ public class MatchThreeTests
 			Level(play, helpSeen: false);
 			// The search for a possible move swaps only in its copy of the board, which is not heard.
 			Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.clip.name == "swap_fishek");
+			Transform tutorial = play.Control("m_buttonOk").transform.parent;
+			Assert.Equal("Swap two chips next to each other to make a line of three.", tutorial.GetComponentsInChildren<TextMesh>().First(t => t.name == "m_text").text);
 			play.Click("m_buttonOk");
 			Assert.Equal(Localization.GetString("help_match_1", "help"), play.Text("m_text"));
 			play.Click("m_btnOk");
