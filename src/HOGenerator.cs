@@ -117,7 +117,7 @@ public class HOGenerator {
 		{
 			// The picked texture is taken out of the pool, so pair textures and decoy textures
 			// never repeat. The pool must hold at least pairsCount + fakeCount textures.
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			Texture2D element = allFiles[no];
 			allFiles.Remove(element);
 			workingFiles.Add(element);
@@ -125,7 +125,7 @@ public class HOGenerator {
 		
 		for (var i = 0; i < fakeCount; i++)
 		{
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			Texture2D element = allFiles[no];
 			allFiles.Remove(element);
 			fakeFiles.Add(element);
@@ -448,7 +448,7 @@ public class HOGenerator {
 		
 		for (var i = 0; i < pairsCount; i++)
 		{
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			Texture2D element = allFiles[no];
 			allFiles.Remove(element);
 			workingFiles.Add(element);
@@ -456,7 +456,7 @@ public class HOGenerator {
 		
 		for (var i = 0; i < fakeCount; i++)
 		{
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			Texture2D element = allFiles[no];
 			allFiles.Remove(element);
 			fakeFiles.Add(element);
@@ -758,7 +758,7 @@ public class HOGenerator {
 		
 		for (var i = 0; i < pairsCount; i++)
 		{
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			Texture2D element = allFiles[no];
 			allFiles.Remove(element);
 			workingFiles.Add(element);
@@ -766,7 +766,7 @@ public class HOGenerator {
 		
 		for (var i = 0; i < fakeCount; i++)
 		{
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			Texture2D element = allFiles[no];
 			allFiles.Remove(element);
 			fakeFiles.Add(element);
@@ -859,8 +859,6 @@ public class HOGenerator {
 				imageX = Random.Range(OFFSET_LEFT,App.ScreenWidth - OFFSET_RIGHT);
 				imageY = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 				
-				vecsCheckPos.Add(new Vector3(imageX,imageY,PAIRS_INTERVAL));
-				
 				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
 				{
 					while(!CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
@@ -869,6 +867,9 @@ public class HOGenerator {
 						imageY = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 					}
 				}
+				// Stored once accepted, so the third copy of a triple is checked against the
+				// second copy's real place.
+				vecsCheckPos.Add(new Vector3(imageX,imageY,PAIRS_INTERVAL));
 				
 				sprite.transform.localPosition = new Vector3(imageX,imageY,PAIRS_INTERVAL);
 				sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
@@ -1056,7 +1057,7 @@ public class HOGenerator {
 		
 		for(int i = 0; i < pairsCount; i ++)
 		{
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			var picture = allFiles[no];
 			
 			allFiles.Remove(picture);
@@ -1066,7 +1067,7 @@ public class HOGenerator {
 		
 		for (int i=0; i < fakeCount; i++)
 		{
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			var picture = allFiles[no];
 			
 			allFiles.Remove(picture);
@@ -1349,7 +1350,7 @@ public class HOGenerator {
 		
 		for(int i = 0; i < pairsCount; i ++)
 		{
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			var picture = allFiles[no];
 			
 			allFiles.Remove(picture);
@@ -1359,7 +1360,7 @@ public class HOGenerator {
 		
 		for (int i=0; i < fakeCount; i++)
 		{
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			var picture = allFiles[no];
 			
 			allFiles.Remove(picture);
@@ -1504,7 +1505,7 @@ public class HOGenerator {
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_halfs");
+			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
 			foreach (Texture2D tex in tmpPics)
 			{
 				allFiles.Add(tex);
@@ -1513,7 +1514,7 @@ public class HOGenerator {
 		
 		for(int i = 0; i < pairsCount; i ++)
 		{
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			var picture = allFiles[no];
 			
 			allFiles.Remove(picture);
@@ -1523,7 +1524,7 @@ public class HOGenerator {
 		
 		for (int i=0; i < fakeCount; i++)
 		{
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			var picture = allFiles[no];
 			
 			allFiles.Remove(picture);
@@ -1806,7 +1807,7 @@ public class HOGenerator {
 		
 		for(int i = 0; i < pairsCount; i ++)
 		{
-			var no = Random.Range(0,allFiles.Count - 1);
+			var no = Random.Range(0,allFiles.Count);
 			var picture = allFiles[no];
 			
 			allFiles.Remove(picture);
@@ -1836,7 +1837,7 @@ public class HOGenerator {
 			{
 				// The pool of depth slots must not run dry. It holds exactly two slots per texture
 				// and each texture takes two, so it empties at the last sprite.
-				var z = ZList[Random.Range(0,ZList.Count - 1)];
+				var z = ZList[Random.Range(0,ZList.Count)];
 				ZList.Remove(z);
 				
 				// Depth slots are drawn without repeats from 0 .. pairsCount*2-1. For example,
@@ -1998,7 +1999,7 @@ public class HOGenerator {
 	{
 		stats.crystalsTotal++;
 		
-		Texture2D crystalTexture = crystals[Random.Range(0,crystals.Count-1)];
+		Texture2D crystalTexture = crystals[Random.Range(0,crystals.Count)];
 		
 		Sprite sprite = Sprite.Create("crystal_" + crystalTexture.name, Shader.Find("vexillum/Sprites/Normal"), crystalTexture);
 		
@@ -2021,6 +2022,8 @@ public class HOGenerator {
 	
 	private static void CrystalClick(MouseResponder mr)
 	{
+		// A crystal counts once, even when clicked again while it flies off.
+		mr.onMouseClick -= CrystalClick;
 		AudioSystem.PlaySound("ho/crystal_find_1",false);
 		
 		crystalsCount ++;
@@ -2082,7 +2085,7 @@ public class HOGenerator {
 	{
 		while(true)
 		{
-			int k = Random.Range(0,pieceList.Count - 1);
+			int k = Random.Range(0,pieceList.Count);
 			Sprite sp = null;
 			// This guards against an empty list. When the list is empty, the loop just waits and
 			// tries again the next second.
@@ -2093,34 +2096,31 @@ public class HOGenerator {
 
 			if (sp != null) {
 				
+				imageXb = Random.Range(300, App.ScreenWidth - 300);
+				imageYb = Random.Range(200, App.ScreenHeight - 200);
 				foreach (Sprite sa in _sceneGamingObjects) {
 					
 					if(sa != null)
 					{
-						imageXb = Random.Range(300, App.ScreenWidth - 300);
-						imageYb = Random.Range(200, App.ScreenHeight - 200);
-
 						if(sa.name == sp.name && sa!=sp)
 						{
 							// When a moved piece would land within 700 units of a piece with the
 							// same name, a new target is drawn. This keeps the two copies of a
 							// pair apart.
-							if (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sp.spriteEndPos) < 700)
+							if (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sa.transform.position) < 700)
 							{
-								while (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sp.spriteEndPos) < 700)
+								while (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sa.transform.position) < 700)
 								{
 									imageXb = Random.Range(300, App.ScreenWidth - 300);
 									imageYb = Random.Range(200, App.ScreenHeight - 200);
 								}
 							}
 						}
-						// The chosen piece is retargeted once per non-null scene object. Only the
-						// last target picked in the loop is kept, and the moves before it are
-						// overridden.
-						sp.spriteEndPos = new Vector3(imageXb, imageYb, sp.transform.position.z);
-						sp.RunAction(MoveTo.Create(0.4f, new Vector3(imageXb, imageYb, sp.transform.position.z)));	
 					}
 				}
+				// The chosen piece moves once, to the target drawn away from its copies.
+				sp.spriteEndPos = new Vector3(imageXb, imageYb, sp.transform.position.z);
+				sp.RunAction(MoveTo.Create(0.4f, new Vector3(imageXb, imageYb, sp.transform.position.z)));	
 			}
 			yield return new WaitForSeconds(MOVING_INTERVAL);
 		}
@@ -2148,6 +2148,8 @@ public class HOGenerator {
 			int.TryParse(GameState.Get("hints_count", 0).ToString(), out LevelController.hintsCount);
 		}
 			
+		// A profile with no crystals saved starts from zero; a saved count carries on.
+		crystalsCount = 0;
 		if(GameState.Has("crystals_count"))
 		{
 			int.TryParse(GameState.Get("crystals_count", 0).ToString(), out crystalsCount);
@@ -2193,12 +2195,9 @@ public class HOGenerator {
 		}
 		LevelController.currentScore = 0;
 		pairsFound = 0;
-		// The crystal counter loaded from saved state above is reset to zero here. The panel
-		// refresh scheduled 0.1 s earlier runs after this line and reads the zeroed value.
-		crystalsCount = 0;
-		// This assignment comes after the timer-based value set above, so every level starts the
-		// combo clock from 455 rather than from the timer.
-		lastPairTime = 455;
+		// Every level starts the combo clock from the timer, so the first match is a combo only
+		// within COMBO_TIME of the start.
+		lastPairTime = levelTimer.timeToFire;
 		
 		comboMultiplier = 1;
 		
@@ -2315,7 +2314,7 @@ public class HOGenerator {
 	
 	public static void GenerateBombs(List<Texture2D> bombs, float imageX,float imageY, float pairZ)
 	{
-		Texture2D bombTexture = bombs[Random.Range(0,bombs.Count-1)];
+		Texture2D bombTexture = bombs[Random.Range(0,bombs.Count)];
 		
 		Sprite sprite = Sprite.Create(bombTexture.name, Shader.Find("vexillum/Sprites/Normal"), bombTexture);
 		
@@ -2429,7 +2428,7 @@ public class HOGenerator {
 	}
 	public static void GenerateLeaves(List<Texture2D> leaves, int nameLeaft)
 	{
-		Texture2D leadsTexture = leaves[Random.Range(0,leaves.Count-1)];
+		Texture2D leadsTexture = leaves[Random.Range(0,leaves.Count)];
 		
 		Sprite sprite = Sprite.Create(leadsTexture.name + nameLeaft, Shader.Find("vexillum/Sprites/Normal"), leadsTexture);
 		

@@ -1039,8 +1039,9 @@ public class IngamePanel : MouseResponder {
 	/* top progress bar*/
 	public void ProgresBarAction(){
 		// Stars are marked at fixed fractions of the three-star score. Each star covers 30 frames:
-		// frames 0 to 30 up to one star, 30 to 60 up to two, and 60 onward up to three. For
-		// example, with a one-star score of 300, a score of 150 gives frame 150/(300/30) = 15.
+		// frames 0 to 30 up to one star, 30 to 60 up to two, and 60 onward up to three, counted
+		// from the score of the last star. For example, with a one-star score of 300, a score of
+		// 150 gives frame 150/(300/30) = 15.
 		needScore = LevelController.GetThreeStarsScore(int.Parse(Profiles.current.lastLevel),LevelController.LevelMode.None);
 		float totalProgrTime = LevelController.currentScore / needScore;
 		LevelController.needPointsForThreeStar = needScore;
@@ -1049,26 +1050,29 @@ public class IngamePanel : MouseResponder {
 		float threeStarScore = needScore * LevelController.needProgresForThreeStar;
 		int progres = 0;
 		float frame = 0;
+		float lastStarScore = 0;
 
 		frame = oneStarScore/30;
 
 		if (oneStarScore <= LevelController.currentScore) {
 			s_starOne.visible = true;
 			progres = 30;
-			frame = twoStarScore / 30;
+			lastStarScore = oneStarScore;
+			frame = (twoStarScore - oneStarScore) / 30;
 		}
 		if (twoStarScore <= LevelController.currentScore) {
 			s_starTwo.visible = true;
 			progres = 60;
-			frame = threeStarScore / 30;
+			lastStarScore = twoStarScore;
+			frame = (threeStarScore - twoStarScore) / 30;
 		}
+		// Past three stars the bar stays full.
 		if (threeStarScore <= LevelController.currentScore) {
 			s_starThree.visible = true;
 			progresLine.frame = 95;
+		} else {
+			progresLine.frame = progres + (int)((LevelController.currentScore - lastStarScore)/frame);
 		}
-		// This always overwrites the frame set to 95 above. Past three stars the frame keeps
-		// growing with the score.
-		progresLine.frame = progres + (int)(LevelController.currentScore/frame);
 
 	}
 	public void StarsResetValue(){

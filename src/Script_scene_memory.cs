@@ -23,7 +23,7 @@ public class Script_scene_memory : QuestScene
 
 		CreateBackground();
 		
-		AudioSystem.PlayMusic(randomMusic[UnityEngine.Random.Range(0, randomMusic.Count - 1)], randomMusic);
+		AudioSystem.PlayMusic(randomMusic[UnityEngine.Random.Range(0, randomMusic.Count)], randomMusic);
 		
 		IngamePanel.instance.textLevelNumber = Profiles.current.lastLevel;
 		// The number of layers comes from the level data that LevelController loaded before this

@@ -21,7 +21,7 @@ public class Script_scene_pairs : QuestScene
 
 		CreateBackground();
 		
-		AudioSystem.PlayMusic(randomMusic[UnityEngine.Random.Range(0, randomMusic.Count - 1)], randomMusic);
+		AudioSystem.PlayMusic(randomMusic[UnityEngine.Random.Range(0, randomMusic.Count)], randomMusic);
 
 		IngamePanel.instance.textLevelNumber = Profiles.current.lastLevel;
 

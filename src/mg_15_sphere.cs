@@ -412,14 +412,13 @@ public class mg_15_sphere : GameElement
             m_stars.Clear();
         }
 
-        // With exactly two points only the main star is added, because clones are made only when
-        // there are more than two points.
+        // The main star stands on the first point and a clone on each other point.
         if (t_poses.path.Count > 1)
         {
             m_stars = new List<Sprite>();
             m_starMain.transform.position = new Vector3(t_poses[0].x, t_poses[0].y, m_starMain.transform.position.z);
             m_stars.Add(m_starMain);
-            if (t_poses.path.Count > 2)
+            if (t_poses.path.Count > 1)
             {
                 for (int i = 1; i < t_poses.path.Count; i++)
                 {
@@ -439,8 +438,8 @@ public class mg_15_sphere : GameElement
 
 
     /// <summary>
-    /// Returns one frame's easing step from param1 toward param2. A target beyond ±720 is divided
-    /// by its count of whole turns, so 900 becomes 900 / 2 = 450. The difference is then wrapped
+    /// Returns one frame's easing step from param1 toward param2. A target beyond ±720 loses its
+    /// whole turns, so 900 becomes 900 - 2 * 360 = 180. The difference is then wrapped
     /// into ±180 so the turn takes the short way. Going from 350 to 10 gives -340, which wraps to
     /// +20, and the step is 2.
     /// </summary>
@@ -450,26 +449,26 @@ public class mg_15_sphere : GameElement
         if (param2.x > 720.0f)
         {
             int kef = (int)(param2.x / 360.0f);
-            param2.x = param2.x / kef;
+            param2.x = param2.x - kef * 360.0f;
         }
 
         if ((param2.y > 720.0f))
         {
             int kef = (int)(param2.y / 360.0f);
-            param2.y = param2.y / kef;
+            param2.y = param2.y - kef * 360.0f;
 
         }
 
         if (param2.x < -720.0f)
         {
             int kef = (int)(Mathf.Abs(param2.x) / 360.0f);
-            param2.x = -(Mathf.Abs(param2.x) / kef);
+            param2.x = -(Mathf.Abs(param2.x) - kef * 360.0f);
         }
 
         if (param2.y < -720.0f)
         {
             int kef = (int)(Mathf.Abs(param2.y) / 360.0f); 
-            param2.y = -(Mathf.Abs(param2.y) / kef);
+            param2.y = -(Mathf.Abs(param2.y) - kef * 360.0f);
         }
         var delta = param2 - param1;
         if (delta.x > 180.0f)

@@ -26,7 +26,7 @@ public class Scene_match_three : QuestScene
 
 		// UnityEngine.Random.Range with int arguments excludes its upper bound, so the index runs
 		// from 0 to Count - 2.
-		AudioSystem.PlayMusic(randomMusic[UnityEngine.Random.Range(0, randomMusic.Count - 1)], randomMusic);
+		AudioSystem.PlayMusic(randomMusic[UnityEngine.Random.Range(0, randomMusic.Count)], randomMusic);
 		
 		IngamePanel.instance.textLevelNumber = Profiles.current.lastLevel;
 		

@@ -197,8 +197,8 @@ public class LevelFlowTests
 			Assert.True(IngamePanel.instance.s_starOne.visible);
 			Assert.True(IngamePanel.instance.s_starTwo.visible);
 			Assert.False(IngamePanel.instance.s_starThree.visible);
-			// Past two stars the bar counts from 60, a frame per thirtieth of the three-star score (98.3).
-			Assert.Equal(79, IngamePanel.instance.progresLine.frame);
+			// Past two stars (60) the bar counts from frame 60, a frame per thirtieth of the way to three (98.3).
+			Assert.Equal(63, IngamePanel.instance.progresLine.frame);
 		}
 	}
 
