@@ -32,13 +32,13 @@ public class Chips : MonoBehaviour {
     /// </summary>
     public static void SwapColumnRow(Chips a, Chips b)
     {
-        int newRow = a.Row;
+        int aRow = a.Row;
         a.Row = b.Row;
-        b.Row = newRow;
+        b.Row = aRow;
 
-        int newColumn = a.Column;
+        int aColumn = a.Column;
         a.Column = b.Column;
-        b.Column = newColumn;
+        b.Column = aColumn;
     }
     public bool IsSameType(Chips otherChip)
     {
