@@ -3019,10 +3019,10 @@ public class MatchThreeGenerator
     {
         Chips moveMeChip = moveMe.GetComponent<Chips>();
         Chips moveMeToChip = moveToMe.GetComponent<Chips>();
-        MouseResponder moveMeToChipForAction = moveMe.GetComponent<MouseResponder>();
+        MouseResponder moveMeResponder = moveMe.GetComponent<MouseResponder>();
 
         Vector3 moveMeCurentPos = GetCurrentPos(moveMe.GetComponent<Chips>());
-        Vector3 moveToMeCurentPos = new Vector3();
+        Vector3 finishPos = new Vector3();
 
         int finishDist = (int)(_chipSizeAndBorder * .15f);
         int midleDist = (int)(_chipSizeAndBorder * .08f);
@@ -3032,13 +3032,13 @@ public class MatchThreeGenerator
         {
             if (moveMeChip.Column > moveMeToChip.Column)
             {
-                moveToMeCurentPos = moveMeCurentPos - new Vector3(finishDist, 0, 0);
+                finishPos = moveMeCurentPos - new Vector3(finishDist, 0, 0);
 
                 midlePos = moveMeCurentPos - new Vector3(midleDist, 0, 0);
             }
             else
             {
-                moveToMeCurentPos = moveMeCurentPos + new Vector3(finishDist, 0, 0);
+                finishPos = moveMeCurentPos + new Vector3(finishDist, 0, 0);
 
                 midlePos = moveMeCurentPos + new Vector3(midleDist, 0, 0);
             }
@@ -3047,31 +3047,31 @@ public class MatchThreeGenerator
         {
             if (moveMeChip.Row > moveMeToChip.Row)
             {
-                moveToMeCurentPos = moveMeCurentPos + new Vector3(0, finishDist, 0);
+                finishPos = moveMeCurentPos + new Vector3(0, finishDist, 0);
 
                 midlePos = moveMeCurentPos + new Vector3(0, midleDist, 0);
             }
             else
             {
-                moveToMeCurentPos = moveMeCurentPos - new Vector3(0, finishDist, 0);
+                finishPos = moveMeCurentPos - new Vector3(0, finishDist, 0);
 
                 midlePos = moveMeCurentPos - new Vector3(0, midleDist, 0);
             }
         }
 
-        moveMeToChipForAction.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, moveToMeCurentPos));
+        moveMeResponder.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, finishPos));
 
         yield return new WaitForSeconds(_autoHintMoveSpeed + 0.01f);
 
-        moveMeToChipForAction.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, midlePos));
+        moveMeResponder.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, midlePos));
 
         yield return new WaitForSeconds(_autoHintMoveSpeed + 0.01f);
 
-        moveMeToChipForAction.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, moveToMeCurentPos));
+        moveMeResponder.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, finishPos));
 
         yield return new WaitForSeconds(_autoHintMoveSpeed + 0.01f);
 
-        moveMeToChipForAction.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, moveMeCurentPos));
+        moveMeResponder.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, moveMeCurentPos));
     }
     public static IEnumerator ShowBleaksForPotentialMatches(List<GameObject> potentialMatches)
     {
