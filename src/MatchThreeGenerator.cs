@@ -550,27 +550,27 @@ public class MatchThreeGenerator
                 }
         }
 
-        // Row-major fill: _catsArray[a, m] = _matchesArray[a * 11 + m].
-        int a = 0;
-        int b = 0;
-        for (; a < _rowsNum; a++)
+        // Row-major fill: _catsArray[row, column] = _matchesArray[row * 11 + column].
+        int row = 0;
+        int index = 0;
+        for (; row < _rowsNum; row++)
         {
-            for (int m = 0; m < _columnsNum; m++)
+            for (int column = 0; column < _columnsNum; column++)
             {
-                _catsArray[a, m] = _matchesArray[b++];
+                _catsArray[row, column] = _matchesArray[index++];
             }
         }
     }
 
     /// <summary>
-    /// Returns a random index whose colour differs from the chip at num. This loops forever if all
+    /// Returns a random index whose colour differs from the chip at chipIndex. This loops forever if all
     /// 77 entries share one colour.
     /// </summary>
-    private static int ChangeRandomChip(int num)
+    private static int ChangeRandomChip(int chipIndex)
     {
         // 77 is _columnsNum * _rowsNum written as a literal.
         int newRnd = Random.Range(0, 77);
-        while (_matchesArray[num] == _matchesArray[newRnd])
+        while (_matchesArray[chipIndex] == _matchesArray[newRnd])
             newRnd = Random.Range(0, 77);
         return newRnd;
     }
