@@ -1343,60 +1343,60 @@ public class MatchThreeGenerator
 
         _levelTilesTitles = new string[_rowsNum, _columnsNum];
         _hidenTilesArr = new GameObject[_rowsNum, _columnsNum];
-        List<string> chips = new List<string>();
+        List<string> entries = new List<string>();
         _tiles = new List<List<string>>();
 
         // The grid has 77 comma-separated entries in row-major order. A shorter string throws an
         // IndexOutOfRange.
-        string[] t = tilesContainer[0].FirstOrDefault().Split(',');
+        string[] titles = tilesContainer[0].FirstOrDefault().Split(',');
         int rowCounter = 0;
-        int columnCounter = 0;
+        int titleIndex = 0;
 
         for (; rowCounter < _rowsNum; rowCounter++)
         {
             for (int j = 0; j < _columnsNum; j++)
             {
-                _levelTilesTitles[rowCounter, j] = t[columnCounter];
-                string tileTitle = t[columnCounter++];
+                _levelTilesTitles[rowCounter, j] = titles[titleIndex];
+                string tileTitle = titles[titleIndex++];
                 CreateTilesModel(tileTitle, rowCounter, j);
             }
         }
 
-        string[] container2 = new string[0];
+        string[] idParts = new string[0];
 
         for (int i = 0; i < tilesContainer.Count(); i++)
         {
-            chips = new List<string>();
+            entries = new List<string>();
             foreach (
                 var container in tilesContainer[i].FirstOrDefault().Split(','))
             {
                 string id = container;
                 if (id.Contains('_'))
                 {
-                    container2 = id.Split('_');
-                    id = container2[1];
+                    idParts = id.Split('_');
+                    id = idParts[1];
                 }
-                chips.Add(id);
+                entries.Add(id);
             }
-            _tiles.Add(chips);
+            _tiles.Add(entries);
         }
 
         // Create grass tiles
         _tilesGrassArr = new GameObject[_rowsNum, _columnsNum];
-        int a = 0;
-        int tempCounter = 0;
+        int row = 0;
+        int grassIndex = 0;
 
-        for (; a < _rowsNum; a++)
+        for (; row < _rowsNum; row++)
         {
             for (int j = 0; j < _columnsNum; j++)
             {
                 // 0 means no grass. n makes grass with texture n-1, whose name holds its hit
                 // count.
-                int id = int.Parse(_tiles[1][tempCounter++]);
+                int id = int.Parse(_tiles[1][grassIndex++]);
                 if (id == 0)
                     continue;
 
-                _tilesGrassArr[a, j] = CreateTilesGrass(id - 1, a, j);
+                _tilesGrassArr[row, j] = CreateTilesGrass(id - 1, row, j);
             }
         }
         if (_isEmptyTiles)
