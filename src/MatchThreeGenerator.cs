@@ -1111,8 +1111,8 @@ public class MatchThreeGenerator
                 // below 1.
                 if (item.GetComponent<Chips>().destroyMeTwice) // two times destory
                 {
-                    int a = Int32.Parse(go.name);
-                    go.name = (a == 1 ? a : a - 1).ToString();
+                    int hitsLeft = Int32.Parse(go.name);
+                    go.name = (hitsLeft == 1 ? hitsLeft : hitsLeft - 1).ToString();
                 }
 
                 switch (go.name)
@@ -1142,11 +1142,11 @@ public class MatchThreeGenerator
                 {
                     int counter = 0;
 
-                    foreach (var item1 in _tilesGrassArr)
+                    foreach (var grass in _tilesGrassArr)
                     {
-                        if (item1 != null)
+                        if (grass != null)
                         {
-                            counter += Int32.Parse(item1.name);
+                            counter += Int32.Parse(grass.name);
                         }
                     }
                     _amountOfTiles = counter;
@@ -1232,23 +1232,23 @@ public class MatchThreeGenerator
             }
         }
 
-        string[] container1 = tileTitle.Split('/'); //return pack1
-        if (container1.Count() > 1)
+        string[] titleParts = tileTitle.Split('/'); //return pack1
+        if (titleParts.Count() > 1)
         {
             for (int i = 0; i < _tilesTexture.Count(); i++)
             {
-                if (_tilesTexture[i].name == container1[1])
+                if (_tilesTexture[i].name == titleParts[1])
                 {
-                    GameObject go1 = new GameObject();
-                    go1.name = "praTile";
-                    go1.transform.parent = _chipsPointsStorage;
-                    go1.transform.localPosition = GetCurrentPosForTiles(row, column) + new Vector3(0, 0, -20f);
+                    GameObject tileHolder = new GameObject();
+                    tileHolder.name = "praTile";
+                    tileHolder.transform.parent = _chipsPointsStorage;
+                    tileHolder.transform.localPosition = GetCurrentPosForTiles(row, column) + new Vector3(0, 0, -20f);
 
                     Sprite tilemodel = Sprite.Create("tileMatchThree", Shader.Find("evnodor/Sprites/Normal"),
                         _tilesTexture[i],
                         new Vector2(_chipSizeAndBorder, _chipSizeAndBorder));
                     tilemodel.transform.localPosition = GetCurrentPosForTiles(row, column);
-                    tilemodel.transform.parent = go1.transform;
+                    tilemodel.transform.parent = tileHolder.transform;
 
                     if (tileRotationAngle != 0)
                     {
@@ -1257,15 +1257,15 @@ public class MatchThreeGenerator
 
                     _hidenTilesArr[row, column] = tilemodel.gameObject;
 
-                    go1.gameObject.AddComponent<Animation>();
-                    Animation a = go1.GetComponent<Animation>();
+                    tileHolder.gameObject.AddComponent<Animation>();
+                    Animation tileAnimation = tileHolder.GetComponent<Animation>();
                     _tileCollectAnim =
                         Resources.Load("match_three/tilesBacks/praTile", typeof(GameObject)) as GameObject;
 
-                    a.clip = _tileCollectAnim.GetComponent<Animation>()
+                    tileAnimation.clip = _tileCollectAnim.GetComponent<Animation>()
                              .clip;
 
-                    a.AddClip(_tileCollectAnim.GetComponent<Animation>()
+                    tileAnimation.AddClip(_tileCollectAnim.GetComponent<Animation>()
                         .clip, "tileMatchAnim");
                     // Picture "1" spans one column and two rows, and "2" spans two columns and
                     // three rows. Size is in 122-pixel cells and the hotspot is set at the
