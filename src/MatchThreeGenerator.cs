@@ -1695,10 +1695,10 @@ public class MatchThreeGenerator
     {
         // Chip names start with the 1-based colour number, e.g. "3_2_5". That number picks the
         // destroy animation.
-        string[] sT = go.name.Split('_');
+        string[] nameParts = go.name.Split('_');
         Sprite animDestr = Sprite.Create(go.name + "_animDestr",
             Shader.Find("evnodor/Sprites/Additive"),
-            _animDestroy[int.Parse(sT[0]) - 1],
+            _animDestroy[int.Parse(nameParts[0]) - 1],
             new Vector2(_chipSize, _chipSize));
         animDestr.width = _chipSize;
         animDestr.height = _chipSize;
@@ -1920,7 +1920,7 @@ public class MatchThreeGenerator
     /// </summary>
     private static List<GameObject> GetBombsNeihbers(GameObject bomb, int coef)
     {
-        List<GameObject> _tempRange = new List<GameObject>();
+        List<GameObject> hitChips = new List<GameObject>();
         _anchorCollapse = new List<GameObject>(); //refresh list for bomb 
         int rowBomb = bomb.GetComponent<Chips>().Row;
         int columBomb = bomb.GetComponent<Chips>().Column;
@@ -1934,19 +1934,19 @@ public class MatchThreeGenerator
         int toRoWEnd = rowBomb;
         toRoWEnd += coef;
 
-        int cof = coef * 2 + 1;
-        // The pattern list must have at least cof*cof entries.
-        int[,] strings = new int[cof, cof]; //formule for exploison
+        int side = coef * 2 + 1;
+        // The pattern list must have at least side*side entries.
+        int[,] pattern = new int[side, side]; //formule for exploison
 
         List<int> exploisonArr = _exploisonsArr[coef - 1]; //what bomb explosie form in level config
-        int fors = 0;
-        int ints = 0;
-        for (; fors < cof; fors++)
+        int patternRow = 0;
+        int patternIndex = 0;
+        for (; patternRow < side; patternRow++)
         {
-            for (int j = 0; j < cof; j++)
+            for (int j = 0; j < side; j++)
             {
-                strings[fors, j] =
-                    exploisonArr[ints++];
+                pattern[patternRow, j] =
+                    exploisonArr[patternIndex++];
             }
         }
 
@@ -1961,7 +1961,7 @@ public class MatchThreeGenerator
                 if (x < 0 || y < 0
                     || x > _rowsNum - 1 || y > _columnsNum - 1)
                     continue;
-                if (strings[z, k] > 0)
+                if (pattern[z, k] > 0)
                 {
                     Sprite tempChip = _completedMatchesArray[x, y];
                     if (tempChip != null && tempChip.tag == "Anchor")
@@ -1972,7 +1972,7 @@ public class MatchThreeGenerator
                     {
                         if (tempChip.tag != "Bomb" || tempChip.gameObject == bomb)
                         {
-                            _tempRange.Add(tempChip.gameObject);
+                            hitChips.Add(tempChip.gameObject);
                             if (bomb != (tempChip.gameObject))
                                 MoveChipsOnExplosion(bomb, tempChip.gameObject);
                         }
@@ -1990,13 +1990,13 @@ public class MatchThreeGenerator
             x++;
             z++;
         }
-        return _tempRange;
+        return hitChips;
     }
 
-    private static void CreateBombExplosion(GameObject go, int inxres)
+    private static void CreateBombExplosion(GameObject go, int extraSize)
     {
         Sprite bombExplois = Sprite.Create(go.name + "_bombExplos", Shader.Find("evnodor/Sprites/Additive"),
-            _bombExplosion[0], new Vector2(436 + inxres, 410 + inxres));
+            _bombExplosion[0], new Vector2(436 + extraSize, 410 + extraSize));
         bombExplois.width = _chipSize;
         bombExplois.height = _chipSize;
         bombExplois.rowsCount = 5;
