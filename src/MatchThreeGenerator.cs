@@ -2494,11 +2494,11 @@ public class MatchThreeGenerator
     }
 
     private static Vector3 GetCurrentPos(
-        Chips go)
+        Chips chip)
     {
         Vector3 currentPos = new Vector3();
-        float X = OFFSET_LEFT + _chipSizeAndBorder * go.Column;
-        float Y = OFFSET_TOP - _chipSizeAndBorder * go.Row;
+        float X = OFFSET_LEFT + _chipSizeAndBorder * chip.Column;
+        float Y = OFFSET_TOP - _chipSizeAndBorder * chip.Row;
         currentPos = new Vector3(X, Y, -500);
         return currentPos;
     }
@@ -2524,9 +2524,9 @@ public class MatchThreeGenerator
     /// count. Each cell is nulled at once so Collapse sees the gap, while the visual hide waits for
     /// the chip's timerToHide.
     /// </summary>
-    private static void MakeMatching(List<GameObject> tempTotal)
+    private static void MakeMatching(List<GameObject> matches)
     {
-        foreach (var item in tempTotal)
+        foreach (var item in matches)
         {
             if (item != null)
             {
@@ -3218,18 +3218,18 @@ public class MatchThreeGenerator
         // When a goal colour can be matched, only candidates of goal colours are kept.
         if (_isСollectingMatch)
         {
-            bool s = false;
+            bool goalMoveFound = false;
             foreach (var item in listOfpotentionalMatchesLists.ToList())
             {
                 if (item.First().tag == IngamePanel.instance.s_firstCToF_Icon.tag && _countFirstСToF >= 0 ||
                     item.First().tag == IngamePanel.instance.s_secondCTOf_Icon.tag && _countSecondCToF >= 0
                 )
                 {
-                    s = true;
+                    goalMoveFound = true;
                     break;
                 }
             }
-            if (s)
+            if (goalMoveFound)
             {
                 foreach (var item in listOfpotentionalMatchesLists.ToList())
                 {
@@ -3287,8 +3287,8 @@ public class MatchThreeGenerator
         }
         else if (allPotentionalMatchesList.Count != 0)
         {
-            int a = Random.Range(0, allPotentionalMatchesList.Count());
-            returnedGameObject = allPotentionalMatchesList[a];
+            int index = Random.Range(0, allPotentionalMatchesList.Count());
+            returnedGameObject = allPotentionalMatchesList[index];
         }
         else
         {
@@ -3302,7 +3302,7 @@ public class MatchThreeGenerator
     /// With no possible swap, a bomb is offered as the hint. The first bomb found is returned
     /// immediately. With no bomb, the level restarts after the dialog.
     /// </summary>
-    private static List<GameObject> NoMorePotentionalMatches(int tempInt)
+    private static List<GameObject> NoMorePotentionalMatches(int matchCount)
     {
         List<List<GameObject>> bombsList = new List<List<GameObject>>();
 
@@ -3324,7 +3324,7 @@ public class MatchThreeGenerator
         }
         Debug.Log("No more matches!");
         MessageDialog.DoShow("message_dialog", Localization.GetString("no_more_potential_matches", "common"),
-         a =>
+         dialog =>
         {
             LevelController.RestartCurrentLevel(LevelController.matchThreeAttributes.bonusLevelIndex);
         }, 14f);
@@ -3348,9 +3348,9 @@ public class MatchThreeGenerator
         IngamePanel.instance.ProgresBarAction();
     }
 
-    private static void SetTagToIngamePanelNeedToFindOnMatchTools(GameObject go, int num)
+    private static void SetTagToIngamePanelNeedToFindOnMatchTools(GameObject go, int colour)
     {
-        switch (num)
+        switch (colour)
         {
             case 0:
                 go.tag = "MatchWhite";
@@ -3399,9 +3399,9 @@ public class MatchThreeGenerator
     //for bombs convert one model in list <IEnumerable<GameObject>>
     private static IEnumerable<GameObject> OneMatch(GameObject go)
     {
-        List<GameObject> temp = new List<GameObject>();
-        temp.Add(go);
-        return temp;
+        List<GameObject> match = new List<GameObject>();
+        match.Add(go);
+        return match;
     }
 
     //upgrade para hints
@@ -3562,7 +3562,7 @@ public class MatchThreeGenerator
     {
         Debug.Log("Lose!");
         MessageDialog.DoShow("message_dialog", Localization.GetString("moves_over", "common"),
-         a =>
+         dialog =>
          {
              LevelController.RestartCurrentLevel(LevelController.matchThreeAttributes.bonusLevelIndex);
          }, 14f);
