@@ -15,7 +15,7 @@ public class MatchThreeGenerator
     private static int _rowsNum = 7;
     private static int _chipSize = 120;
     private static int _chipSizeAndBorder = 122;
-    private static int _chipAlignmentLongVar = _chipSizeAndBorder + 922;
+    private static int _chipAlignmentLongVar = _chipSizeAndBorder + OFFSET_TOP;
 
     public const int OFFSET_LEFT = 351;
     public const int OFFSET_RIGHT = 300;
@@ -1646,7 +1646,7 @@ public class MatchThreeGenerator
                 {
                     if (_completedMatchesArray[i, column] == null) //make new chips
                     {
-                        int posY = _chipAlignmentLongVar + tempCounter * 122;
+                        int posY = _chipAlignmentLongVar + tempCounter * _chipSizeAndBorder;
                         if (_makeAnchor)
                         {
                             Debug.Log("Hello_Anchor");
