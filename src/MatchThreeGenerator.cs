@@ -15,7 +15,7 @@ public class MatchThreeGenerator
     private static int _rowsNum = 7;
     private static int _chipSize = 120;
     private static int _chipSizeAndBorder = 122;
-    private static int _chipAlignmentLongVar = _chipSizeAndBorder + OFFSET_TOP;
+    private static int _newChipsStartY = _chipSizeAndBorder + OFFSET_TOP;
 
     public const int OFFSET_LEFT = 351;
     public const int OFFSET_RIGHT = 300;
@@ -213,9 +213,9 @@ public class MatchThreeGenerator
             }
         }
 
-        Vector3 tempVector = new Vector3(OFFSET_LEFT, OFFSET_TOP, -500);
-        int tempRow = 0;// для задачи координат при создании
-        int tempColumn = 0;
+        Vector3 gridOrigin = new Vector3(OFFSET_LEFT, OFFSET_TOP, -500);
+        int row = 0;// для задачи координат при создании
+        int column = 0;
 
         //Goal generation 
         foreach (Sprite item in _completedMatchesArray)
@@ -223,18 +223,18 @@ public class MatchThreeGenerator
             // Grid index to local position: column j sits OFFSET_LEFT + j*122 to the right, row i
             // sits OFFSET_TOP - i*122 down. Row 0 is the top row, so row 6 lands at 922 - 732 =
             // 190. The fall target in TotalSwapCollapse uses that same 190 as its base.
-            item.transform.localPosition = tempVector + new Vector3(tempColumn * _chipSizeAndBorder,
-                -(tempRow * _chipSizeAndBorder), 0);
-            item.GetComponent<Chips>().Row = tempRow;
-            item.GetComponent<Chips>().Column = tempColumn;
+            item.transform.localPosition = gridOrigin + new Vector3(column * _chipSizeAndBorder,
+                -(row * _chipSizeAndBorder), 0);
+            item.GetComponent<Chips>().Row = row;
+            item.GetComponent<Chips>().Column = column;
 
-            tempColumn++;
+            column++;
             // The wrap at 10 is _columnsNum - 1. If the column count changes, this literal must
             // change too, or Row and Column will drift away from the array index.
-            if (tempColumn > 10)
+            if (column > 10)
             {
-                tempColumn = 0;
-                tempRow++;
+                column = 0;
+                row++;
             }
 
         }
@@ -1628,7 +1628,7 @@ public class MatchThreeGenerator
         IEnumerable<GameObject> l_totalMatches)
     {
         AudioSystem.PlaySound("matchthree/sobrali_match", false);
-        List<GameObject> tempList = new List<GameObject>();
+        List<GameObject> newChips = new List<GameObject>();
         _createdChips = new List<GameObject>();
         List<Chips> tempChips = new List<Chips>();
 
@@ -1639,20 +1639,20 @@ public class MatchThreeGenerator
             if (go != null)
             {
                 int column = go.GetComponent<Chips>().Column;
-                int tempCounter = 0;
+                int newInColumn = 0;
                 // A column visited a second time finds no null cells left, so duplicate entries
                 // are harmless.
                 for (int i = _rowsNum - 1; i >= 0; i--)
                 {
                     if (_completedMatchesArray[i, column] == null) //make new chips
                     {
-                        int posY = _chipAlignmentLongVar + tempCounter * _chipSizeAndBorder;
+                        int posY = _newChipsStartY + newInColumn * _chipSizeAndBorder;
                         if (_makeAnchor)
                         {
                             Debug.Log("Hello_Anchor");
                             Sprite anchor = CreateAnchor(i, column, posY);
                             _completedMatchesArray[i, column] = anchor;
-                            tempList.Add(anchor.gameObject);
+                            newChips.Add(anchor.gameObject);
                             _curentCountAnchorOnMoment++;
                             _makeAnchor = false;
 
@@ -1661,15 +1661,15 @@ public class MatchThreeGenerator
                         {
                             Sprite randomChip = GetRandomChip(i, column, posY);
                             _completedMatchesArray[i, column] = randomChip;
-                            _completedMatchesArray[i, column].GetComponent<Chips>().moveDistance = tempCounter;
-                            tempList.Add(randomChip.gameObject);
-                            tempCounter++;
+                            _completedMatchesArray[i, column].GetComponent<Chips>().moveDistance = newInColumn;
+                            newChips.Add(randomChip.gameObject);
+                            newInColumn++;
                         }
                     }
                 }
             }
         }
-        return tempList;
+        return newChips;
     }
 
     /// <summary>
