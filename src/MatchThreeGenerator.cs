@@ -614,13 +614,13 @@ public class MatchThreeGenerator
         // becomes a bomb later in the loop, with size set by the match count.
         if (goOne != null && goOne.tag.Contains("Match"))
         {
-            var tempMatch = GetAllMatches(goOne.gameObject, _completedMatchesArray).Distinct();
-            _totalMatches = _totalMatches.Union(tempMatch).Distinct();
+            var swapMatches = GetAllMatches(goOne.gameObject, _completedMatchesArray).Distinct();
+            _totalMatches = _totalMatches.Union(swapMatches).Distinct();
 
-            if (tempMatch.Count() > 3)
+            if (swapMatches.Count() > 3)
             {
-                _matchListA.AddRange(tempMatch);
-                CrushingChips(goOne.gameObject, tempMatch.ToList());
+                _matchListA.AddRange(swapMatches);
+                CrushingChips(goOne.gameObject, swapMatches.ToList());
                 yield return new WaitForSeconds(0.15f);
             }
 
@@ -629,13 +629,13 @@ public class MatchThreeGenerator
 
         if (goTwo != null && goTwo.tag.Contains("Match"))
         {
-            var tempMatch = GetAllMatches(goTwo.gameObject, _completedMatchesArray).Distinct();
-            _totalMatches = _totalMatches.Union(tempMatch).Distinct();
+            var swapMatches = GetAllMatches(goTwo.gameObject, _completedMatchesArray).Distinct();
+            _totalMatches = _totalMatches.Union(swapMatches).Distinct();
 
-            if (tempMatch.Count() > 3)
+            if (swapMatches.Count() > 3)
             {
-                _matchListB.AddRange(tempMatch);
-                CrushingChips(goTwo.gameObject, tempMatch.ToList());
+                _matchListB.AddRange(swapMatches);
+                CrushingChips(goTwo.gameObject, swapMatches.ToList());
                 yield return new WaitForSeconds(0.15f);
             }
 
@@ -652,30 +652,30 @@ public class MatchThreeGenerator
                 hitGo = goTwo;
 
             IEnumerable<GameObject> bombRange = BombCollaps(hitGo);
-            List<GameObject> tempBomb = new List<GameObject>();
-            tempBomb.AddRange(bombRange);
+            List<GameObject> bombHits = new List<GameObject>();
+            bombHits.AddRange(bombRange);
 
             if (_deferredExplosion.Count() > 0)
             {
-                int tempCount = 0;
+                int queuedCount = 0;
 
                 // Loops while the queue is still growing. BombCollaps of a queued bomb can add
                 // more bombs through GetBombsNeihbers.
-                for (; tempCount != _deferredExplosion.Count();)
+                for (; queuedCount != _deferredExplosion.Count();)
                 {
-                    tempCount = _deferredExplosion.Count();
+                    queuedCount = _deferredExplosion.Count();
                     foreach (var item in _deferredExplosion.ToList())
                     {
-                        List<GameObject> bombRange1 = BombCollaps(item.GetComponent<MouseResponder>()).ToList();
+                        List<GameObject> chainedRange = BombCollaps(item.GetComponent<MouseResponder>()).ToList();
 
-                        tempBomb.AddRange(bombRange1);
+                        bombHits.AddRange(chainedRange);
                     }
                 }
                 _deferredExplosion = new List<GameObject>();
             }
 
             List<GameObject> listWithBomb = _totalMatches.ToList();
-            listWithBomb.AddRange(tempBomb);
+            listWithBomb.AddRange(bombHits);
 
 
             // A chip in the range of several bombs is cleared once.
@@ -758,12 +758,12 @@ public class MatchThreeGenerator
                     else
                         if (goForBombPlase != null)
                     {
-                        MouseResponder tempGo = new MouseResponder();
+                        MouseResponder bombSpot = new MouseResponder();
                         foreach (var item in localTotalMatch)
                         {
                             if (item.GetComponent<Chips>().AObject)
                             {
-                                tempGo = item.GetComponent<MouseResponder>();
+                                bombSpot = item.GetComponent<MouseResponder>();
                             }
                         }
 
@@ -771,10 +771,10 @@ public class MatchThreeGenerator
                             cTotal = 7;
 
                         // Stops this round of groups if no chip in the group has AObject set.
-                        if (tempGo == null)
+                        if (bombSpot == null)
                             break;
 
-                        CrushingChips(tempGo.gameObject, localTotalMatch.ToList());
+                        CrushingChips(bombSpot.gameObject, localTotalMatch.ToList());
                         yield return new WaitForSeconds(_crushingChipsSpeed);
                         MakeMatching(localTotalMatch.ToList());
 
@@ -787,11 +787,11 @@ public class MatchThreeGenerator
                                 CreateBombs(item.GetComponent<Sprite>(), cTotal);
                                 item.GetComponent<Chips>().AObject = false;
 
-                                foreach (var item1 in localTotalMatch)
+                                foreach (var member in localTotalMatch)
                                 {
-                                    if (item1.GetComponent<Chips>().AObject)
+                                    if (member.GetComponent<Chips>().AObject)
                                     {
-                                        item1.GetComponent<Chips>().AObject = false;
+                                        member.GetComponent<Chips>().AObject = false;
                                     }
                                 }
 
@@ -812,11 +812,11 @@ public class MatchThreeGenerator
                 {
                     if (_anchorOnLevel > 0)
                     {
-                        var tempAncList = CollectAllAnchorsFromField();
-                        if (tempAncList.Count() > 0)
+                        var anchors = CollectAllAnchorsFromField();
+                        if (anchors.Count() > 0)
                         {
                             _state = GameActiosState.AnchorMatch;
-                            _totalMatches = _totalMatches.Union(tempAncList.Distinct());
+                            _totalMatches = _totalMatches.Union(anchors.Distinct());
                         }
                     }
 
@@ -887,20 +887,20 @@ public class MatchThreeGenerator
                 List<GameObject> tempCollapse = newCollapseList.Union(_anchorCollapse).Distinct().ToList();
             }
 
-            List<GameObject> smartList =
+            List<GameObject> fallingChips =
                 new List<GameObject>(newCollapseList);
 
-            smartList.AddRange(newCreatedChips);
+            fallingChips.AddRange(newCreatedChips);
 
             float dur = 0.25f; //duration - скорость падения чипсов
-            if (smartList.FirstOrDefault() != null)
+            if (fallingChips.FirstOrDefault() != null)
             {
                 // Chips start falling from the bottom row upward with a 0.05 s stagger per row.
                 // Every chip takes the fixed 0.25 s, and the computed duration is ignored.
                 int currRow = _rowsNum - 1;
-                while (smartList.Count() > 0)
+                while (fallingChips.Count() > 0)
                 {
-                    foreach (GameObject item in smartList.ToList())
+                    foreach (GameObject item in fallingChips.ToList())
                     {
                         if (item != null)
                         {
@@ -923,7 +923,7 @@ public class MatchThreeGenerator
 
                                         -500f));
 
-                                smartList.Remove(item);
+                                fallingChips.Remove(item);
                             }
                         }
                     }
@@ -969,12 +969,12 @@ public class MatchThreeGenerator
             {
                 _state = GameActiosState.None;
 
-                var tempGoAnchor = CollectAllAnchorsFromField();
-                if (tempGoAnchor.Count() > 0)
+                var anchors = CollectAllAnchorsFromField();
+                if (anchors.Count() > 0)
                 {
                     _state = GameActiosState.AnchorMatch;
                 }
-                _totalMatches = _totalMatches.Union(tempGoAnchor.Distinct()); // anchor
+                _totalMatches = _totalMatches.Union(anchors.Distinct()); // anchor
                 _anchorMove = false;
             }
 
@@ -2928,9 +2928,9 @@ public class MatchThreeGenerator
         int bRow = chipB.Row;
         int bColumn = chipB.Column;
 
-        Sprite tempGo = currentArray[aRow, aColumn];
+        Sprite spriteA = currentArray[aRow, aColumn];
         currentArray[aRow, aColumn] = currentArray[bRow, bColumn];
-        currentArray[bRow, bColumn] = tempGo;
+        currentArray[bRow, bColumn] = spriteA;
         Chips.SwapColumnRow(chipA, chipB);
     }
 
