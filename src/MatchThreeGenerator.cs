@@ -118,7 +118,7 @@ public class MatchThreeGenerator
     private static Transform _grassParent;
     private static float _explosionMoveDistance = 24f;
     private static List<List<GameObject>> _matches;
-    private static string[] _tempStr = new string[0];
+    private static string[] _codeParts = new string[0];
 
     private static List<Texture> _batteryLightes;
     private static List<GameObject> dellLost;
@@ -375,22 +375,22 @@ public class MatchThreeGenerator
         {
             // Config colour ids are 1-based. Id 3, for example, selects _chipsTexture[2] and tag
             // "MatchRed".
-            int i = _firstСToF - 1;
-            IngamePanel.instance.s_firstCToF_Icon.texture = _chipsTexture[i];
+            int colour = _firstСToF - 1;
+            IngamePanel.instance.s_firstCToF_Icon.texture = _chipsTexture[colour];
             IngamePanel.instance.t_firstCTof_Num.Text = _countFirstСToF.ToString();
             // The panel icon takes the colour's tag. MakeMatching and GetPotentialMathes then find
             // goal chips by comparing tags with this icon.
-            SetTagToIngamePanelNeedToFindOnMatchTools(IngamePanel.instance.s_firstCToF_Icon.gameObject, i);
+            SetTagToIngamePanelNeedToFindOnMatchTools(IngamePanel.instance.s_firstCToF_Icon.gameObject, colour);
             // Turns on the hint filter that prefers moves clearing goal colours.
             _isСollectingMatch = true;
         }
 
         if (_secondСToF > 0)
         {
-            int i = _secondСToF - 1;
-            IngamePanel.instance.s_secondCTOf_Icon.texture = _chipsTexture[i];
+            int colour = _secondСToF - 1;
+            IngamePanel.instance.s_secondCTOf_Icon.texture = _chipsTexture[colour];
             IngamePanel.instance.t_secondCTof_Num.Text = _countSecondCToF.ToString();
-            SetTagToIngamePanelNeedToFindOnMatchTools(IngamePanel.instance.s_secondCTOf_Icon.gameObject, i);
+            SetTagToIngamePanelNeedToFindOnMatchTools(IngamePanel.instance.s_secondCTOf_Icon.gameObject, colour);
             _isСollectingMatch = true;
         }
 
@@ -472,7 +472,7 @@ public class MatchThreeGenerator
         // the array.
         _matchesArray = new int[(_columnsNum) * (_rowsNum)];
         _completedMatchesArray = new Sprite[_rowsNum, _columnsNum];
-        int tempArryCounter = 0;
+        int poolIndex = 0;
         if (!_isTestMatch)
             for (int i = 0; i < _countOfChipsByColor.Length; i++)
             {
@@ -480,18 +480,18 @@ public class MatchThreeGenerator
                 {
                     // Texture names are 1-based numbers and colour indices are 0-based, so "1"
                     // becomes 0.
-                    _matchesArray[tempArryCounter] = int.Parse(_chipsTexture[i].name) - 1;
-                    tempArryCounter++;
+                    _matchesArray[poolIndex] = int.Parse(_chipsTexture[i].name) - 1;
+                    poolIndex++;
                 }
             }
         else
         {
-            List<int> test = LevelController.GetTestMatchField();
+            List<int> testField = LevelController.GetTestMatchField();
 
-            foreach (int item in test)
+            foreach (int item in testField)
             {
-                _matchesArray[tempArryCounter] = item;
-                tempArryCounter++;
+                _matchesArray[poolIndex] = item;
+                poolIndex++;
             }
         }
     } // создаение квадратов
@@ -1091,8 +1091,8 @@ public class MatchThreeGenerator
         {
             if (container.Contains('/'))
             {
-                _tempStr = container.Split('/');
-                _collectibleTilesCode = Int32.Parse(_tempStr[0]);
+                _codeParts = container.Split('/');
+                _collectibleTilesCode = Int32.Parse(_codeParts[0]);
             }
             else
             {
@@ -1166,8 +1166,8 @@ public class MatchThreeGenerator
                 {
                     if (_tiles[i][j].Contains('/'))
                     {
-                        _tempStr = _tiles[i][j].Split('/');
-                        _tiles[i][j] = _tempStr[0];
+                        _codeParts = _tiles[i][j].Split('/');
+                        _tiles[i][j] = _codeParts[0];
                     }
                     if (_tiles[i][j] == _collectibleTilesCode.ToString())
                     {
@@ -1727,7 +1727,7 @@ public class MatchThreeGenerator
         _allBombDestroyed = false;
         AudioSystem.PlaySound("matchthree/poyavlenie_bomby", false);
         Texture _requiredBomb = new Texture();
-        Chips tempChip = hitGoCache.GetComponent<Chips>();
+        Chips oldChip = hitGoCache.GetComponent<Chips>();
         if (countOfMatches > 7)
             countOfMatches = 7;
 
@@ -1755,7 +1755,7 @@ public class MatchThreeGenerator
             _requiredBomb,
             new Vector2(_chipSize, _chipSize));
 
-        _completedMatchesArray[tempChip.Row, tempChip.Column] = bomb;
+        _completedMatchesArray[oldChip.Row, oldChip.Column] = bomb;
 
         bomb.tag = "Bomb";
 
@@ -1779,8 +1779,8 @@ public class MatchThreeGenerator
 
         bomb.transform.parent = _chipsParent;
         bomb.gameObject.AddComponent<Chips>();
-        bomb.GetComponent<Chips>().Row = tempChip.Row;
-        bomb.GetComponent<Chips>().Column = tempChip.Column;
+        bomb.GetComponent<Chips>().Row = oldChip.Row;
+        bomb.GetComponent<Chips>().Column = oldChip.Column;
         bomb.transform.localPosition = GetCurrentPos(bomb.GetComponent<Chips>());
         bomb.HotSpotToCenter();
 
