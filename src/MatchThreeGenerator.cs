@@ -2460,7 +2460,7 @@ public class MatchThreeGenerator
     private static IEnumerator makeBleaksWaveAnim()
     {
         List<GameObject> chipsToHighLight = new List<GameObject>();
-        List<GameObject> tempList = new List<GameObject>();
+        List<GameObject> nextChips = new List<GameObject>();
 
         if (_completedMatchesArray[0, 0].gameObject != null)
             chipsToHighLight.Add(_completedMatchesArray[0, 0].gameObject);
@@ -2474,21 +2474,21 @@ public class MatchThreeGenerator
                 var chip = item.GetComponent<Chips>();
                 if (chip.Column + 1 < _columnsNum && _completedMatchesArray[chip.Row, chip.Column + 1] != null)
                 {
-                    tempList.Add(_completedMatchesArray[chip.Row, chip.Column + 1].gameObject);
+                    nextChips.Add(_completedMatchesArray[chip.Row, chip.Column + 1].gameObject);
                 }
                 if (chip.Row + 1 < _rowsNum && _completedMatchesArray[chip.Row + 1, chip.Column] != null)
                 {
-                    tempList.Add(_completedMatchesArray[chip.Row + 1, chip.Column].gameObject);
+                    nextChips.Add(_completedMatchesArray[chip.Row + 1, chip.Column].gameObject);
                 }
                 chipsToHighLight.Clear();
-                chipsToHighLight.AddRange(tempList);
+                chipsToHighLight.AddRange(nextChips);
                 chipsToHighLight = chipsToHighLight.Distinct().ToList();
 
 
                 if (chip.Row == _rowsNum - 1 && chip.Column == _columnsNum - 1)
                     stop = true;
             }
-            tempList.Clear();
+            nextChips.Clear();
             yield return new WaitForSeconds(0.1f);
         }
     }
@@ -2700,25 +2700,25 @@ public class MatchThreeGenerator
                     List<GameObject> allMatch = GetAllMatches(_completedMatchesArray[row, colum].gameObject,
                         _completedMatchesArray);
 
-                    List<GameObject> tempToDell = new List<GameObject>();
+                    List<GameObject> groupMatches = new List<GameObject>();
                     foreach (var item in allMatch)
                     {
                         dellLost.Add(item.gameObject);
 
                         // Merging the matches of each member joins crossing lines, such as L and T
                         // shapes, into one group.
-                        var temp = GetAllMatches(item.gameObject, _completedMatchesArray);
+                        var memberMatches = GetAllMatches(item.gameObject, _completedMatchesArray);
 
-                        tempToDell.AddRange(temp);
+                        groupMatches.AddRange(memberMatches);
                     }
-                    combMatch = ListToEnumarable(tempToDell).Distinct();
+                    combMatch = ListToEnumarable(groupMatches).Distinct();
                     if (combMatch.Count() >= 3)
                     {
                         if (combMatch.Count() > 3)
                         {
-                            List<GameObject> _tempBombAnomal = combMatch.ToList();
-                            dellLost.AddRange(_tempBombAnomal);
-                            goForBombPlase = _tempBombAnomal[2].GetComponent<MouseResponder>();
+                            List<GameObject> bombGroup = combMatch.ToList();
+                            dellLost.AddRange(bombGroup);
+                            goForBombPlase = bombGroup[2].GetComponent<MouseResponder>();
                             goForBombPlase.GetComponent<Chips>().AObject = true;
                         }
 
