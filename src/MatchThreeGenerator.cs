@@ -1412,14 +1412,14 @@ public class MatchThreeGenerator
     }
 
     /// <summary>
-    /// Child overlay on a chip, using texture _batteryLightes[grassType]. The caller must fill
+    /// Child overlay on a chip, using texture _batteryLightes[lightType]. The caller must fill
     /// _batteryLightes before this is used.
     /// </summary>
     private static void CreateBatteryAnim(
-        Sprite go, int grassType)
+        Sprite go, int lightType)
     {
         Sprite bullsEyeBatteryLigts = Sprite.Create("batteryAnim", Shader.Find("evnodor/Sprites/Normal"),
-            _batteryLightes[grassType],
+            _batteryLightes[lightType],
             new Vector2(go.width, go.height));
         bullsEyeBatteryLigts.transform.parent = go.transform;
         bullsEyeBatteryLigts.transform.localPosition = new Vector3(0, 0, -1f);
@@ -2268,14 +2268,14 @@ public class MatchThreeGenerator
                     // -1 only if still free.
                     if (_anchorInt > 0 && _anchorInt < _columnsNum - 1)
                     {
-                        int _tempInt = _anchorInt;
+                        int column = _anchorInt;
                         int c = 0;
-                        Debug.Log(_tempInt);
-                        while (_anchorArr[_tempInt] != 0)
+                        Debug.Log(column);
+                        while (_anchorArr[column] != 0)
                         {
                             c++;
-                            _tempInt = Random.Range(0, _columnsNum);
-                            Debug.Log(_tempInt);
+                            column = Random.Range(0, _columnsNum);
+                            Debug.Log(column);
 
                             if (c > 100)
                             {
@@ -2285,18 +2285,18 @@ public class MatchThreeGenerator
                             }
                         }
 
-                        if (_tempInt - 1 >= 0
-                            && _anchorArr[_tempInt - 1] == 0)
+                        if (column - 1 >= 0
+                            && _anchorArr[column - 1] == 0)
                         {
                             Debug.Log(-1);
-                            _anchorArr[_tempInt - 1] = -1;
+                            _anchorArr[column - 1] = -1;
                         }
-                        Debug.Log(_tempInt + "zzz");
-                        _anchorArr[_tempInt] = 1;
-                        if (_tempInt + 1 <= _columnsNum - 1 && _anchorArr[_tempInt + 1] == 0)
+                        Debug.Log(column + "zzz");
+                        _anchorArr[column] = 1;
+                        if (column + 1 <= _columnsNum - 1 && _anchorArr[column + 1] == 0)
                         {
                             Debug.Log(1);
-                            _anchorArr[_tempInt + 1] = -1;
+                            _anchorArr[column + 1] = -1;
                         }
                     }
                 }
@@ -2890,10 +2890,10 @@ public class MatchThreeGenerator
                                 _completedMatchesArray[row, column] = _completedMatchesArray[j, column];
                                 _completedMatchesArray[j, column] = null;
 
-                                Chips tempChip = _completedMatchesArray[row, column].GetComponent<Chips>();
-                                tempChip.moveDistance = row - j;
-                                tempChip.Row = row;
-                                tempChip.Column = column;
+                                Chips fallenChip = _completedMatchesArray[row, column].GetComponent<Chips>();
+                                fallenChip.moveDistance = row - j;
+                                fallenChip.Row = row;
+                                fallenChip.Column = column;
 
                                 if (!affectedGameObjects.Contains(_completedMatchesArray[row, column].gameObject))
                                 {
