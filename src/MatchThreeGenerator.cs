@@ -15,7 +15,7 @@ public class MatchThreeGenerator
     private static int _rowsNum = 7;
     private static int _chipSize = 120;
     private static int _chipSizeAndBorder = 122;
-    private static int _chipAlignmentLongVar = _chipSizeAndBorder + 922;
+    private static int _newChipsStartY = _chipSizeAndBorder + OFFSET_TOP;
 
     public const int OFFSET_LEFT = 351;
     public const int OFFSET_RIGHT = 300;
@@ -118,7 +118,7 @@ public class MatchThreeGenerator
     private static Transform _grassParent;
     private static float _explosionMoveDistance = 24f;
     private static List<List<GameObject>> _matches;
-    private static string[] _tempStr = new string[0];
+    private static string[] _codeParts = new string[0];
 
     private static List<Texture> _batteryLightes;
     private static List<GameObject> dellLost;
@@ -213,9 +213,9 @@ public class MatchThreeGenerator
             }
         }
 
-        Vector3 tempVector = new Vector3(OFFSET_LEFT, OFFSET_TOP, -500);
-        int tempRow = 0;// для задачи координат при создании
-        int tempColumn = 0;
+        Vector3 gridOrigin = new Vector3(OFFSET_LEFT, OFFSET_TOP, -500);
+        int row = 0;// для задачи координат при создании
+        int column = 0;
 
         //Goal generation 
         foreach (Sprite item in _completedMatchesArray)
@@ -223,18 +223,18 @@ public class MatchThreeGenerator
             // Grid index to local position: column j sits OFFSET_LEFT + j*122 to the right, row i
             // sits OFFSET_TOP - i*122 down. Row 0 is the top row, so row 6 lands at 922 - 732 =
             // 190. The fall target in TotalSwapCollapse uses that same 190 as its base.
-            item.transform.localPosition = tempVector + new Vector3(tempColumn * _chipSizeAndBorder,
-                -(tempRow * _chipSizeAndBorder), 0);
-            item.GetComponent<Chips>().Row = tempRow;
-            item.GetComponent<Chips>().Column = tempColumn;
+            item.transform.localPosition = gridOrigin + new Vector3(column * _chipSizeAndBorder,
+                -(row * _chipSizeAndBorder), 0);
+            item.GetComponent<Chips>().Row = row;
+            item.GetComponent<Chips>().Column = column;
 
-            tempColumn++;
+            column++;
             // The wrap at 10 is _columnsNum - 1. If the column count changes, this literal must
             // change too, or Row and Column will drift away from the array index.
-            if (tempColumn > 10)
+            if (column > 10)
             {
-                tempColumn = 0;
-                tempRow++;
+                column = 0;
+                row++;
             }
 
         }
@@ -375,22 +375,22 @@ public class MatchThreeGenerator
         {
             // Config colour ids are 1-based. Id 3, for example, selects _chipsTexture[2] and tag
             // "MatchRed".
-            int i = _firstСToF - 1;
-            IngamePanel.instance.s_firstCToF_Icon.texture = _chipsTexture[i];
+            int colour = _firstСToF - 1;
+            IngamePanel.instance.s_firstCToF_Icon.texture = _chipsTexture[colour];
             IngamePanel.instance.t_firstCTof_Num.Text = _countFirstСToF.ToString();
             // The panel icon takes the colour's tag. MakeMatching and GetPotentialMathes then find
             // goal chips by comparing tags with this icon.
-            SetTagToIngamePanelNeedToFindOnMatchTools(IngamePanel.instance.s_firstCToF_Icon.gameObject, i);
+            SetTagToIngamePanelNeedToFindOnMatchTools(IngamePanel.instance.s_firstCToF_Icon.gameObject, colour);
             // Turns on the hint filter that prefers moves clearing goal colours.
             _isСollectingMatch = true;
         }
 
         if (_secondСToF > 0)
         {
-            int i = _secondСToF - 1;
-            IngamePanel.instance.s_secondCTOf_Icon.texture = _chipsTexture[i];
+            int colour = _secondСToF - 1;
+            IngamePanel.instance.s_secondCTOf_Icon.texture = _chipsTexture[colour];
             IngamePanel.instance.t_secondCTof_Num.Text = _countSecondCToF.ToString();
-            SetTagToIngamePanelNeedToFindOnMatchTools(IngamePanel.instance.s_secondCTOf_Icon.gameObject, i);
+            SetTagToIngamePanelNeedToFindOnMatchTools(IngamePanel.instance.s_secondCTOf_Icon.gameObject, colour);
             _isСollectingMatch = true;
         }
 
@@ -472,7 +472,7 @@ public class MatchThreeGenerator
         // the array.
         _matchesArray = new int[(_columnsNum) * (_rowsNum)];
         _completedMatchesArray = new Sprite[_rowsNum, _columnsNum];
-        int tempArryCounter = 0;
+        int poolIndex = 0;
         if (!_isTestMatch)
             for (int i = 0; i < _countOfChipsByColor.Length; i++)
             {
@@ -480,18 +480,18 @@ public class MatchThreeGenerator
                 {
                     // Texture names are 1-based numbers and colour indices are 0-based, so "1"
                     // becomes 0.
-                    _matchesArray[tempArryCounter] = int.Parse(_chipsTexture[i].name) - 1;
-                    tempArryCounter++;
+                    _matchesArray[poolIndex] = int.Parse(_chipsTexture[i].name) - 1;
+                    poolIndex++;
                 }
             }
         else
         {
-            List<int> test = LevelController.GetTestMatchField();
+            List<int> testField = LevelController.GetTestMatchField();
 
-            foreach (int item in test)
+            foreach (int item in testField)
             {
-                _matchesArray[tempArryCounter] = item;
-                tempArryCounter++;
+                _matchesArray[poolIndex] = item;
+                poolIndex++;
             }
         }
     } // создаение квадратов
@@ -550,27 +550,27 @@ public class MatchThreeGenerator
                 }
         }
 
-        // Row-major fill: _catsArray[a, m] = _matchesArray[a * 11 + m].
-        int a = 0;
-        int b = 0;
-        for (; a < _rowsNum; a++)
+        // Row-major fill: _catsArray[row, column] = _matchesArray[row * 11 + column].
+        int row = 0;
+        int index = 0;
+        for (; row < _rowsNum; row++)
         {
-            for (int m = 0; m < _columnsNum; m++)
+            for (int column = 0; column < _columnsNum; column++)
             {
-                _catsArray[a, m] = _matchesArray[b++];
+                _catsArray[row, column] = _matchesArray[index++];
             }
         }
     }
 
     /// <summary>
-    /// Returns a random index whose colour differs from the chip at num. This loops forever if all
+    /// Returns a random index whose colour differs from the chip at chipIndex. This loops forever if all
     /// 77 entries share one colour.
     /// </summary>
-    private static int ChangeRandomChip(int num)
+    private static int ChangeRandomChip(int chipIndex)
     {
         // 77 is _columnsNum * _rowsNum written as a literal.
         int newRnd = Random.Range(0, 77);
-        while (_matchesArray[num] == _matchesArray[newRnd])
+        while (_matchesArray[chipIndex] == _matchesArray[newRnd])
             newRnd = Random.Range(0, 77);
         return newRnd;
     }
@@ -614,13 +614,13 @@ public class MatchThreeGenerator
         // becomes a bomb later in the loop, with size set by the match count.
         if (goOne != null && goOne.tag.Contains("Match"))
         {
-            var tempMatch = GetAllMatches(goOne.gameObject, _completedMatchesArray).Distinct();
-            _totalMatches = _totalMatches.Union(tempMatch).Distinct();
+            var swapMatches = GetAllMatches(goOne.gameObject, _completedMatchesArray).Distinct();
+            _totalMatches = _totalMatches.Union(swapMatches).Distinct();
 
-            if (tempMatch.Count() > 3)
+            if (swapMatches.Count() > 3)
             {
-                _matchListA.AddRange(tempMatch);
-                CrushingChips(goOne.gameObject, tempMatch.ToList());
+                _matchListA.AddRange(swapMatches);
+                CrushingChips(goOne.gameObject, swapMatches.ToList());
                 yield return new WaitForSeconds(0.15f);
             }
 
@@ -629,13 +629,13 @@ public class MatchThreeGenerator
 
         if (goTwo != null && goTwo.tag.Contains("Match"))
         {
-            var tempMatch = GetAllMatches(goTwo.gameObject, _completedMatchesArray).Distinct();
-            _totalMatches = _totalMatches.Union(tempMatch).Distinct();
+            var swapMatches = GetAllMatches(goTwo.gameObject, _completedMatchesArray).Distinct();
+            _totalMatches = _totalMatches.Union(swapMatches).Distinct();
 
-            if (tempMatch.Count() > 3)
+            if (swapMatches.Count() > 3)
             {
-                _matchListB.AddRange(tempMatch);
-                CrushingChips(goTwo.gameObject, tempMatch.ToList());
+                _matchListB.AddRange(swapMatches);
+                CrushingChips(goTwo.gameObject, swapMatches.ToList());
                 yield return new WaitForSeconds(0.15f);
             }
 
@@ -652,30 +652,30 @@ public class MatchThreeGenerator
                 hitGo = goTwo;
 
             IEnumerable<GameObject> bombRange = BombCollaps(hitGo);
-            List<GameObject> tempBomb = new List<GameObject>();
-            tempBomb.AddRange(bombRange);
+            List<GameObject> bombHits = new List<GameObject>();
+            bombHits.AddRange(bombRange);
 
             if (_deferredExplosion.Count() > 0)
             {
-                int tempCount = 0;
+                int queuedCount = 0;
 
                 // Loops while the queue is still growing. BombCollaps of a queued bomb can add
                 // more bombs through GetBombsNeihbers.
-                for (; tempCount != _deferredExplosion.Count();)
+                for (; queuedCount != _deferredExplosion.Count();)
                 {
-                    tempCount = _deferredExplosion.Count();
+                    queuedCount = _deferredExplosion.Count();
                     foreach (var item in _deferredExplosion.ToList())
                     {
-                        List<GameObject> bombRange1 = BombCollaps(item.GetComponent<MouseResponder>()).ToList();
+                        List<GameObject> chainedRange = BombCollaps(item.GetComponent<MouseResponder>()).ToList();
 
-                        tempBomb.AddRange(bombRange1);
+                        bombHits.AddRange(chainedRange);
                     }
                 }
                 _deferredExplosion = new List<GameObject>();
             }
 
             List<GameObject> listWithBomb = _totalMatches.ToList();
-            listWithBomb.AddRange(tempBomb);
+            listWithBomb.AddRange(bombHits);
 
 
             // A chip in the range of several bombs is cleared once.
@@ -758,12 +758,12 @@ public class MatchThreeGenerator
                     else
                         if (goForBombPlase != null)
                     {
-                        MouseResponder tempGo = new MouseResponder();
+                        MouseResponder bombSpot = new MouseResponder();
                         foreach (var item in localTotalMatch)
                         {
                             if (item.GetComponent<Chips>().AObject)
                             {
-                                tempGo = item.GetComponent<MouseResponder>();
+                                bombSpot = item.GetComponent<MouseResponder>();
                             }
                         }
 
@@ -771,10 +771,10 @@ public class MatchThreeGenerator
                             cTotal = 7;
 
                         // Stops this round of groups if no chip in the group has AObject set.
-                        if (tempGo == null)
+                        if (bombSpot == null)
                             break;
 
-                        CrushingChips(tempGo.gameObject, localTotalMatch.ToList());
+                        CrushingChips(bombSpot.gameObject, localTotalMatch.ToList());
                         yield return new WaitForSeconds(_crushingChipsSpeed);
                         MakeMatching(localTotalMatch.ToList());
 
@@ -787,11 +787,11 @@ public class MatchThreeGenerator
                                 CreateBombs(item.GetComponent<Sprite>(), cTotal);
                                 item.GetComponent<Chips>().AObject = false;
 
-                                foreach (var item1 in localTotalMatch)
+                                foreach (var member in localTotalMatch)
                                 {
-                                    if (item1.GetComponent<Chips>().AObject)
+                                    if (member.GetComponent<Chips>().AObject)
                                     {
-                                        item1.GetComponent<Chips>().AObject = false;
+                                        member.GetComponent<Chips>().AObject = false;
                                     }
                                 }
 
@@ -812,11 +812,11 @@ public class MatchThreeGenerator
                 {
                     if (_anchorOnLevel > 0)
                     {
-                        var tempAncList = CollectAllAnchorsFromField();
-                        if (tempAncList.Count() > 0)
+                        var anchors = CollectAllAnchorsFromField();
+                        if (anchors.Count() > 0)
                         {
                             _state = GameActiosState.AnchorMatch;
-                            _totalMatches = _totalMatches.Union(tempAncList.Distinct());
+                            _totalMatches = _totalMatches.Union(anchors.Distinct());
                         }
                     }
 
@@ -887,20 +887,20 @@ public class MatchThreeGenerator
                 List<GameObject> tempCollapse = newCollapseList.Union(_anchorCollapse).Distinct().ToList();
             }
 
-            List<GameObject> smartList =
+            List<GameObject> fallingChips =
                 new List<GameObject>(newCollapseList);
 
-            smartList.AddRange(newCreatedChips);
+            fallingChips.AddRange(newCreatedChips);
 
             float dur = 0.25f; //duration - скорость падения чипсов
-            if (smartList.FirstOrDefault() != null)
+            if (fallingChips.FirstOrDefault() != null)
             {
                 // Chips start falling from the bottom row upward with a 0.05 s stagger per row.
                 // Every chip takes the fixed 0.25 s, and the computed duration is ignored.
                 int currRow = _rowsNum - 1;
-                while (smartList.Count() > 0)
+                while (fallingChips.Count() > 0)
                 {
-                    foreach (GameObject item in smartList.ToList())
+                    foreach (GameObject item in fallingChips.ToList())
                     {
                         if (item != null)
                         {
@@ -923,7 +923,7 @@ public class MatchThreeGenerator
 
                                         -500f));
 
-                                smartList.Remove(item);
+                                fallingChips.Remove(item);
                             }
                         }
                     }
@@ -969,12 +969,12 @@ public class MatchThreeGenerator
             {
                 _state = GameActiosState.None;
 
-                var tempGoAnchor = CollectAllAnchorsFromField();
-                if (tempGoAnchor.Count() > 0)
+                var anchors = CollectAllAnchorsFromField();
+                if (anchors.Count() > 0)
                 {
                     _state = GameActiosState.AnchorMatch;
                 }
-                _totalMatches = _totalMatches.Union(tempGoAnchor.Distinct()); // anchor
+                _totalMatches = _totalMatches.Union(anchors.Distinct()); // anchor
                 _anchorMove = false;
             }
 
@@ -1091,8 +1091,8 @@ public class MatchThreeGenerator
         {
             if (container.Contains('/'))
             {
-                _tempStr = container.Split('/');
-                _collectibleTilesCode = Int32.Parse(_tempStr[0]);
+                _codeParts = container.Split('/');
+                _collectibleTilesCode = Int32.Parse(_codeParts[0]);
             }
             else
             {
@@ -1111,8 +1111,8 @@ public class MatchThreeGenerator
                 // below 1.
                 if (item.GetComponent<Chips>().destroyMeTwice) // two times destory
                 {
-                    int a = Int32.Parse(go.name);
-                    go.name = (a == 1 ? a : a - 1).ToString();
+                    int hitsLeft = Int32.Parse(go.name);
+                    go.name = (hitsLeft == 1 ? hitsLeft : hitsLeft - 1).ToString();
                 }
 
                 switch (go.name)
@@ -1142,11 +1142,11 @@ public class MatchThreeGenerator
                 {
                     int counter = 0;
 
-                    foreach (var item1 in _tilesGrassArr)
+                    foreach (var grass in _tilesGrassArr)
                     {
-                        if (item1 != null)
+                        if (grass != null)
                         {
-                            counter += Int32.Parse(item1.name);
+                            counter += Int32.Parse(grass.name);
                         }
                     }
                     _amountOfTiles = counter;
@@ -1166,8 +1166,8 @@ public class MatchThreeGenerator
                 {
                     if (_tiles[i][j].Contains('/'))
                     {
-                        _tempStr = _tiles[i][j].Split('/');
-                        _tiles[i][j] = _tempStr[0];
+                        _codeParts = _tiles[i][j].Split('/');
+                        _tiles[i][j] = _codeParts[0];
                     }
                     if (_tiles[i][j] == _collectibleTilesCode.ToString())
                     {
@@ -1232,23 +1232,23 @@ public class MatchThreeGenerator
             }
         }
 
-        string[] container1 = tileTitle.Split('/'); //return pack1
-        if (container1.Count() > 1)
+        string[] titleParts = tileTitle.Split('/'); //return pack1
+        if (titleParts.Count() > 1)
         {
             for (int i = 0; i < _tilesTexture.Count(); i++)
             {
-                if (_tilesTexture[i].name == container1[1])
+                if (_tilesTexture[i].name == titleParts[1])
                 {
-                    GameObject go1 = new GameObject();
-                    go1.name = "praTile";
-                    go1.transform.parent = _chipsPointsStorage;
-                    go1.transform.localPosition = GetCurrentPosForTiles(row, column) + new Vector3(0, 0, -20f);
+                    GameObject tileHolder = new GameObject();
+                    tileHolder.name = "praTile";
+                    tileHolder.transform.parent = _chipsPointsStorage;
+                    tileHolder.transform.localPosition = GetCurrentPosForTiles(row, column) + new Vector3(0, 0, -20f);
 
                     Sprite tilemodel = Sprite.Create("tileMatchThree", Shader.Find("evnodor/Sprites/Normal"),
                         _tilesTexture[i],
                         new Vector2(_chipSizeAndBorder, _chipSizeAndBorder));
                     tilemodel.transform.localPosition = GetCurrentPosForTiles(row, column);
-                    tilemodel.transform.parent = go1.transform;
+                    tilemodel.transform.parent = tileHolder.transform;
 
                     if (tileRotationAngle != 0)
                     {
@@ -1257,15 +1257,15 @@ public class MatchThreeGenerator
 
                     _hidenTilesArr[row, column] = tilemodel.gameObject;
 
-                    go1.gameObject.AddComponent<Animation>();
-                    Animation a = go1.GetComponent<Animation>();
+                    tileHolder.gameObject.AddComponent<Animation>();
+                    Animation tileAnimation = tileHolder.GetComponent<Animation>();
                     _tileCollectAnim =
                         Resources.Load("match_three/tilesBacks/praTile", typeof(GameObject)) as GameObject;
 
-                    a.clip = _tileCollectAnim.GetComponent<Animation>()
+                    tileAnimation.clip = _tileCollectAnim.GetComponent<Animation>()
                              .clip;
 
-                    a.AddClip(_tileCollectAnim.GetComponent<Animation>()
+                    tileAnimation.AddClip(_tileCollectAnim.GetComponent<Animation>()
                         .clip, "tileMatchAnim");
                     // Picture "1" spans one column and two rows, and "2" spans two columns and
                     // three rows. Size is in 122-pixel cells and the hotspot is set at the
@@ -1343,60 +1343,60 @@ public class MatchThreeGenerator
 
         _levelTilesTitles = new string[_rowsNum, _columnsNum];
         _hidenTilesArr = new GameObject[_rowsNum, _columnsNum];
-        List<string> chips = new List<string>();
+        List<string> entries = new List<string>();
         _tiles = new List<List<string>>();
 
         // The grid has 77 comma-separated entries in row-major order. A shorter string throws an
         // IndexOutOfRange.
-        string[] t = tilesContainer[0].FirstOrDefault().Split(',');
+        string[] titles = tilesContainer[0].FirstOrDefault().Split(',');
         int rowCounter = 0;
-        int columnCounter = 0;
+        int titleIndex = 0;
 
         for (; rowCounter < _rowsNum; rowCounter++)
         {
             for (int j = 0; j < _columnsNum; j++)
             {
-                _levelTilesTitles[rowCounter, j] = t[columnCounter];
-                string tileTitle = t[columnCounter++];
+                _levelTilesTitles[rowCounter, j] = titles[titleIndex];
+                string tileTitle = titles[titleIndex++];
                 CreateTilesModel(tileTitle, rowCounter, j);
             }
         }
 
-        string[] container2 = new string[0];
+        string[] idParts = new string[0];
 
         for (int i = 0; i < tilesContainer.Count(); i++)
         {
-            chips = new List<string>();
+            entries = new List<string>();
             foreach (
                 var container in tilesContainer[i].FirstOrDefault().Split(','))
             {
                 string id = container;
                 if (id.Contains('_'))
                 {
-                    container2 = id.Split('_');
-                    id = container2[1];
+                    idParts = id.Split('_');
+                    id = idParts[1];
                 }
-                chips.Add(id);
+                entries.Add(id);
             }
-            _tiles.Add(chips);
+            _tiles.Add(entries);
         }
 
         // Create grass tiles
         _tilesGrassArr = new GameObject[_rowsNum, _columnsNum];
-        int a = 0;
-        int tempCounter = 0;
+        int row = 0;
+        int grassIndex = 0;
 
-        for (; a < _rowsNum; a++)
+        for (; row < _rowsNum; row++)
         {
             for (int j = 0; j < _columnsNum; j++)
             {
                 // 0 means no grass. n makes grass with texture n-1, whose name holds its hit
                 // count.
-                int id = int.Parse(_tiles[1][tempCounter++]);
+                int id = int.Parse(_tiles[1][grassIndex++]);
                 if (id == 0)
                     continue;
 
-                _tilesGrassArr[a, j] = CreateTilesGrass(id - 1, a, j);
+                _tilesGrassArr[row, j] = CreateTilesGrass(id - 1, row, j);
             }
         }
         if (_isEmptyTiles)
@@ -1412,14 +1412,14 @@ public class MatchThreeGenerator
     }
 
     /// <summary>
-    /// Child overlay on a chip, using texture _batteryLightes[grassType]. The caller must fill
+    /// Child overlay on a chip, using texture _batteryLightes[lightType]. The caller must fill
     /// _batteryLightes before this is used.
     /// </summary>
     private static void CreateBatteryAnim(
-        Sprite go, int grassType)
+        Sprite go, int lightType)
     {
         Sprite bullsEyeBatteryLigts = Sprite.Create("batteryAnim", Shader.Find("evnodor/Sprites/Normal"),
-            _batteryLightes[grassType],
+            _batteryLightes[lightType],
             new Vector2(go.width, go.height));
         bullsEyeBatteryLigts.transform.parent = go.transform;
         bullsEyeBatteryLigts.transform.localPosition = new Vector3(0, 0, -1f);
@@ -1628,7 +1628,7 @@ public class MatchThreeGenerator
         IEnumerable<GameObject> l_totalMatches)
     {
         AudioSystem.PlaySound("matchthree/sobrali_match", false);
-        List<GameObject> tempList = new List<GameObject>();
+        List<GameObject> newChips = new List<GameObject>();
         _createdChips = new List<GameObject>();
         List<Chips> tempChips = new List<Chips>();
 
@@ -1639,20 +1639,20 @@ public class MatchThreeGenerator
             if (go != null)
             {
                 int column = go.GetComponent<Chips>().Column;
-                int tempCounter = 0;
+                int newInColumn = 0;
                 // A column visited a second time finds no null cells left, so duplicate entries
                 // are harmless.
                 for (int i = _rowsNum - 1; i >= 0; i--)
                 {
                     if (_completedMatchesArray[i, column] == null) //make new chips
                     {
-                        int posY = _chipAlignmentLongVar + tempCounter * 122;
+                        int posY = _newChipsStartY + newInColumn * _chipSizeAndBorder;
                         if (_makeAnchor)
                         {
                             Debug.Log("Hello_Anchor");
                             Sprite anchor = CreateAnchor(i, column, posY);
                             _completedMatchesArray[i, column] = anchor;
-                            tempList.Add(anchor.gameObject);
+                            newChips.Add(anchor.gameObject);
                             _curentCountAnchorOnMoment++;
                             _makeAnchor = false;
 
@@ -1661,15 +1661,15 @@ public class MatchThreeGenerator
                         {
                             Sprite randomChip = GetRandomChip(i, column, posY);
                             _completedMatchesArray[i, column] = randomChip;
-                            _completedMatchesArray[i, column].GetComponent<Chips>().moveDistance = tempCounter;
-                            tempList.Add(randomChip.gameObject);
-                            tempCounter++;
+                            _completedMatchesArray[i, column].GetComponent<Chips>().moveDistance = newInColumn;
+                            newChips.Add(randomChip.gameObject);
+                            newInColumn++;
                         }
                     }
                 }
             }
         }
-        return tempList;
+        return newChips;
     }
 
     /// <summary>
@@ -1695,10 +1695,10 @@ public class MatchThreeGenerator
     {
         // Chip names start with the 1-based colour number, e.g. "3_2_5". That number picks the
         // destroy animation.
-        string[] sT = go.name.Split('_');
+        string[] nameParts = go.name.Split('_');
         Sprite animDestr = Sprite.Create(go.name + "_animDestr",
             Shader.Find("evnodor/Sprites/Additive"),
-            _animDestroy[int.Parse(sT[0]) - 1],
+            _animDestroy[int.Parse(nameParts[0]) - 1],
             new Vector2(_chipSize, _chipSize));
         animDestr.width = _chipSize;
         animDestr.height = _chipSize;
@@ -1727,7 +1727,7 @@ public class MatchThreeGenerator
         _allBombDestroyed = false;
         AudioSystem.PlaySound("matchthree/poyavlenie_bomby", false);
         Texture _requiredBomb = new Texture();
-        Chips tempChip = hitGoCache.GetComponent<Chips>();
+        Chips oldChip = hitGoCache.GetComponent<Chips>();
         if (countOfMatches > 7)
             countOfMatches = 7;
 
@@ -1755,7 +1755,7 @@ public class MatchThreeGenerator
             _requiredBomb,
             new Vector2(_chipSize, _chipSize));
 
-        _completedMatchesArray[tempChip.Row, tempChip.Column] = bomb;
+        _completedMatchesArray[oldChip.Row, oldChip.Column] = bomb;
 
         bomb.tag = "Bomb";
 
@@ -1779,8 +1779,8 @@ public class MatchThreeGenerator
 
         bomb.transform.parent = _chipsParent;
         bomb.gameObject.AddComponent<Chips>();
-        bomb.GetComponent<Chips>().Row = tempChip.Row;
-        bomb.GetComponent<Chips>().Column = tempChip.Column;
+        bomb.GetComponent<Chips>().Row = oldChip.Row;
+        bomb.GetComponent<Chips>().Column = oldChip.Column;
         bomb.transform.localPosition = GetCurrentPos(bomb.GetComponent<Chips>());
         bomb.HotSpotToCenter();
 
@@ -1920,7 +1920,7 @@ public class MatchThreeGenerator
     /// </summary>
     private static List<GameObject> GetBombsNeihbers(GameObject bomb, int coef)
     {
-        List<GameObject> _tempRange = new List<GameObject>();
+        List<GameObject> hitChips = new List<GameObject>();
         _anchorCollapse = new List<GameObject>(); //refresh list for bomb 
         int rowBomb = bomb.GetComponent<Chips>().Row;
         int columBomb = bomb.GetComponent<Chips>().Column;
@@ -1934,19 +1934,19 @@ public class MatchThreeGenerator
         int toRoWEnd = rowBomb;
         toRoWEnd += coef;
 
-        int cof = coef * 2 + 1;
-        // The pattern list must have at least cof*cof entries.
-        int[,] strings = new int[cof, cof]; //formule for exploison
+        int side = coef * 2 + 1;
+        // The pattern list must have at least side*side entries.
+        int[,] pattern = new int[side, side]; //formule for exploison
 
         List<int> exploisonArr = _exploisonsArr[coef - 1]; //what bomb explosie form in level config
-        int fors = 0;
-        int ints = 0;
-        for (; fors < cof; fors++)
+        int patternRow = 0;
+        int patternIndex = 0;
+        for (; patternRow < side; patternRow++)
         {
-            for (int j = 0; j < cof; j++)
+            for (int j = 0; j < side; j++)
             {
-                strings[fors, j] =
-                    exploisonArr[ints++];
+                pattern[patternRow, j] =
+                    exploisonArr[patternIndex++];
             }
         }
 
@@ -1961,7 +1961,7 @@ public class MatchThreeGenerator
                 if (x < 0 || y < 0
                     || x > _rowsNum - 1 || y > _columnsNum - 1)
                     continue;
-                if (strings[z, k] > 0)
+                if (pattern[z, k] > 0)
                 {
                     Sprite tempChip = _completedMatchesArray[x, y];
                     if (tempChip != null && tempChip.tag == "Anchor")
@@ -1972,7 +1972,7 @@ public class MatchThreeGenerator
                     {
                         if (tempChip.tag != "Bomb" || tempChip.gameObject == bomb)
                         {
-                            _tempRange.Add(tempChip.gameObject);
+                            hitChips.Add(tempChip.gameObject);
                             if (bomb != (tempChip.gameObject))
                                 MoveChipsOnExplosion(bomb, tempChip.gameObject);
                         }
@@ -1990,13 +1990,13 @@ public class MatchThreeGenerator
             x++;
             z++;
         }
-        return _tempRange;
+        return hitChips;
     }
 
-    private static void CreateBombExplosion(GameObject go, int inxres)
+    private static void CreateBombExplosion(GameObject go, int extraSize)
     {
         Sprite bombExplois = Sprite.Create(go.name + "_bombExplos", Shader.Find("evnodor/Sprites/Additive"),
-            _bombExplosion[0], new Vector2(436 + inxres, 410 + inxres));
+            _bombExplosion[0], new Vector2(436 + extraSize, 410 + extraSize));
         bombExplois.width = _chipSize;
         bombExplois.height = _chipSize;
         bombExplois.rowsCount = 5;
@@ -2268,14 +2268,14 @@ public class MatchThreeGenerator
                     // -1 only if still free.
                     if (_anchorInt > 0 && _anchorInt < _columnsNum - 1)
                     {
-                        int _tempInt = _anchorInt;
+                        int column = _anchorInt;
                         int c = 0;
-                        Debug.Log(_tempInt);
-                        while (_anchorArr[_tempInt] != 0)
+                        Debug.Log(column);
+                        while (_anchorArr[column] != 0)
                         {
                             c++;
-                            _tempInt = Random.Range(0, _columnsNum);
-                            Debug.Log(_tempInt);
+                            column = Random.Range(0, _columnsNum);
+                            Debug.Log(column);
 
                             if (c > 100)
                             {
@@ -2285,18 +2285,18 @@ public class MatchThreeGenerator
                             }
                         }
 
-                        if (_tempInt - 1 >= 0
-                            && _anchorArr[_tempInt - 1] == 0)
+                        if (column - 1 >= 0
+                            && _anchorArr[column - 1] == 0)
                         {
                             Debug.Log(-1);
-                            _anchorArr[_tempInt - 1] = -1;
+                            _anchorArr[column - 1] = -1;
                         }
-                        Debug.Log(_tempInt + "zzz");
-                        _anchorArr[_tempInt] = 1;
-                        if (_tempInt + 1 <= _columnsNum - 1 && _anchorArr[_tempInt + 1] == 0)
+                        Debug.Log(column + "zzz");
+                        _anchorArr[column] = 1;
+                        if (column + 1 <= _columnsNum - 1 && _anchorArr[column + 1] == 0)
                         {
                             Debug.Log(1);
-                            _anchorArr[_tempInt + 1] = -1;
+                            _anchorArr[column + 1] = -1;
                         }
                     }
                 }
@@ -2460,7 +2460,7 @@ public class MatchThreeGenerator
     private static IEnumerator makeBleaksWaveAnim()
     {
         List<GameObject> chipsToHighLight = new List<GameObject>();
-        List<GameObject> tempList = new List<GameObject>();
+        List<GameObject> nextChips = new List<GameObject>();
 
         if (_completedMatchesArray[0, 0].gameObject != null)
             chipsToHighLight.Add(_completedMatchesArray[0, 0].gameObject);
@@ -2474,31 +2474,31 @@ public class MatchThreeGenerator
                 var chip = item.GetComponent<Chips>();
                 if (chip.Column + 1 < _columnsNum && _completedMatchesArray[chip.Row, chip.Column + 1] != null)
                 {
-                    tempList.Add(_completedMatchesArray[chip.Row, chip.Column + 1].gameObject);
+                    nextChips.Add(_completedMatchesArray[chip.Row, chip.Column + 1].gameObject);
                 }
                 if (chip.Row + 1 < _rowsNum && _completedMatchesArray[chip.Row + 1, chip.Column] != null)
                 {
-                    tempList.Add(_completedMatchesArray[chip.Row + 1, chip.Column].gameObject);
+                    nextChips.Add(_completedMatchesArray[chip.Row + 1, chip.Column].gameObject);
                 }
                 chipsToHighLight.Clear();
-                chipsToHighLight.AddRange(tempList);
+                chipsToHighLight.AddRange(nextChips);
                 chipsToHighLight = chipsToHighLight.Distinct().ToList();
 
 
                 if (chip.Row == _rowsNum - 1 && chip.Column == _columnsNum - 1)
                     stop = true;
             }
-            tempList.Clear();
+            nextChips.Clear();
             yield return new WaitForSeconds(0.1f);
         }
     }
 
     private static Vector3 GetCurrentPos(
-        Chips go)
+        Chips chip)
     {
         Vector3 currentPos = new Vector3();
-        float X = OFFSET_LEFT + _chipSizeAndBorder * go.Column;
-        float Y = OFFSET_TOP - _chipSizeAndBorder * go.Row;
+        float X = OFFSET_LEFT + _chipSizeAndBorder * chip.Column;
+        float Y = OFFSET_TOP - _chipSizeAndBorder * chip.Row;
         currentPos = new Vector3(X, Y, -500);
         return currentPos;
     }
@@ -2524,9 +2524,9 @@ public class MatchThreeGenerator
     /// count. Each cell is nulled at once so Collapse sees the gap, while the visual hide waits for
     /// the chip's timerToHide.
     /// </summary>
-    private static void MakeMatching(List<GameObject> tempTotal)
+    private static void MakeMatching(List<GameObject> matches)
     {
-        foreach (var item in tempTotal)
+        foreach (var item in matches)
         {
             if (item != null)
             {
@@ -2700,25 +2700,25 @@ public class MatchThreeGenerator
                     List<GameObject> allMatch = GetAllMatches(_completedMatchesArray[row, colum].gameObject,
                         _completedMatchesArray);
 
-                    List<GameObject> tempToDell = new List<GameObject>();
+                    List<GameObject> groupMatches = new List<GameObject>();
                     foreach (var item in allMatch)
                     {
                         dellLost.Add(item.gameObject);
 
                         // Merging the matches of each member joins crossing lines, such as L and T
                         // shapes, into one group.
-                        var temp = GetAllMatches(item.gameObject, _completedMatchesArray);
+                        var memberMatches = GetAllMatches(item.gameObject, _completedMatchesArray);
 
-                        tempToDell.AddRange(temp);
+                        groupMatches.AddRange(memberMatches);
                     }
-                    combMatch = ListToEnumarable(tempToDell).Distinct();
+                    combMatch = ListToEnumarable(groupMatches).Distinct();
                     if (combMatch.Count() >= 3)
                     {
                         if (combMatch.Count() > 3)
                         {
-                            List<GameObject> _tempBombAnomal = combMatch.ToList();
-                            dellLost.AddRange(_tempBombAnomal);
-                            goForBombPlase = _tempBombAnomal[2].GetComponent<MouseResponder>();
+                            List<GameObject> bombGroup = combMatch.ToList();
+                            dellLost.AddRange(bombGroup);
+                            goForBombPlase = bombGroup[2].GetComponent<MouseResponder>();
                             goForBombPlase.GetComponent<Chips>().AObject = true;
                         }
 
@@ -2890,10 +2890,10 @@ public class MatchThreeGenerator
                                 _completedMatchesArray[row, column] = _completedMatchesArray[j, column];
                                 _completedMatchesArray[j, column] = null;
 
-                                Chips tempChip = _completedMatchesArray[row, column].GetComponent<Chips>();
-                                tempChip.moveDistance = row - j;
-                                tempChip.Row = row;
-                                tempChip.Column = column;
+                                Chips fallenChip = _completedMatchesArray[row, column].GetComponent<Chips>();
+                                fallenChip.moveDistance = row - j;
+                                fallenChip.Row = row;
+                                fallenChip.Column = column;
 
                                 if (!affectedGameObjects.Contains(_completedMatchesArray[row, column].gameObject))
                                 {
@@ -2928,9 +2928,9 @@ public class MatchThreeGenerator
         int bRow = chipB.Row;
         int bColumn = chipB.Column;
 
-        Sprite tempGo = currentArray[aRow, aColumn];
+        Sprite spriteA = currentArray[aRow, aColumn];
         currentArray[aRow, aColumn] = currentArray[bRow, bColumn];
-        currentArray[bRow, bColumn] = tempGo;
+        currentArray[bRow, bColumn] = spriteA;
         Chips.SwapColumnRow(chipA, chipB);
     }
 
@@ -3019,10 +3019,10 @@ public class MatchThreeGenerator
     {
         Chips moveMeChip = moveMe.GetComponent<Chips>();
         Chips moveMeToChip = moveToMe.GetComponent<Chips>();
-        MouseResponder moveMeToChipForAction = moveMe.GetComponent<MouseResponder>();
+        MouseResponder moveMeResponder = moveMe.GetComponent<MouseResponder>();
 
         Vector3 moveMeCurentPos = GetCurrentPos(moveMe.GetComponent<Chips>());
-        Vector3 moveToMeCurentPos = new Vector3();
+        Vector3 finishPos = new Vector3();
 
         int finishDist = (int)(_chipSizeAndBorder * .15f);
         int midleDist = (int)(_chipSizeAndBorder * .08f);
@@ -3032,13 +3032,13 @@ public class MatchThreeGenerator
         {
             if (moveMeChip.Column > moveMeToChip.Column)
             {
-                moveToMeCurentPos = moveMeCurentPos - new Vector3(finishDist, 0, 0);
+                finishPos = moveMeCurentPos - new Vector3(finishDist, 0, 0);
 
                 midlePos = moveMeCurentPos - new Vector3(midleDist, 0, 0);
             }
             else
             {
-                moveToMeCurentPos = moveMeCurentPos + new Vector3(finishDist, 0, 0);
+                finishPos = moveMeCurentPos + new Vector3(finishDist, 0, 0);
 
                 midlePos = moveMeCurentPos + new Vector3(midleDist, 0, 0);
             }
@@ -3047,31 +3047,31 @@ public class MatchThreeGenerator
         {
             if (moveMeChip.Row > moveMeToChip.Row)
             {
-                moveToMeCurentPos = moveMeCurentPos + new Vector3(0, finishDist, 0);
+                finishPos = moveMeCurentPos + new Vector3(0, finishDist, 0);
 
                 midlePos = moveMeCurentPos + new Vector3(0, midleDist, 0);
             }
             else
             {
-                moveToMeCurentPos = moveMeCurentPos - new Vector3(0, finishDist, 0);
+                finishPos = moveMeCurentPos - new Vector3(0, finishDist, 0);
 
                 midlePos = moveMeCurentPos - new Vector3(0, midleDist, 0);
             }
         }
 
-        moveMeToChipForAction.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, moveToMeCurentPos));
+        moveMeResponder.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, finishPos));
 
         yield return new WaitForSeconds(_autoHintMoveSpeed + 0.01f);
 
-        moveMeToChipForAction.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, midlePos));
+        moveMeResponder.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, midlePos));
 
         yield return new WaitForSeconds(_autoHintMoveSpeed + 0.01f);
 
-        moveMeToChipForAction.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, moveToMeCurentPos));
+        moveMeResponder.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, finishPos));
 
         yield return new WaitForSeconds(_autoHintMoveSpeed + 0.01f);
 
-        moveMeToChipForAction.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, moveMeCurentPos));
+        moveMeResponder.RunAction(LocalMoveTo.Create(_autoHintMoveSpeed, moveMeCurentPos));
     }
     public static IEnumerator ShowBleaksForPotentialMatches(List<GameObject> potentialMatches)
     {
@@ -3218,18 +3218,18 @@ public class MatchThreeGenerator
         // When a goal colour can be matched, only candidates of goal colours are kept.
         if (_isСollectingMatch)
         {
-            bool s = false;
+            bool goalMoveFound = false;
             foreach (var item in listOfpotentionalMatchesLists.ToList())
             {
                 if (item.First().tag == IngamePanel.instance.s_firstCToF_Icon.tag && _countFirstСToF >= 0 ||
                     item.First().tag == IngamePanel.instance.s_secondCTOf_Icon.tag && _countSecondCToF >= 0
                 )
                 {
-                    s = true;
+                    goalMoveFound = true;
                     break;
                 }
             }
-            if (s)
+            if (goalMoveFound)
             {
                 foreach (var item in listOfpotentionalMatchesLists.ToList())
                 {
@@ -3287,8 +3287,8 @@ public class MatchThreeGenerator
         }
         else if (allPotentionalMatchesList.Count != 0)
         {
-            int a = Random.Range(0, allPotentionalMatchesList.Count());
-            returnedGameObject = allPotentionalMatchesList[a];
+            int index = Random.Range(0, allPotentionalMatchesList.Count());
+            returnedGameObject = allPotentionalMatchesList[index];
         }
         else
         {
@@ -3302,7 +3302,7 @@ public class MatchThreeGenerator
     /// With no possible swap, a bomb is offered as the hint. The first bomb found is returned
     /// immediately. With no bomb, the level restarts after the dialog.
     /// </summary>
-    private static List<GameObject> NoMorePotentionalMatches(int tempInt)
+    private static List<GameObject> NoMorePotentionalMatches(int matchCount)
     {
         List<List<GameObject>> bombsList = new List<List<GameObject>>();
 
@@ -3324,7 +3324,7 @@ public class MatchThreeGenerator
         }
         Debug.Log("No more matches!");
         MessageDialog.DoShow("message_dialog", Localization.GetString("no_more_potential_matches", "common"),
-         a =>
+         dialog =>
         {
             LevelController.RestartCurrentLevel(LevelController.matchThreeAttributes.bonusLevelIndex);
         }, 14f);
@@ -3348,9 +3348,9 @@ public class MatchThreeGenerator
         IngamePanel.instance.ProgresBarAction();
     }
 
-    private static void SetTagToIngamePanelNeedToFindOnMatchTools(GameObject go, int num)
+    private static void SetTagToIngamePanelNeedToFindOnMatchTools(GameObject go, int colour)
     {
-        switch (num)
+        switch (colour)
         {
             case 0:
                 go.tag = "MatchWhite";
@@ -3399,9 +3399,9 @@ public class MatchThreeGenerator
     //for bombs convert one model in list <IEnumerable<GameObject>>
     private static IEnumerable<GameObject> OneMatch(GameObject go)
     {
-        List<GameObject> temp = new List<GameObject>();
-        temp.Add(go);
-        return temp;
+        List<GameObject> match = new List<GameObject>();
+        match.Add(go);
+        return match;
     }
 
     //upgrade para hints
@@ -3562,7 +3562,7 @@ public class MatchThreeGenerator
     {
         Debug.Log("Lose!");
         MessageDialog.DoShow("message_dialog", Localization.GetString("moves_over", "common"),
-         a =>
+         dialog =>
          {
              LevelController.RestartCurrentLevel(LevelController.matchThreeAttributes.bonusLevelIndex);
          }, 14f);
