@@ -1167,9 +1167,9 @@ public class HOGenerator {
 
 				// Halves are kept an extra 80 units away from every edge compared with whole
 				// pieces.
-				imageX = Random.Range((int)(OFFSET_LEFT + HALFS_ADDITIONAL_OFFSET)
+				imageX = Random.Range(OFFSET_LEFT + HALFS_ADDITIONAL_OFFSET
 				                      ,App.ScreenWidth - OFFSET_RIGHT  - HALFS_ADDITIONAL_OFFSET);
-				imageY = Random.Range((int)(OFFSET_BOTTOM + HALFS_ADDITIONAL_OFFSET)
+				imageY = Random.Range(OFFSET_BOTTOM + HALFS_ADDITIONAL_OFFSET
 				                      , App.ScreenHeight - OFFSET_TOP - HALFS_ADDITIONAL_OFFSET);
 				
 				coordsReserved.Add(new Vector3(imageX,imageY,PAIRS_INTERVAL));
@@ -1177,9 +1177,9 @@ public class HOGenerator {
 				{
 					while(!CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), coordsReserved))
 					{
-						imageX = Random.Range((int)(OFFSET_LEFT + HALFS_ADDITIONAL_OFFSET)
+						imageX = Random.Range(OFFSET_LEFT + HALFS_ADDITIONAL_OFFSET
 						                      ,App.ScreenWidth - OFFSET_RIGHT  - HALFS_ADDITIONAL_OFFSET);
-						imageY = Random.Range((int)(OFFSET_BOTTOM + HALFS_ADDITIONAL_OFFSET)
+						imageY = Random.Range(OFFSET_BOTTOM + HALFS_ADDITIONAL_OFFSET
 						                      , App.ScreenHeight - OFFSET_TOP - HALFS_ADDITIONAL_OFFSET);	
 						
 						
@@ -1915,8 +1915,8 @@ public class HOGenerator {
 					shakeCoroutineList.Clear();
 				}
 				
-				var z = (float)p1.x;
-				var y = (float)p1.y;
+				var z = p1.x;
+				var y = p1.y;
 				
 				if (z < OFFSET_LEFT)
 					z = OFFSET_LEFT;
@@ -2473,8 +2473,8 @@ public class HOGenerator {
 		App.TrackMouse(delegate(Vector2 p1) {
 			if (Vector2.Distance(tempPos, p1) > 2)
 			{
-				var z = (float)p1.x;
-				var y = (float)p1.y;
+				var z = p1.x;
+				var y = p1.y;
 				
 				if (z < OFFSET_LEFT)
 					z = OFFSET_LEFT;
