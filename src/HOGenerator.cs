@@ -2167,9 +2167,9 @@ public class HOGenerator {
 		if (Profiles.current.options.gameType > 0) {
 
 			if (LevelController.levelMode == LevelController.LevelMode.Heap) {
-				levelTimer.Init(LevelController.heapAttributes.baseTime + 0f, LoseLevel, true);
+				levelTimer.Init(LevelController.heapAttributes.baseTime, LoseLevel, true);
 			} else {
-				levelTimer.Init(LevelController.pairsAttributes.baseTime + 0f, LoseLevel, true);
+				levelTimer.Init(LevelController.pairsAttributes.baseTime, LoseLevel, true);
 			}
 
 			lastPairTime = levelTimer.timeToFire;
