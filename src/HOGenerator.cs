@@ -1915,13 +1915,13 @@ public class HOGenerator {
 					shakeCoroutineList.Clear();
 				}
 				
-				var z = p1.x;
+				var x = p1.x;
 				var y = p1.y;
 				
-				if (z < OFFSET_LEFT)
-					z = OFFSET_LEFT;
-				else if (z > App.ScreenWidth - OFFSET_RIGHT)
-					z = App.ScreenWidth - OFFSET_RIGHT;
+				if (x < OFFSET_LEFT)
+					x = OFFSET_LEFT;
+				else if (x > App.ScreenWidth - OFFSET_RIGHT)
+					x = App.ScreenWidth - OFFSET_RIGHT;
 				if (y < OFFSET_BOTTOM)
 					y = OFFSET_BOTTOM;
 				else if (y > App.ScreenHeight - OFFSET_TOP)
@@ -1930,7 +1930,7 @@ public class HOGenerator {
 				// The cursor position is clamped to the play area before the grab offset is added
 				// back. The piece keeps its position relative to the finger, although it can end
 				// up up to that offset outside the clamp.
-				mr.transform.position = new Vector3(z, y, mr.transform.position.z) + (Vector3)cursorDiffPos;
+				mr.transform.position = new Vector3(x, y, mr.transform.position.z) + (Vector3)cursorDiffPos;
 			}
 		},delegate(Vector2 p2) {
 			AudioSystem.PlaySound("ho/heap_put",false);
@@ -2473,19 +2473,19 @@ public class HOGenerator {
 		App.TrackMouse(delegate(Vector2 p1) {
 			if (Vector2.Distance(tempPos, p1) > 2)
 			{
-				var z = p1.x;
+				var x = p1.x;
 				var y = p1.y;
 				
-				if (z < OFFSET_LEFT)
-					z = OFFSET_LEFT;
-				else if (z > App.ScreenWidth - OFFSET_RIGHT)
-					z = App.ScreenWidth - OFFSET_RIGHT;
+				if (x < OFFSET_LEFT)
+					x = OFFSET_LEFT;
+				else if (x > App.ScreenWidth - OFFSET_RIGHT)
+					x = App.ScreenWidth - OFFSET_RIGHT;
 				if (y < OFFSET_BOTTOM)
 					y = OFFSET_BOTTOM;
 				else if (y > App.ScreenHeight - OFFSET_TOP)
 					y = App.ScreenHeight - OFFSET_TOP;
 				
-				mr.transform.position = new Vector3(z, y, mr.transform.position.z);
+				mr.transform.position = new Vector3(x, y, mr.transform.position.z);
 			}
 		},delegate(Vector2 p2) {
 			AudioSystem.PlaySound("ho/heap_put",false);
