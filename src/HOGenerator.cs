@@ -1902,9 +1902,9 @@ public class HOGenerator {
 		var tempPos = mr.transform.position;
 		var cursorDiffPos = (Vector2)tempPos - App.mousePosition2D;
 		
-		App.TrackMouse(delegate(Vector2 p1) {
+		App.TrackMouse(delegate(Vector2 mousePos) {
 			// Movements of 2 units or less are ignored, so a tap does not nudge the piece.
-			if (Vector2.Distance(tempPos, p1) > 2)
+			if (Vector2.Distance(tempPos, mousePos) > 2)
 			{
 				if(shakeCoroutineList.Count > 0)
 				{
@@ -1915,8 +1915,8 @@ public class HOGenerator {
 					shakeCoroutineList.Clear();
 				}
 				
-				var x = p1.x;
-				var y = p1.y;
+				var x = mousePos.x;
+				var y = mousePos.y;
 				
 				if (x < OFFSET_LEFT)
 					x = OFFSET_LEFT;
@@ -1932,7 +1932,7 @@ public class HOGenerator {
 				// up up to that offset outside the clamp.
 				mr.transform.position = new Vector3(x, y, mr.transform.position.z) + (Vector3)cursorDiffPos;
 			}
-		},delegate(Vector2 p2) {
+		},delegate(Vector2 mousePos) {
 			AudioSystem.PlaySound("ho/heap_put",false);
 			
 			// A release less than 30 units from the start counts as a tap and goes through the
@@ -2470,11 +2470,11 @@ public class HOGenerator {
 		defaultPosForLeaves.Add(mr.spriteEndPos);
 		mr.spriteEndPos = new Vector3();
 		
-		App.TrackMouse(delegate(Vector2 p1) {
-			if (Vector2.Distance(tempPos, p1) > 2)
+		App.TrackMouse(delegate(Vector2 mousePos) {
+			if (Vector2.Distance(tempPos, mousePos) > 2)
 			{
-				var x = p1.x;
-				var y = p1.y;
+				var x = mousePos.x;
+				var y = mousePos.y;
 				
 				if (x < OFFSET_LEFT)
 					x = OFFSET_LEFT;
@@ -2487,7 +2487,7 @@ public class HOGenerator {
 				
 				mr.transform.position = new Vector3(x, y, mr.transform.position.z);
 			}
-		},delegate(Vector2 p2) {
+		},delegate(Vector2 mousePos) {
 			AudioSystem.PlaySound("ho/heap_put",false);
 			
 			changeLeaftPos(mr);
