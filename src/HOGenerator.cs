@@ -1899,12 +1899,12 @@ public class HOGenerator {
 	{
 		AudioSystem.PlaySound("ho/heap_pick",false);
 		
-		var tempPos = mr.transform.position;
-		var cursorDiffPos = (Vector2)tempPos - App.mousePosition2D;
+		var startPos = mr.transform.position;
+		var cursorDiffPos = (Vector2)startPos - App.mousePosition2D;
 		
 		App.TrackMouse(delegate(Vector2 mousePos) {
 			// Movements of 2 units or less are ignored, so a tap does not nudge the piece.
-			if (Vector2.Distance(tempPos, mousePos) > 2)
+			if (Vector2.Distance(startPos, mousePos) > 2)
 			{
 				if(shakeCoroutineList.Count > 0)
 				{
@@ -1937,7 +1937,7 @@ public class HOGenerator {
 			
 			// A release less than 30 units from the start counts as a tap and goes through the
 			// normal pair matching. A real drag instead clears the current selection.
-			if (Vector2.Distance(tempPos, mr.transform.position) < 30)
+			if (Vector2.Distance(startPos, mr.transform.position) < 30)
 			{
 				PairsClick(mr);
 			}
@@ -2463,7 +2463,7 @@ public class HOGenerator {
 	{
 		AudioSystem.PlaySound("ho/heap_pick",false);
 
-		var tempPos = mr.transform.position;
+		var startPos = mr.transform.position;
 		// The leaf's slot is returned to the free pool while it is dragged, and its own end
 		// position is cleared. When the leaf is dropped, it can snap back to that slot or to any
 		// other free one.
@@ -2471,7 +2471,7 @@ public class HOGenerator {
 		mr.spriteEndPos = new Vector3();
 		
 		App.TrackMouse(delegate(Vector2 mousePos) {
-			if (Vector2.Distance(tempPos, mousePos) > 2)
+			if (Vector2.Distance(startPos, mousePos) > 2)
 			{
 				var x = mousePos.x;
 				var y = mousePos.y;
