@@ -193,7 +193,7 @@ public class HOGenerator {
 		
 		//generate elements pairs
 		
-		var PAIRS_INTERVAL = -305;
+		var workingZ = -305;
 		
 		
 		
@@ -219,17 +219,17 @@ public class HOGenerator {
 				// The candidate is stored before it is checked, so the list already holds it when
 				// CheckDistance runs. The zero-distance rule keeps the candidate from rejecting
 				// itself.
-				vecsCheckPos.Add(new Vector3(imageX,imageY,PAIRS_INTERVAL));
-				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
+				vecsCheckPos.Add(new Vector3(imageX,imageY,workingZ));
+				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,workingZ), vecsCheckPos))
 				{
-					while(!CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
+					while(!CheckDistance(new Vector3(imageX,imageY,workingZ), vecsCheckPos))
 					{
 						imageX = Random.Range(OFFSET_LEFT,App.ScreenWidth - OFFSET_RIGHT);
 						imageY = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 					}
 				}
 				
-				sprite.transform.localPosition = new Vector3(imageX,imageY,PAIRS_INTERVAL);
+				sprite.transform.localPosition = new Vector3(imageX,imageY,workingZ);
 				sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
 				
 				float scl = 1f;
@@ -252,13 +252,13 @@ public class HOGenerator {
 				if (i == 0 && createCristal ) {
 					// Only the first copy of every other texture carries a crystal, placed one
 					// unit deeper than that copy.
-					GenerateCrystal (crystalsFiles, imageX, imageY, PAIRS_INTERVAL);
+					GenerateCrystal (crystalsFiles, imageX, imageY, workingZ);
 				}
 			}
 			// Each texture gets its own depth band. The first texture sits at -305, the second at
 			// -310, and so on. Decoys use -1, -2, ..., so the two ranges stay apart as long as
 			// fakeCount is below 305.
-			PAIRS_INTERVAL -= HOGenerator.PAIRS_INTERVAL;
+			workingZ -= PAIRS_INTERVAL;
 		}
 		FindAllToolsAtScene() ;
 		if (isMoving) {
@@ -270,7 +270,7 @@ public class HOGenerator {
 		{
 			for (int i =0; i < countOfBombs; i ++)
 			{
-				GenerateBombs(bombsFiles, Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT), Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP), PAIRS_INTERVAL);
+				GenerateBombs(bombsFiles, Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT), Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP), workingZ);
 			}
 		}
 		
@@ -830,7 +830,7 @@ public class HOGenerator {
 		
 		//generate elements pairs tripples
 		
-		var PAIRS_INTERVAL = -305;
+		var workingZ = -305;
 		
 		bool createCristal = false;
 		bool isTripple = false;
@@ -859,9 +859,9 @@ public class HOGenerator {
 				imageX = Random.Range(OFFSET_LEFT,App.ScreenWidth - OFFSET_RIGHT);
 				imageY = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 				
-				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
+				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,workingZ), vecsCheckPos))
 				{
-					while(!CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
+					while(!CheckDistance(new Vector3(imageX,imageY,workingZ), vecsCheckPos))
 					{
 						imageX = Random.Range(OFFSET_LEFT,App.ScreenWidth - OFFSET_RIGHT);
 						imageY = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
@@ -869,9 +869,9 @@ public class HOGenerator {
 				}
 				// Stored once accepted, so the third copy of a triple is checked against the
 				// second copy's real place.
-				vecsCheckPos.Add(new Vector3(imageX,imageY,PAIRS_INTERVAL));
+				vecsCheckPos.Add(new Vector3(imageX,imageY,workingZ));
 				
-				sprite.transform.localPosition = new Vector3(imageX,imageY,PAIRS_INTERVAL);
+				sprite.transform.localPosition = new Vector3(imageX,imageY,workingZ);
 				sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
 				
 				float scl = 1f;
@@ -892,10 +892,10 @@ public class HOGenerator {
 					piecesForMove.Add(sprite);
 				
 				if (i == 0 && createCristal) {
-					GenerateCrystal (crystalsFiles, imageX, imageY, PAIRS_INTERVAL);
+					GenerateCrystal (crystalsFiles, imageX, imageY, workingZ);
 				}
 			}
-			PAIRS_INTERVAL -= HOGenerator.PAIRS_INTERVAL;
+			workingZ -= PAIRS_INTERVAL;
 		}
 		FindAllToolsAtScene() ;
 		if (isMoving) {
@@ -907,7 +907,7 @@ public class HOGenerator {
 		{
 			for(int i =0; i < countOfBombs; i ++)
 			{
-				GenerateBombs(bombsFiles, Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT), Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP), PAIRS_INTERVAL);
+				GenerateBombs(bombsFiles, Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT), Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP), workingZ);
 			}
 		}
 		
@@ -1129,7 +1129,7 @@ public class HOGenerator {
 		
 		//generate elements halfs
 		
-		var PAIRS_INTERVAL = -305;
+		var workingZ = -305;
 		
 		bool createCristal = false;
 		
@@ -1172,10 +1172,10 @@ public class HOGenerator {
 				imageY = Random.Range(OFFSET_BOTTOM + HALFS_ADDITIONAL_OFFSET
 				                      , App.ScreenHeight - OFFSET_TOP - HALFS_ADDITIONAL_OFFSET);
 				
-				coordsReserved.Add(new Vector3(imageX,imageY,PAIRS_INTERVAL));
-				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), coordsReserved))
+				coordsReserved.Add(new Vector3(imageX,imageY,workingZ));
+				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,workingZ), coordsReserved))
 				{
-					while(!CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), coordsReserved))
+					while(!CheckDistance(new Vector3(imageX,imageY,workingZ), coordsReserved))
 					{
 						imageX = Random.Range(OFFSET_LEFT + HALFS_ADDITIONAL_OFFSET
 						                      ,App.ScreenWidth - OFFSET_RIGHT  - HALFS_ADDITIONAL_OFFSET);
@@ -1186,7 +1186,7 @@ public class HOGenerator {
 					}
 				}
 				
-				sprite.transform.localPosition = new Vector3(imageX,imageY,PAIRS_INTERVAL);
+				sprite.transform.localPosition = new Vector3(imageX,imageY,workingZ);
 				sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
 				
 				float scl = 1f;
@@ -1212,10 +1212,10 @@ public class HOGenerator {
 					piecesForMove.Add(sprite);
 				
 				if (i == 0 && createCristal ) {
-					GenerateCrystal (crystalsFiles, imageX, imageY, PAIRS_INTERVAL);
+					GenerateCrystal (crystalsFiles, imageX, imageY, workingZ);
 				}
 			}
-			PAIRS_INTERVAL -= HOGenerator.PAIRS_INTERVAL;
+			workingZ -= PAIRS_INTERVAL;
 		}
 		FindAllToolsAtScene() ;
 		if (isMoving) {
@@ -1424,7 +1424,7 @@ public class HOGenerator {
 			startZ--;
 		}
 		
-		var PAIRS_INTERVAL = -305;
+		var workingZ = -305;
 		var isCubes = false;
 		var cube = false;
 		
@@ -1453,7 +1453,7 @@ public class HOGenerator {
 				
 				imageY = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 				
-				sprite.transform.localPosition = new Vector3(imageX,imageY,PAIRS_INTERVAL);
+				sprite.transform.localPosition = new Vector3(imageX,imageY,workingZ);
 				sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
 				
 				float scl = 1f;
@@ -1477,10 +1477,10 @@ public class HOGenerator {
 				
 				// The crystal goes with the second, coloured copy on every other texture.
 				if (i == 1 && isCubes) {
-					GenerateCrystal (crystalsFiles, imageX, imageY, PAIRS_INTERVAL);
+					GenerateCrystal (crystalsFiles, imageX, imageY, workingZ);
 				}
 			}
-			PAIRS_INTERVAL -= HOGenerator.PAIRS_INTERVAL;
+			workingZ -= PAIRS_INTERVAL;
 			
 			
 		}
@@ -1588,7 +1588,7 @@ public class HOGenerator {
 			startZ--;
 		}
 		
-		var PAIRS_INTERVAL = -305;
+		var workingZ = -305;
 		
 		bool createCristal = false;
 		List<Vector3> vecsCheckPos;
@@ -1613,17 +1613,17 @@ public class HOGenerator {
 					
 					// The check also runs for the first sprite of a texture, but the list is empty
 					// then and always passes.
-					if(!CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
+					if(!CheckDistance(new Vector3(imageX,imageY,workingZ), vecsCheckPos))
 					{
-						while(!CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
+						while(!CheckDistance(new Vector3(imageX,imageY,workingZ), vecsCheckPos))
 						{
 							imageX = Random.Range(OFFSET_LEFT,App.ScreenWidth - OFFSET_RIGHT);
 							imageY = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 						}
 					}
-					vecsCheckPos.Add(new Vector3(imageX,imageY,PAIRS_INTERVAL));
+					vecsCheckPos.Add(new Vector3(imageX,imageY,workingZ));
 					
-					sprite.transform.localPosition = new Vector3(imageX,imageY,PAIRS_INTERVAL);
+					sprite.transform.localPosition = new Vector3(imageX,imageY,workingZ);
 					sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
 					
 					float scl = j == 0 ? 1f : 0.5f;
@@ -1645,14 +1645,14 @@ public class HOGenerator {
 						piecesForMove.Add(sprite);
 					
 					if (j == 0 && createCristal ) {
-						GenerateCrystal (crystalsFiles, imageX, imageY, PAIRS_INTERVAL);
+						GenerateCrystal (crystalsFiles, imageX, imageY, workingZ);
 					}
 					
 				}
 				// The depth step runs once per scale pass. With the start at -305, the first
 				// texture's sprites sit at -305 and -310, and the second texture's at -315 and
 				// -320.
-				PAIRS_INTERVAL -= HOGenerator.PAIRS_INTERVAL;
+				workingZ -= PAIRS_INTERVAL;
 			}
 		}
 		FindAllToolsAtScene() ;
@@ -1665,7 +1665,7 @@ public class HOGenerator {
 		{
 			for (int i =0; i < countOfBombs; i ++)
 			{
-				GenerateBombs(bombsFiles, Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT), Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP), PAIRS_INTERVAL);
+				GenerateBombs(bombsFiles, Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT), Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP), workingZ);
 			}
 		}
 		
