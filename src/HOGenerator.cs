@@ -2649,11 +2649,11 @@ public class HOGenerator {
 		// This is the time in seconds between this match and the previous one, taken from the
 		// timer's remaining time. For example, matching at 297 s left after a match at 300 s left
 		// gives 3, which is under COMBO_TIME (5) and counts as a combo.
-		var tmp = lastPairTime - levelTimer.timeToFire;
+		var sinceLastPair = lastPairTime - levelTimer.timeToFire;
 		
 		lastPairTime = levelTimer.timeToFire;
 		
-		if(tmp < COMBO_TIME)
+		if(sinceLastPair < COMBO_TIME)
 		{
 			stats.totalCombos ++;
 			
