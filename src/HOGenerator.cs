@@ -2731,16 +2731,16 @@ public class HOGenerator {
 	}
 	
 	//Проверяем расстояние каждого нового расположения со старыми координатами для избежания наложений.
-	static bool CheckDistance(Vector3 vec1, List<Vector3> coordsList )
+	static bool CheckDistance(Vector3 candidate, List<Vector3> coordsList )
 	{
-		foreach( Vector3 vec2 in coordsList)
+		foreach( Vector3 stored in coordsList)
 		{
-			var tmp = Vector3.Distance(vec1,vec2);
+			var distance = Vector3.Distance(candidate,stored);
 			
 			// A distance of exactly zero is not counted as an overlap, so a point that is already
 			// stored in the list never blocks itself. Only other points closer than MIN_DISTANCE
 			// (300) make the check fail.
-			if (tmp > 0 && tmp < MIN_DISTANCE)
+			if (distance > 0 && distance < MIN_DISTANCE)
 			{
 					return false;
 			}
