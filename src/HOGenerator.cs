@@ -2498,19 +2498,19 @@ public class HOGenerator {
 	{
 		// Only free slots nearer than 2000 units are considered. If none is that close, the leaf
 		// moves to the zero vector.
-		float tmpWidht = 2000;
-		Vector3 tmpVec = new Vector3();
-		foreach(Vector3 vec in defaultPosForLeaves)
+		float nearestDistance = 2000;
+		Vector3 nearestSlot = new Vector3();
+		foreach(Vector3 slot in defaultPosForLeaves)
 		{
-			if(Vector3.Distance(mr.transform.position, vec) < tmpWidht)
+			if(Vector3.Distance(mr.transform.position, slot) < nearestDistance)
 			{
-				tmpWidht = Vector3.Distance(mr.transform.position, vec);
+				nearestDistance = Vector3.Distance(mr.transform.position, slot);
 				
-				tmpVec = vec;
+				nearestSlot = slot;
 			}
 		}
-		mr.spriteEndPos = tmpVec;
-		mr.RunAction(MoveTo.Create(0.1f, tmpVec));
+		mr.spriteEndPos = nearestSlot;
+		mr.RunAction(MoveTo.Create(0.1f, nearestSlot));
 		// The chosen slot is taken out of the pool again, so two leaves never share a slot.
 		defaultPosForLeaves.Remove(mr.spriteEndPos);
 	}
