@@ -2439,15 +2439,15 @@ public class HOGenerator {
 		
 		// Every leaf takes one of the 15 grid slots and removes it from the pool. countOfLeaves
 		// must therefore not exceed 15; once the pool is empty, indexing it throws.
-		int t = Random.Range(0,defaultPosForLeaves.Count);
-		sprite.transform.localPosition = defaultPosForLeaves[t];
+		int slotIndex = Random.Range(0,defaultPosForLeaves.Count);
+		sprite.transform.localPosition = defaultPosForLeaves[slotIndex];
 		
 		// The end position is recorded only while it is still the zero vector. DragLeaft relies on
 		// this value to hand the slot back.
 		if(sprite.spriteEndPos == new Vector3(0,0,0))
-			sprite.spriteEndPos = defaultPosForLeaves[t];
+			sprite.spriteEndPos = defaultPosForLeaves[slotIndex];
 		
-		defaultPosForLeaves.RemoveAt(t);
+		defaultPosForLeaves.RemoveAt(slotIndex);
 		
 		sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
 		
