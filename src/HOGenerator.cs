@@ -1425,13 +1425,13 @@ public class HOGenerator {
 		}
 		
 		var workingZ = -305;
-		var isCubes = false;
+		var createCristal = false;
 		var cube = false;
 		
 		foreach (Texture2D workTexture in workingFiles)
 		{
 			
-			isCubes = !isCubes;
+			createCristal = !createCristal;
 			
 			for (int i = 0; i < 2 ; i++)
 			{
@@ -1476,7 +1476,7 @@ public class HOGenerator {
 				sprite.Show();
 				
 				// The crystal goes with the second, coloured copy on every other texture.
-				if (i == 1 && isCubes) {
+				if (i == 1 && createCristal) {
 					GenerateCrystal (crystalsFiles, imageX, imageY, workingZ);
 				}
 			}
