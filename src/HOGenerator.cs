@@ -1377,12 +1377,12 @@ public class HOGenerator {
 		float imageX = UI.leftSide;
 		var imageY = UI.bottomSide;
 		
-		var flag = false;
+		var fakeOnLeft = false;
 		
 		float startZ = -1;
 		foreach (Texture2D element in fakeFiles)
 		{
-			flag = !flag;
+			fakeOnLeft = !fakeOnLeft;
 			
 			Sprite sprite = Sprite.Create("fake_" + element.name, Shader.Find("vexillum/Sprites/Normal"), element);
 			
@@ -1392,7 +1392,7 @@ public class HOGenerator {
 			
 			// Decoys alternate between the left and right halves of the screen, and every
 			// left-side decoy is drawn in black and white.
-			if(flag)
+			if(fakeOnLeft)
 				imageX = Random.Range(OFFSET_LEFT, UI.middle.x);
 			else
 				imageX = Random.Range(UI.middle.x, App.ScreenWidth - OFFSET_LEFT);
@@ -1405,7 +1405,7 @@ public class HOGenerator {
 			float scl = 1f;
 			sprite.transform.localScale = new Vector3(scl,scl,scl);
 			
-			if(flag)
+			if(fakeOnLeft)
 			{
 				sprite.GetComponent<Renderer>().material.shader = Shader.Find("vexillum/Sprites/Black and white");
 			}
@@ -1426,7 +1426,7 @@ public class HOGenerator {
 		
 		var workingZ = -305;
 		var createCristal = false;
-		var cube = false;
+		var copyOnLeft = false;
 		
 		foreach (Texture2D workTexture in workingFiles)
 		{
@@ -1438,7 +1438,7 @@ public class HOGenerator {
 				// The flag toggles once per sprite and each texture creates exactly two sprites.
 				// The first copy of every pair therefore always lands on the left in black and
 				// white, and the second on the right in colour.
-				cube = !cube;
+				copyOnLeft = !copyOnLeft;
 				
 				Sprite sprite = Sprite.Create("pair_" + workTexture.name, Shader.Find("vexillum/Sprites/Normal"), workTexture);
 				
@@ -1446,7 +1446,7 @@ public class HOGenerator {
 				
 				sprite.HotSpotToCenter();
 				
-				if(cube)
+				if(copyOnLeft)
 					imageX = Random.Range(OFFSET_LEFT, UI.middle.x);
 				else
 					imageX = Random.Range(UI.middle.x, App.ScreenWidth - OFFSET_LEFT);
@@ -1459,7 +1459,7 @@ public class HOGenerator {
 				float scl = 1f;
 				sprite.transform.localScale = new Vector3(scl,scl,scl);
 				
-				if(cube)
+				if(copyOnLeft)
 				{
 					sprite.GetComponent<Renderer>().material.shader = Shader.Find("vexillum/Sprites/Black and white");
 				}
