@@ -1791,10 +1791,10 @@ public class HOGenerator {
 		List<Texture2D> workingFiles = new List<Texture2D>();
 		List<Texture2D> crystalsFiles = new List<Texture2D>();
 		
-		List<int> ZList = new List<int>();
+		List<int> depthSlots = new List<int>();
 		
 		for (var i = 0; i < pairsCount * 2; i++)
-			ZList.Add(i);
+			depthSlots.Add(i);
 		
 		foreach (string groupName in groups)
 		{
@@ -1837,8 +1837,8 @@ public class HOGenerator {
 			{
 				// The pool of depth slots must not run dry. It holds exactly two slots per texture
 				// and each texture takes two, so it empties at the last sprite.
-				var z = ZList[Random.Range(0,ZList.Count)];
-				ZList.Remove(z);
+				var z = depthSlots[Random.Range(0,depthSlots.Count)];
+				depthSlots.Remove(z);
 				
 				// Depth slots are drawn without repeats from 0 .. pairsCount*2-1. For example,
 				// slot 3 gives -5*3 + PAIRS_Z_OFFSET = -315. No two heap pieces therefore share a
