@@ -1837,13 +1837,13 @@ public class HOGenerator {
 			{
 				// The pool of depth slots must not run dry. It holds exactly two slots per texture
 				// and each texture takes two, so it empties at the last sprite.
-				var z = depthSlots[Random.Range(0,depthSlots.Count)];
-				depthSlots.Remove(z);
+				var slot = depthSlots[Random.Range(0,depthSlots.Count)];
+				depthSlots.Remove(slot);
 				
 				// Depth slots are drawn without repeats from 0 .. pairsCount*2-1. For example,
 				// slot 3 gives -5*3 + PAIRS_Z_OFFSET = -315. No two heap pieces therefore share a
 				// depth.
-				float currentZ = -5 * z + PAIRS_Z_OFFSET;
+				float currentZ = -5 * slot + PAIRS_Z_OFFSET;
 				
 				string shaderString = "vexillum/Sprites/Normal";
 				
