@@ -1843,7 +1843,7 @@ public class HOGenerator {
 				// Depth slots are drawn without repeats from 0 .. pairsCount*2-1. For example,
 				// slot 3 gives -5*3 + PAIRS_Z_OFFSET = -315. No two heap pieces therefore share a
 				// depth.
-				float currentZ = -5 * slot + PAIRS_Z_OFFSET;
+				float currentZ = -PAIRS_INTERVAL * slot + PAIRS_Z_OFFSET;
 				
 				string shaderString = "vexillum/Sprites/Normal";
 				
