@@ -2096,8 +2096,8 @@ public class HOGenerator {
 
 			if (sp != null) {
 				
-				imageXb = Random.Range(300, App.ScreenWidth - 300);
-				imageYb = Random.Range(200, App.ScreenHeight - 200);
+				imageXb = Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT);
+				imageYb = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 				foreach (Sprite sa in _sceneGamingObjects) {
 					
 					if(sa != null)
@@ -2111,8 +2111,8 @@ public class HOGenerator {
 							{
 								while (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sa.transform.position) < 700)
 								{
-									imageXb = Random.Range(300, App.ScreenWidth - 300);
-									imageYb = Random.Range(200, App.ScreenHeight - 200);
+									imageXb = Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT);
+									imageYb = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 								}
 							}
 						}
@@ -2397,8 +2397,8 @@ public class HOGenerator {
 			{
 				
 				
-				imageXb = Random.Range(300, App.ScreenWidth - 300);
-				imageYb = Random.Range(200, App.ScreenHeight - 200);
+				imageXb = Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT);
+				imageYb = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 				
 				
 				foreach (Sprite sp in newListForTools.ToList())
@@ -2411,8 +2411,8 @@ public class HOGenerator {
 						{
 							while (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sp.spriteEndPos) < 300)
 							{
-								imageXb = Random.Range(300, App.ScreenWidth - 300);
-								imageYb = Random.Range(200, App.ScreenHeight - 200);
+								imageXb = Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT);
+								imageYb = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 							}
 						}
 					}
