@@ -2407,9 +2407,9 @@ public class HOGenerator {
 					// already placed in this scatter, so a pair does not land on top of itself.
 					if(sa.name == sp.name && sa!=sp)
 					{
-						if (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sp.spriteEndPos) < 300)
+						if (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sp.spriteEndPos) < MIN_DISTANCE)
 						{
-							while (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sp.spriteEndPos) < 300)
+							while (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sp.spriteEndPos) < MIN_DISTANCE)
 							{
 								imageXb = Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT);
 								imageYb = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
