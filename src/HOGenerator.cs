@@ -2049,7 +2049,7 @@ public class HOGenerator {
 		mr.RunAction(MoveTo.Create(0.2f, new Vector3(1350, 59, -800)));
 		mr.RunAction(ScaleBy.Create(0.2f, 0));
 		
-		Scene.CurrentScene.AddTimer(0.3f,delegate(Timer t2) {
+		Scene.CurrentScene.AddTimer(0.3f,delegate(Timer t) {
 			// This guards against the crystal already being destroyed by the time the timer fires.
 			if(mr != null)
 				mr.Destroy();
