@@ -2603,7 +2603,7 @@ public class HOGenerator {
 	/// </summary>
 	private static void LoseLevel()
 	{
-		MessageDialog.DoShow("message_dialog", Localization.GetString("time_over", "common"), delegate(MessageDialog a) {
+		MessageDialog.DoShow("message_dialog", Localization.GetString("time_over", "common"), delegate(MessageDialog dialog) {
 			
 			if (LevelController.levelMode == LevelController.LevelMode.Heap) {
 				if (LevelController.heapAttributes.bonusLevelIndex != -1) {
