@@ -1148,16 +1148,16 @@ public class HOGenerator {
 				
 				// An odd width loses one column: a 101-pixel texture gives two 50-pixel halves
 				// starting at 0 and 50.
-				Rect rect0 = new Rect(0,0,workTexture.width / 2,workTexture.height);
-				Rect rect1 = new Rect(workTexture.width / 2,0,workTexture.width / 2,workTexture.height);
+				Rect leftHalf = new Rect(0,0,workTexture.width / 2,workTexture.height);
+				Rect rightHalf = new Rect(workTexture.width / 2,0,workTexture.width / 2,workTexture.height);
 
 				
 				Texture2D tex =null;
 				
 				if(i == 0)
-					tex = CropTexture(workTexture, rect0);
+					tex = CropTexture(workTexture, leftHalf);
 				else
-					tex = CropTexture(workTexture, rect1);
+					tex = CropTexture(workTexture, rightHalf);
 				
 				Sprite sprite = Sprite.Create("pair_" + workTexture.name, Shader.Find("vexillum/Sprites/Normal"), tex);
 				
