@@ -106,8 +106,7 @@ public class HOGenerator {
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
-			foreach (Texture2D tex in tmpPics)
+			foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_elements/" + groupName))
 			{
 				allFiles.Add(tex);
 			}
@@ -131,19 +130,16 @@ public class HOGenerator {
 			fakeFiles.Add(element);
 		}
 		
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
-		Texture2D[] tmpBombs = Resources.LoadAll<Texture2D>("ho_bombs/");
-		foreach (Texture2D tex in tmpBombs)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_bombs/"))
 		{
 			bombsFiles.Add(tex);
 		}
 		
-		Texture2D[] tmpLeaves = Resources.LoadAll<Texture2D>("ho_leaves/");
-		foreach (Texture2D tex in tmpLeaves)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_leaves/"))
 		{
 			leavesFiles.Add(tex);
 		}
@@ -439,8 +435,7 @@ public class HOGenerator {
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
-			foreach (Texture2D tex in tmpPics)
+			foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_elements/" + groupName))
 			{
 				allFiles.Add(tex);
 			}
@@ -462,19 +457,16 @@ public class HOGenerator {
 			fakeFiles.Add(element);
 		}
 		
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
-		Texture2D[] tmpBombs = Resources.LoadAll<Texture2D>("ho_bombs/");
-		foreach (Texture2D tex in tmpBombs)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_bombs/"))
 		{
 			bombsFiles.Add(tex);
 		}
 		
-		Texture2D[] tmpLeaves = Resources.LoadAll<Texture2D>("ho_leaves/");
-		foreach (Texture2D tex in tmpLeaves)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_leaves/"))
 		{
 			leavesFiles.Add(tex);
 		}
@@ -749,8 +741,7 @@ public class HOGenerator {
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
-			foreach (Texture2D tex in tmpPics)
+			foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_elements/" + groupName))
 			{
 				allFiles.Add(tex);
 			}
@@ -772,18 +763,15 @@ public class HOGenerator {
 			fakeFiles.Add(element);
 		}
 		
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
-		Texture2D[] tmpBombs = Resources.LoadAll<Texture2D>("ho_bombs/");
-		foreach (Texture2D tex in tmpBombs)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_bombs/"))
 		{
 			bombsFiles.Add(tex);
 		}
-		Texture2D[] tmpLeaves = Resources.LoadAll<Texture2D>("ho_leaves/");
-		foreach (Texture2D tex in tmpLeaves)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_leaves/"))
 		{
 			leavesFiles.Add(tex);
 		}
@@ -1049,8 +1037,7 @@ public class HOGenerator {
 		fakeFiles.Clear();
 		crystalsFiles.Clear();
 		
-		Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_halfs");
-		foreach (Texture2D tex in tmpPics)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_halfs"))
 		{
 			allFiles.Add(tex);
 		}
@@ -1075,8 +1062,7 @@ public class HOGenerator {
 			fakeFiles.Add(picture);
 		}
 
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
@@ -1341,8 +1327,7 @@ public class HOGenerator {
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
-			foreach (Texture2D tex in tmpPics)
+			foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_elements/" + groupName))
 			{
 				allFiles.Add(tex);
 			}
@@ -1368,8 +1353,7 @@ public class HOGenerator {
 			fakeFiles.Add(picture);
 		}
 
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
@@ -1505,8 +1489,7 @@ public class HOGenerator {
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
-			foreach (Texture2D tex in tmpPics)
+			foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_elements/" + groupName))
 			{
 				allFiles.Add(tex);
 			}
@@ -1532,18 +1515,15 @@ public class HOGenerator {
 			fakeFiles.Add(picture);
 		}
 
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
-		Texture2D[] tmpBombs = Resources.LoadAll<Texture2D>("ho_bombs/");
-		foreach (Texture2D tex in tmpBombs)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_bombs/"))
 		{
 			bombsFiles.Add(tex);
 		}
-		Texture2D[] tmpLeaves = Resources.LoadAll<Texture2D>("ho_leaves/");
-		foreach (Texture2D tex in tmpLeaves)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_leaves/"))
 		{
 			leavesFiles.Add(tex);
 		}
@@ -1798,8 +1778,7 @@ public class HOGenerator {
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
-			foreach (Texture2D tex in tmpPics)
+			foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_elements/" + groupName))
 			{
 				allFiles.Add(tex);
 			}
@@ -1815,8 +1794,7 @@ public class HOGenerator {
 			workingFiles.Add(picture);
 		}
 		
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
