@@ -2063,13 +2063,13 @@ public class HOGenerator {
 	{
 		while(true)
 		{
-			int k = Random.Range(0,pieceList.Count);
+			int index = Random.Range(0,pieceList.Count);
 			Sprite sp = null;
 			// This guards against an empty list. When the list is empty, the loop just waits and
 			// tries again the next second.
-			if(pieceList.Count > 0 && k < pieceList.Count)
+			if(pieceList.Count > 0 && index < pieceList.Count)
 			{
-				sp = pieceList[k];
+				sp = pieceList[index];
 			}
 
 			if (sp != null) {
