@@ -2064,15 +2064,15 @@ public class HOGenerator {
 		while(true)
 		{
 			int index = Random.Range(0,pieceList.Count);
-			Sprite sp = null;
+			Sprite piece = null;
 			// This guards against an empty list. When the list is empty, the loop just waits and
 			// tries again the next second.
 			if(pieceList.Count > 0 && index < pieceList.Count)
 			{
-				sp = pieceList[index];
+				piece = pieceList[index];
 			}
 
-			if (sp != null) {
+			if (piece != null) {
 				
 				imageXb = Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT);
 				imageYb = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
@@ -2080,7 +2080,7 @@ public class HOGenerator {
 					
 					if(sa != null)
 					{
-						if(sa.name == sp.name && sa!=sp)
+						if(sa.name == piece.name && sa!=piece)
 						{
 							// When a moved piece would land within 700 units of a piece with the
 							// same name, a new target is drawn. This keeps the two copies of a
@@ -2097,8 +2097,8 @@ public class HOGenerator {
 					}
 				}
 				// The chosen piece moves once, to the target drawn away from its copies.
-				sp.spriteEndPos = new Vector3(imageXb, imageYb, sp.transform.position.z);
-				sp.RunAction(MoveTo.Create(0.4f, new Vector3(imageXb, imageYb, sp.transform.position.z)));	
+				piece.spriteEndPos = new Vector3(imageXb, imageYb, piece.transform.position.z);
+				piece.RunAction(MoveTo.Create(0.4f, new Vector3(imageXb, imageYb, piece.transform.position.z)));	
 			}
 			yield return new WaitForSeconds(MOVING_INTERVAL);
 		}
