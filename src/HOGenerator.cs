@@ -106,8 +106,7 @@ public class HOGenerator {
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
-			foreach (Texture2D tex in tmpPics)
+			foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_elements/" + groupName))
 			{
 				allFiles.Add(tex);
 			}
@@ -131,19 +130,16 @@ public class HOGenerator {
 			fakeFiles.Add(element);
 		}
 		
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
-		Texture2D[] tmpBombs = Resources.LoadAll<Texture2D>("ho_bombs/");
-		foreach (Texture2D tex in tmpBombs)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_bombs/"))
 		{
 			bombsFiles.Add(tex);
 		}
 		
-		Texture2D[] tmpLeaves = Resources.LoadAll<Texture2D>("ho_leaves/");
-		foreach (Texture2D tex in tmpLeaves)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_leaves/"))
 		{
 			leavesFiles.Add(tex);
 		}
@@ -193,7 +189,7 @@ public class HOGenerator {
 		
 		//generate elements pairs
 		
-		var PAIRS_INTERVAL = -305;
+		var workingZ = -305;
 		
 		
 		
@@ -219,17 +215,17 @@ public class HOGenerator {
 				// The candidate is stored before it is checked, so the list already holds it when
 				// CheckDistance runs. The zero-distance rule keeps the candidate from rejecting
 				// itself.
-				vecsCheckPos.Add(new Vector3(imageX,imageY,PAIRS_INTERVAL));
-				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
+				vecsCheckPos.Add(new Vector3(imageX,imageY,workingZ));
+				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,workingZ), vecsCheckPos))
 				{
-					while(!CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
+					while(!CheckDistance(new Vector3(imageX,imageY,workingZ), vecsCheckPos))
 					{
 						imageX = Random.Range(OFFSET_LEFT,App.ScreenWidth - OFFSET_RIGHT);
 						imageY = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 					}
 				}
 				
-				sprite.transform.localPosition = new Vector3(imageX,imageY,PAIRS_INTERVAL);
+				sprite.transform.localPosition = new Vector3(imageX,imageY,workingZ);
 				sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
 				
 				float scl = 1f;
@@ -252,13 +248,13 @@ public class HOGenerator {
 				if (i == 0 && createCristal ) {
 					// Only the first copy of every other texture carries a crystal, placed one
 					// unit deeper than that copy.
-					GenerateCrystal (crystalsFiles, imageX, imageY, PAIRS_INTERVAL);
+					GenerateCrystal (crystalsFiles, imageX, imageY, workingZ);
 				}
 			}
 			// Each texture gets its own depth band. The first texture sits at -305, the second at
 			// -310, and so on. Decoys use -1, -2, ..., so the two ranges stay apart as long as
 			// fakeCount is below 305.
-			PAIRS_INTERVAL -= HOGenerator.PAIRS_INTERVAL;
+			workingZ -= PAIRS_INTERVAL;
 		}
 		FindAllToolsAtScene() ;
 		if (isMoving) {
@@ -270,7 +266,7 @@ public class HOGenerator {
 		{
 			for (int i =0; i < countOfBombs; i ++)
 			{
-				GenerateBombs(bombsFiles, Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT), Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP), PAIRS_INTERVAL);
+				GenerateBombs(bombsFiles, Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT), Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP), workingZ);
 			}
 		}
 		
@@ -439,8 +435,7 @@ public class HOGenerator {
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
-			foreach (Texture2D tex in tmpPics)
+			foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_elements/" + groupName))
 			{
 				allFiles.Add(tex);
 			}
@@ -462,19 +457,16 @@ public class HOGenerator {
 			fakeFiles.Add(element);
 		}
 		
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
-		Texture2D[] tmpBombs = Resources.LoadAll<Texture2D>("ho_bombs/");
-		foreach (Texture2D tex in tmpBombs)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_bombs/"))
 		{
 			bombsFiles.Add(tex);
 		}
 		
-		Texture2D[] tmpLeaves = Resources.LoadAll<Texture2D>("ho_leaves/");
-		foreach (Texture2D tex in tmpLeaves)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_leaves/"))
 		{
 			leavesFiles.Add(tex);
 		}
@@ -749,8 +741,7 @@ public class HOGenerator {
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
-			foreach (Texture2D tex in tmpPics)
+			foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_elements/" + groupName))
 			{
 				allFiles.Add(tex);
 			}
@@ -772,18 +763,15 @@ public class HOGenerator {
 			fakeFiles.Add(element);
 		}
 		
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
-		Texture2D[] tmpBombs = Resources.LoadAll<Texture2D>("ho_bombs/");
-		foreach (Texture2D tex in tmpBombs)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_bombs/"))
 		{
 			bombsFiles.Add(tex);
 		}
-		Texture2D[] tmpLeaves = Resources.LoadAll<Texture2D>("ho_leaves/");
-		foreach (Texture2D tex in tmpLeaves)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_leaves/"))
 		{
 			leavesFiles.Add(tex);
 		}
@@ -830,7 +818,7 @@ public class HOGenerator {
 		
 		//generate elements pairs tripples
 		
-		var PAIRS_INTERVAL = -305;
+		var workingZ = -305;
 		
 		bool createCristal = false;
 		bool isTripple = false;
@@ -859,9 +847,9 @@ public class HOGenerator {
 				imageX = Random.Range(OFFSET_LEFT,App.ScreenWidth - OFFSET_RIGHT);
 				imageY = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 				
-				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
+				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,workingZ), vecsCheckPos))
 				{
-					while(!CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
+					while(!CheckDistance(new Vector3(imageX,imageY,workingZ), vecsCheckPos))
 					{
 						imageX = Random.Range(OFFSET_LEFT,App.ScreenWidth - OFFSET_RIGHT);
 						imageY = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
@@ -869,9 +857,9 @@ public class HOGenerator {
 				}
 				// Stored once accepted, so the third copy of a triple is checked against the
 				// second copy's real place.
-				vecsCheckPos.Add(new Vector3(imageX,imageY,PAIRS_INTERVAL));
+				vecsCheckPos.Add(new Vector3(imageX,imageY,workingZ));
 				
-				sprite.transform.localPosition = new Vector3(imageX,imageY,PAIRS_INTERVAL);
+				sprite.transform.localPosition = new Vector3(imageX,imageY,workingZ);
 				sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
 				
 				float scl = 1f;
@@ -892,10 +880,10 @@ public class HOGenerator {
 					piecesForMove.Add(sprite);
 				
 				if (i == 0 && createCristal) {
-					GenerateCrystal (crystalsFiles, imageX, imageY, PAIRS_INTERVAL);
+					GenerateCrystal (crystalsFiles, imageX, imageY, workingZ);
 				}
 			}
-			PAIRS_INTERVAL -= HOGenerator.PAIRS_INTERVAL;
+			workingZ -= PAIRS_INTERVAL;
 		}
 		FindAllToolsAtScene() ;
 		if (isMoving) {
@@ -907,7 +895,7 @@ public class HOGenerator {
 		{
 			for(int i =0; i < countOfBombs; i ++)
 			{
-				GenerateBombs(bombsFiles, Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT), Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP), PAIRS_INTERVAL);
+				GenerateBombs(bombsFiles, Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT), Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP), workingZ);
 			}
 		}
 		
@@ -1049,8 +1037,7 @@ public class HOGenerator {
 		fakeFiles.Clear();
 		crystalsFiles.Clear();
 		
-		Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_halfs");
-		foreach (Texture2D tex in tmpPics)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_halfs"))
 		{
 			allFiles.Add(tex);
 		}
@@ -1075,8 +1062,7 @@ public class HOGenerator {
 			fakeFiles.Add(picture);
 		}
 
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
@@ -1129,7 +1115,7 @@ public class HOGenerator {
 		
 		//generate elements halfs
 		
-		var PAIRS_INTERVAL = -305;
+		var workingZ = -305;
 		
 		bool createCristal = false;
 		
@@ -1148,16 +1134,16 @@ public class HOGenerator {
 				
 				// An odd width loses one column: a 101-pixel texture gives two 50-pixel halves
 				// starting at 0 and 50.
-				Rect rect0 = new Rect(0,0,workTexture.width / 2,workTexture.height);
-				Rect rect1 = new Rect(workTexture.width / 2,0,workTexture.width / 2,workTexture.height);
+				Rect leftHalf = new Rect(0,0,workTexture.width / 2,workTexture.height);
+				Rect rightHalf = new Rect(workTexture.width / 2,0,workTexture.width / 2,workTexture.height);
 
 				
 				Texture2D tex =null;
 				
 				if(i == 0)
-					tex = CropTexture(workTexture, rect0);
+					tex = CropTexture(workTexture, leftHalf);
 				else
-					tex = CropTexture(workTexture, rect1);
+					tex = CropTexture(workTexture, rightHalf);
 				
 				Sprite sprite = Sprite.Create("pair_" + workTexture.name, Shader.Find("vexillum/Sprites/Normal"), tex);
 				
@@ -1167,26 +1153,26 @@ public class HOGenerator {
 
 				// Halves are kept an extra 80 units away from every edge compared with whole
 				// pieces.
-				imageX = Random.Range((int)(OFFSET_LEFT + HALFS_ADDITIONAL_OFFSET)
+				imageX = Random.Range(OFFSET_LEFT + HALFS_ADDITIONAL_OFFSET
 				                      ,App.ScreenWidth - OFFSET_RIGHT  - HALFS_ADDITIONAL_OFFSET);
-				imageY = Random.Range((int)(OFFSET_BOTTOM + HALFS_ADDITIONAL_OFFSET)
+				imageY = Random.Range(OFFSET_BOTTOM + HALFS_ADDITIONAL_OFFSET
 				                      , App.ScreenHeight - OFFSET_TOP - HALFS_ADDITIONAL_OFFSET);
 				
-				coordsReserved.Add(new Vector3(imageX,imageY,PAIRS_INTERVAL));
-				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), coordsReserved))
+				coordsReserved.Add(new Vector3(imageX,imageY,workingZ));
+				if(i != 0 && !CheckDistance(new Vector3(imageX,imageY,workingZ), coordsReserved))
 				{
-					while(!CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), coordsReserved))
+					while(!CheckDistance(new Vector3(imageX,imageY,workingZ), coordsReserved))
 					{
-						imageX = Random.Range((int)(OFFSET_LEFT + HALFS_ADDITIONAL_OFFSET)
+						imageX = Random.Range(OFFSET_LEFT + HALFS_ADDITIONAL_OFFSET
 						                      ,App.ScreenWidth - OFFSET_RIGHT  - HALFS_ADDITIONAL_OFFSET);
-						imageY = Random.Range((int)(OFFSET_BOTTOM + HALFS_ADDITIONAL_OFFSET)
+						imageY = Random.Range(OFFSET_BOTTOM + HALFS_ADDITIONAL_OFFSET
 						                      , App.ScreenHeight - OFFSET_TOP - HALFS_ADDITIONAL_OFFSET);	
 						
 						
 					}
 				}
 				
-				sprite.transform.localPosition = new Vector3(imageX,imageY,PAIRS_INTERVAL);
+				sprite.transform.localPosition = new Vector3(imageX,imageY,workingZ);
 				sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
 				
 				float scl = 1f;
@@ -1212,10 +1198,10 @@ public class HOGenerator {
 					piecesForMove.Add(sprite);
 				
 				if (i == 0 && createCristal ) {
-					GenerateCrystal (crystalsFiles, imageX, imageY, PAIRS_INTERVAL);
+					GenerateCrystal (crystalsFiles, imageX, imageY, workingZ);
 				}
 			}
-			PAIRS_INTERVAL -= HOGenerator.PAIRS_INTERVAL;
+			workingZ -= PAIRS_INTERVAL;
 		}
 		FindAllToolsAtScene() ;
 		if (isMoving) {
@@ -1341,8 +1327,7 @@ public class HOGenerator {
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
-			foreach (Texture2D tex in tmpPics)
+			foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_elements/" + groupName))
 			{
 				allFiles.Add(tex);
 			}
@@ -1368,8 +1353,7 @@ public class HOGenerator {
 			fakeFiles.Add(picture);
 		}
 
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
@@ -1377,12 +1361,12 @@ public class HOGenerator {
 		float imageX = UI.leftSide;
 		var imageY = UI.bottomSide;
 		
-		var flag = false;
+		var fakeOnLeft = false;
 		
 		float startZ = -1;
 		foreach (Texture2D element in fakeFiles)
 		{
-			flag = !flag;
+			fakeOnLeft = !fakeOnLeft;
 			
 			Sprite sprite = Sprite.Create("fake_" + element.name, Shader.Find("vexillum/Sprites/Normal"), element);
 			
@@ -1392,7 +1376,7 @@ public class HOGenerator {
 			
 			// Decoys alternate between the left and right halves of the screen, and every
 			// left-side decoy is drawn in black and white.
-			if(flag)
+			if(fakeOnLeft)
 				imageX = Random.Range(OFFSET_LEFT, UI.middle.x);
 			else
 				imageX = Random.Range(UI.middle.x, App.ScreenWidth - OFFSET_LEFT);
@@ -1405,7 +1389,7 @@ public class HOGenerator {
 			float scl = 1f;
 			sprite.transform.localScale = new Vector3(scl,scl,scl);
 			
-			if(flag)
+			if(fakeOnLeft)
 			{
 				sprite.GetComponent<Renderer>().material.shader = Shader.Find("vexillum/Sprites/Black and white");
 			}
@@ -1424,21 +1408,21 @@ public class HOGenerator {
 			startZ--;
 		}
 		
-		var PAIRS_INTERVAL = -305;
-		var isCubes = false;
-		var cube = false;
+		var workingZ = -305;
+		var createCristal = false;
+		var copyOnLeft = false;
 		
 		foreach (Texture2D workTexture in workingFiles)
 		{
 			
-			isCubes = !isCubes;
+			createCristal = !createCristal;
 			
 			for (int i = 0; i < 2 ; i++)
 			{
 				// The flag toggles once per sprite and each texture creates exactly two sprites.
 				// The first copy of every pair therefore always lands on the left in black and
 				// white, and the second on the right in colour.
-				cube = !cube;
+				copyOnLeft = !copyOnLeft;
 				
 				Sprite sprite = Sprite.Create("pair_" + workTexture.name, Shader.Find("vexillum/Sprites/Normal"), workTexture);
 				
@@ -1446,20 +1430,20 @@ public class HOGenerator {
 				
 				sprite.HotSpotToCenter();
 				
-				if(cube)
+				if(copyOnLeft)
 					imageX = Random.Range(OFFSET_LEFT, UI.middle.x);
 				else
 					imageX = Random.Range(UI.middle.x, App.ScreenWidth - OFFSET_LEFT);
 				
 				imageY = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 				
-				sprite.transform.localPosition = new Vector3(imageX,imageY,PAIRS_INTERVAL);
+				sprite.transform.localPosition = new Vector3(imageX,imageY,workingZ);
 				sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
 				
 				float scl = 1f;
 				sprite.transform.localScale = new Vector3(scl,scl,scl);
 				
-				if(cube)
+				if(copyOnLeft)
 				{
 					sprite.GetComponent<Renderer>().material.shader = Shader.Find("vexillum/Sprites/Black and white");
 				}
@@ -1476,11 +1460,11 @@ public class HOGenerator {
 				sprite.Show();
 				
 				// The crystal goes with the second, coloured copy on every other texture.
-				if (i == 1 && isCubes) {
-					GenerateCrystal (crystalsFiles, imageX, imageY, PAIRS_INTERVAL);
+				if (i == 1 && createCristal) {
+					GenerateCrystal (crystalsFiles, imageX, imageY, workingZ);
 				}
 			}
-			PAIRS_INTERVAL -= HOGenerator.PAIRS_INTERVAL;
+			workingZ -= PAIRS_INTERVAL;
 			
 			
 		}
@@ -1505,8 +1489,7 @@ public class HOGenerator {
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
-			foreach (Texture2D tex in tmpPics)
+			foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_elements/" + groupName))
 			{
 				allFiles.Add(tex);
 			}
@@ -1532,18 +1515,15 @@ public class HOGenerator {
 			fakeFiles.Add(picture);
 		}
 
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
-		Texture2D[] tmpBombs = Resources.LoadAll<Texture2D>("ho_bombs/");
-		foreach (Texture2D tex in tmpBombs)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_bombs/"))
 		{
 			bombsFiles.Add(tex);
 		}
-		Texture2D[] tmpLeaves = Resources.LoadAll<Texture2D>("ho_leaves/");
-		foreach (Texture2D tex in tmpLeaves)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_leaves/"))
 		{
 			leavesFiles.Add(tex);
 		}
@@ -1588,7 +1568,7 @@ public class HOGenerator {
 			startZ--;
 		}
 		
-		var PAIRS_INTERVAL = -305;
+		var workingZ = -305;
 		
 		bool createCristal = false;
 		List<Vector3> vecsCheckPos;
@@ -1613,17 +1593,17 @@ public class HOGenerator {
 					
 					// The check also runs for the first sprite of a texture, but the list is empty
 					// then and always passes.
-					if(!CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
+					if(!CheckDistance(new Vector3(imageX,imageY,workingZ), vecsCheckPos))
 					{
-						while(!CheckDistance(new Vector3(imageX,imageY,PAIRS_INTERVAL), vecsCheckPos))
+						while(!CheckDistance(new Vector3(imageX,imageY,workingZ), vecsCheckPos))
 						{
 							imageX = Random.Range(OFFSET_LEFT,App.ScreenWidth - OFFSET_RIGHT);
 							imageY = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 						}
 					}
-					vecsCheckPos.Add(new Vector3(imageX,imageY,PAIRS_INTERVAL));
+					vecsCheckPos.Add(new Vector3(imageX,imageY,workingZ));
 					
-					sprite.transform.localPosition = new Vector3(imageX,imageY,PAIRS_INTERVAL);
+					sprite.transform.localPosition = new Vector3(imageX,imageY,workingZ);
 					sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
 					
 					float scl = j == 0 ? 1f : 0.5f;
@@ -1645,14 +1625,14 @@ public class HOGenerator {
 						piecesForMove.Add(sprite);
 					
 					if (j == 0 && createCristal ) {
-						GenerateCrystal (crystalsFiles, imageX, imageY, PAIRS_INTERVAL);
+						GenerateCrystal (crystalsFiles, imageX, imageY, workingZ);
 					}
 					
 				}
 				// The depth step runs once per scale pass. With the start at -305, the first
 				// texture's sprites sit at -305 and -310, and the second texture's at -315 and
 				// -320.
-				PAIRS_INTERVAL -= HOGenerator.PAIRS_INTERVAL;
+				workingZ -= PAIRS_INTERVAL;
 			}
 		}
 		FindAllToolsAtScene() ;
@@ -1665,7 +1645,7 @@ public class HOGenerator {
 		{
 			for (int i =0; i < countOfBombs; i ++)
 			{
-				GenerateBombs(bombsFiles, Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT), Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP), PAIRS_INTERVAL);
+				GenerateBombs(bombsFiles, Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT), Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP), workingZ);
 			}
 		}
 		
@@ -1791,15 +1771,14 @@ public class HOGenerator {
 		List<Texture2D> workingFiles = new List<Texture2D>();
 		List<Texture2D> crystalsFiles = new List<Texture2D>();
 		
-		List<int> ZList = new List<int>();
+		List<int> depthSlots = new List<int>();
 		
 		for (var i = 0; i < pairsCount * 2; i++)
-			ZList.Add(i);
+			depthSlots.Add(i);
 		
 		foreach (string groupName in groups)
 		{
-			Texture2D[] tmpPics = Resources.LoadAll<Texture2D>("ho_elements/" + groupName);
-			foreach (Texture2D tex in tmpPics)
+			foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_elements/" + groupName))
 			{
 				allFiles.Add(tex);
 			}
@@ -1815,8 +1794,7 @@ public class HOGenerator {
 			workingFiles.Add(picture);
 		}
 		
-		Texture2D[] tmpCrystals = Resources.LoadAll<Texture2D>("ho_crystals/");
-		foreach (Texture2D tex in tmpCrystals)
+		foreach (Texture2D tex in Resources.LoadAll<Texture2D>("ho_crystals/"))
 		{
 			crystalsFiles.Add(tex);
 		}
@@ -1837,13 +1815,13 @@ public class HOGenerator {
 			{
 				// The pool of depth slots must not run dry. It holds exactly two slots per texture
 				// and each texture takes two, so it empties at the last sprite.
-				var z = ZList[Random.Range(0,ZList.Count)];
-				ZList.Remove(z);
+				var slot = depthSlots[Random.Range(0,depthSlots.Count)];
+				depthSlots.Remove(slot);
 				
 				// Depth slots are drawn without repeats from 0 .. pairsCount*2-1. For example,
 				// slot 3 gives -5*3 + PAIRS_Z_OFFSET = -315. No two heap pieces therefore share a
 				// depth.
-				float currentZ = -5 * z + PAIRS_Z_OFFSET;
+				float currentZ = -PAIRS_INTERVAL * slot + PAIRS_Z_OFFSET;
 				
 				string shaderString = "vexillum/Sprites/Normal";
 				
@@ -1899,12 +1877,12 @@ public class HOGenerator {
 	{
 		AudioSystem.PlaySound("ho/heap_pick",false);
 		
-		var tempPos = mr.transform.position;
-		var cursorDiffPos = (Vector2)tempPos - App.mousePosition2D;
+		var startPos = mr.transform.position;
+		var cursorDiffPos = (Vector2)startPos - App.mousePosition2D;
 		
-		App.TrackMouse(delegate(Vector2 p1) {
+		App.TrackMouse(delegate(Vector2 mousePos) {
 			// Movements of 2 units or less are ignored, so a tap does not nudge the piece.
-			if (Vector2.Distance(tempPos, p1) > 2)
+			if (Vector2.Distance(startPos, mousePos) > 2)
 			{
 				if(shakeCoroutineList.Count > 0)
 				{
@@ -1915,13 +1893,13 @@ public class HOGenerator {
 					shakeCoroutineList.Clear();
 				}
 				
-				var z = (float)p1.x;
-				var y = (float)p1.y;
+				var x = mousePos.x;
+				var y = mousePos.y;
 				
-				if (z < OFFSET_LEFT)
-					z = OFFSET_LEFT;
-				else if (z > App.ScreenWidth - OFFSET_RIGHT)
-					z = App.ScreenWidth - OFFSET_RIGHT;
+				if (x < OFFSET_LEFT)
+					x = OFFSET_LEFT;
+				else if (x > App.ScreenWidth - OFFSET_RIGHT)
+					x = App.ScreenWidth - OFFSET_RIGHT;
 				if (y < OFFSET_BOTTOM)
 					y = OFFSET_BOTTOM;
 				else if (y > App.ScreenHeight - OFFSET_TOP)
@@ -1930,14 +1908,14 @@ public class HOGenerator {
 				// The cursor position is clamped to the play area before the grab offset is added
 				// back. The piece keeps its position relative to the finger, although it can end
 				// up up to that offset outside the clamp.
-				mr.transform.position = new Vector3(z, y, mr.transform.position.z) + (Vector3)cursorDiffPos;
+				mr.transform.position = new Vector3(x, y, mr.transform.position.z) + (Vector3)cursorDiffPos;
 			}
-		},delegate(Vector2 p2) {
+		},delegate(Vector2 mousePos) {
 			AudioSystem.PlaySound("ho/heap_put",false);
 			
 			// A release less than 30 units from the start counts as a tap and goes through the
 			// normal pair matching. A real drag instead clears the current selection.
-			if (Vector2.Distance(tempPos, mr.transform.position) < 30)
+			if (Vector2.Distance(startPos, mr.transform.position) < 30)
 			{
 				PairsClick(mr);
 			}
@@ -2049,7 +2027,7 @@ public class HOGenerator {
 		mr.RunAction(MoveTo.Create(0.2f, new Vector3(1350, 59, -800)));
 		mr.RunAction(ScaleBy.Create(0.2f, 0));
 		
-		Scene.CurrentScene.AddTimer(0.3f,delegate(Timer t2) {
+		Scene.CurrentScene.AddTimer(0.3f,delegate(Timer t) {
 			// This guards against the crystal already being destroyed by the time the timer fires.
 			if(mr != null)
 				mr.Destroy();
@@ -2085,24 +2063,24 @@ public class HOGenerator {
 	{
 		while(true)
 		{
-			int k = Random.Range(0,pieceList.Count);
-			Sprite sp = null;
+			int index = Random.Range(0,pieceList.Count);
+			Sprite piece = null;
 			// This guards against an empty list. When the list is empty, the loop just waits and
 			// tries again the next second.
-			if(pieceList.Count > 0 && k < pieceList.Count)
+			if(pieceList.Count > 0 && index < pieceList.Count)
 			{
-				sp = pieceList[k];
+				piece = pieceList[index];
 			}
 
-			if (sp != null) {
+			if (piece != null) {
 				
-				imageXb = Random.Range(300, App.ScreenWidth - 300);
-				imageYb = Random.Range(200, App.ScreenHeight - 200);
+				imageXb = Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT);
+				imageYb = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 				foreach (Sprite sa in _sceneGamingObjects) {
 					
 					if(sa != null)
 					{
-						if(sa.name == sp.name && sa!=sp)
+						if(sa.name == piece.name && sa!=piece)
 						{
 							// When a moved piece would land within 700 units of a piece with the
 							// same name, a new target is drawn. This keeps the two copies of a
@@ -2111,16 +2089,16 @@ public class HOGenerator {
 							{
 								while (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sa.transform.position) < 700)
 								{
-									imageXb = Random.Range(300, App.ScreenWidth - 300);
-									imageYb = Random.Range(200, App.ScreenHeight - 200);
+									imageXb = Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT);
+									imageYb = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 								}
 							}
 						}
 					}
 				}
 				// The chosen piece moves once, to the target drawn away from its copies.
-				sp.spriteEndPos = new Vector3(imageXb, imageYb, sp.transform.position.z);
-				sp.RunAction(MoveTo.Create(0.4f, new Vector3(imageXb, imageYb, sp.transform.position.z)));	
+				piece.spriteEndPos = new Vector3(imageXb, imageYb, piece.transform.position.z);
+				piece.RunAction(MoveTo.Create(0.4f, new Vector3(imageXb, imageYb, piece.transform.position.z)));	
 			}
 			yield return new WaitForSeconds(MOVING_INTERVAL);
 		}
@@ -2167,9 +2145,9 @@ public class HOGenerator {
 		if (Profiles.current.options.gameType > 0) {
 
 			if (LevelController.levelMode == LevelController.LevelMode.Heap) {
-				levelTimer.Init(LevelController.heapAttributes.baseTime + 0f, LoseLevel, true);
+				levelTimer.Init(LevelController.heapAttributes.baseTime, LoseLevel, true);
 			} else {
-				levelTimer.Init(LevelController.pairsAttributes.baseTime + 0f, LoseLevel, true);
+				levelTimer.Init(LevelController.pairsAttributes.baseTime, LoseLevel, true);
 			}
 
 			lastPairTime = levelTimer.timeToFire;
@@ -2397,8 +2375,8 @@ public class HOGenerator {
 			{
 				
 				
-				imageXb = Random.Range(300, App.ScreenWidth - 300);
-				imageYb = Random.Range(200, App.ScreenHeight - 200);
+				imageXb = Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT);
+				imageYb = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 				
 				
 				foreach (Sprite sp in newListForTools.ToList())
@@ -2407,12 +2385,12 @@ public class HOGenerator {
 					// already placed in this scatter, so a pair does not land on top of itself.
 					if(sa.name == sp.name && sa!=sp)
 					{
-						if (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sp.spriteEndPos) < 300)
+						if (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sp.spriteEndPos) < MIN_DISTANCE)
 						{
-							while (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sp.spriteEndPos) < 300)
+							while (Vector3.Distance(new Vector3(imageXb,imageYb, sa.transform.position.z), sp.spriteEndPos) < MIN_DISTANCE)
 							{
-								imageXb = Random.Range(300, App.ScreenWidth - 300);
-								imageYb = Random.Range(200, App.ScreenHeight - 200);
+								imageXb = Random.Range(OFFSET_LEFT, App.ScreenWidth - OFFSET_RIGHT);
+								imageYb = Random.Range(OFFSET_BOTTOM, App.ScreenHeight - OFFSET_TOP);
 							}
 						}
 					}
@@ -2439,15 +2417,15 @@ public class HOGenerator {
 		
 		// Every leaf takes one of the 15 grid slots and removes it from the pool. countOfLeaves
 		// must therefore not exceed 15; once the pool is empty, indexing it throws.
-		int t = Random.Range(0,defaultPosForLeaves.Count);
-		sprite.transform.localPosition = defaultPosForLeaves[t];
+		int slotIndex = Random.Range(0,defaultPosForLeaves.Count);
+		sprite.transform.localPosition = defaultPosForLeaves[slotIndex];
 		
 		// The end position is recorded only while it is still the zero vector. DragLeaft relies on
 		// this value to hand the slot back.
 		if(sprite.spriteEndPos == new Vector3(0,0,0))
-			sprite.spriteEndPos = defaultPosForLeaves[t];
+			sprite.spriteEndPos = defaultPosForLeaves[slotIndex];
 		
-		defaultPosForLeaves.RemoveAt(t);
+		defaultPosForLeaves.RemoveAt(slotIndex);
 		
 		sprite.transform.eulerAngles = new Vector3(0,0,Random.Range(0,360));
 		
@@ -2463,31 +2441,31 @@ public class HOGenerator {
 	{
 		AudioSystem.PlaySound("ho/heap_pick",false);
 
-		var tempPos = mr.transform.position;
+		var startPos = mr.transform.position;
 		// The leaf's slot is returned to the free pool while it is dragged, and its own end
 		// position is cleared. When the leaf is dropped, it can snap back to that slot or to any
 		// other free one.
 		defaultPosForLeaves.Add(mr.spriteEndPos);
 		mr.spriteEndPos = new Vector3();
 		
-		App.TrackMouse(delegate(Vector2 p1) {
-			if (Vector2.Distance(tempPos, p1) > 2)
+		App.TrackMouse(delegate(Vector2 mousePos) {
+			if (Vector2.Distance(startPos, mousePos) > 2)
 			{
-				var z = (float)p1.x;
-				var y = (float)p1.y;
+				var x = mousePos.x;
+				var y = mousePos.y;
 				
-				if (z < OFFSET_LEFT)
-					z = OFFSET_LEFT;
-				else if (z > App.ScreenWidth - OFFSET_RIGHT)
-					z = App.ScreenWidth - OFFSET_RIGHT;
+				if (x < OFFSET_LEFT)
+					x = OFFSET_LEFT;
+				else if (x > App.ScreenWidth - OFFSET_RIGHT)
+					x = App.ScreenWidth - OFFSET_RIGHT;
 				if (y < OFFSET_BOTTOM)
 					y = OFFSET_BOTTOM;
 				else if (y > App.ScreenHeight - OFFSET_TOP)
 					y = App.ScreenHeight - OFFSET_TOP;
 				
-				mr.transform.position = new Vector3(z, y, mr.transform.position.z);
+				mr.transform.position = new Vector3(x, y, mr.transform.position.z);
 			}
-		},delegate(Vector2 p2) {
+		},delegate(Vector2 mousePos) {
 			AudioSystem.PlaySound("ho/heap_put",false);
 			
 			changeLeaftPos(mr);
@@ -2498,19 +2476,19 @@ public class HOGenerator {
 	{
 		// Only free slots nearer than 2000 units are considered. If none is that close, the leaf
 		// moves to the zero vector.
-		float tmpWidht = 2000;
-		Vector3 tmpVec = new Vector3();
-		foreach(Vector3 vec in defaultPosForLeaves)
+		float nearestDistance = 2000;
+		Vector3 nearestSlot = new Vector3();
+		foreach(Vector3 slot in defaultPosForLeaves)
 		{
-			if(Vector3.Distance(mr.transform.position, vec) < tmpWidht)
+			if(Vector3.Distance(mr.transform.position, slot) < nearestDistance)
 			{
-				tmpWidht = Vector3.Distance(mr.transform.position, vec);
+				nearestDistance = Vector3.Distance(mr.transform.position, slot);
 				
-				tmpVec = vec;
+				nearestSlot = slot;
 			}
 		}
-		mr.spriteEndPos = tmpVec;
-		mr.RunAction(MoveTo.Create(0.1f, tmpVec));
+		mr.spriteEndPos = nearestSlot;
+		mr.RunAction(MoveTo.Create(0.1f, nearestSlot));
 		// The chosen slot is taken out of the pool again, so two leaves never share a slot.
 		defaultPosForLeaves.Remove(mr.spriteEndPos);
 	}
@@ -2603,7 +2581,7 @@ public class HOGenerator {
 	/// </summary>
 	private static void LoseLevel()
 	{
-		MessageDialog.DoShow("message_dialog", Localization.GetString("time_over", "common"), delegate(MessageDialog a) {
+		MessageDialog.DoShow("message_dialog", Localization.GetString("time_over", "common"), delegate(MessageDialog dialog) {
 			
 			if (LevelController.levelMode == LevelController.LevelMode.Heap) {
 				if (LevelController.heapAttributes.bonusLevelIndex != -1) {
@@ -2649,11 +2627,11 @@ public class HOGenerator {
 		// This is the time in seconds between this match and the previous one, taken from the
 		// timer's remaining time. For example, matching at 297 s left after a match at 300 s left
 		// gives 3, which is under COMBO_TIME (5) and counts as a combo.
-		var tmp = lastPairTime - levelTimer.timeToFire;
+		var sinceLastPair = lastPairTime - levelTimer.timeToFire;
 		
 		lastPairTime = levelTimer.timeToFire;
 		
-		if(tmp < COMBO_TIME)
+		if(sinceLastPair < COMBO_TIME)
 		{
 			stats.totalCombos ++;
 			
@@ -2731,16 +2709,16 @@ public class HOGenerator {
 	}
 	
 	//Проверяем расстояние каждого нового расположения со старыми координатами для избежания наложений.
-	static bool CheckDistance(Vector3 vec1, List<Vector3> coordsList )
+	static bool CheckDistance(Vector3 candidate, List<Vector3> coordsList )
 	{
-		foreach( Vector3 vec2 in coordsList)
+		foreach( Vector3 stored in coordsList)
 		{
-			var tmp = Vector3.Distance(vec1,vec2);
+			var distance = Vector3.Distance(candidate,stored);
 			
 			// A distance of exactly zero is not counted as an overlap, so a point that is already
 			// stored in the list never blocks itself. Only other points closer than MIN_DISTANCE
 			// (300) make the check fail.
-			if (tmp > 0 && tmp < MIN_DISTANCE)
+			if (distance > 0 && distance < MIN_DISTANCE)
 			{
 					return false;
 			}
