@@ -522,7 +522,7 @@ public partial class LevelController
                 pairsAttributes.baseTime -= Mathf.RoundToInt(pairsAttributes.baseTime * 0.2f);
                 heapAttributes.baseTime -= Mathf.RoundToInt(heapAttributes.baseTime * 0.2f);
                 memoryAttributes.baseTime -= Mathf.RoundToInt(memoryAttributes.baseTime * 0.2f);
-                matchThreeAttributes.moves -= Mathf.RoundToInt((float)matchThreeAttributes.moves * 0.2f);
+                matchThreeAttributes.moves -= Mathf.RoundToInt(matchThreeAttributes.moves * 0.2f);
                 break;
         }
     }
