@@ -259,7 +259,6 @@ public partial class LevelController
         foreach (XmlNode node in levelsNode.ChildNodes)
         {
             int number = 0;
-            XmlNode nodeLvl = node;
             // Every level node must carry a "number" attribute, or GetNamedItem returns null and
             // .Value throws. A non-numeric number parses as 0.
             int.TryParse(node.Attributes.GetNamedItem("number").Value, out number);
@@ -497,7 +496,7 @@ public partial class LevelController
                 case LevelMode.Bonuse:
                     // The bonus node itself is passed on, and its child at position index decides
                     // the mode actually played.
-                    LoadBonuseLevel(nodeLvl, index);
+                    LoadBonuseLevel(node, index);
                     break;
             }
             // Only the first level whose number matches is applied. Later duplicates with the same
@@ -561,7 +560,6 @@ public partial class LevelController
         foreach (XmlNode node in levelsNode.ChildNodes)
         {
             int number = 0;
-            XmlNode nodeLvl = node;
             int.TryParse(node.Attributes.GetNamedItem("number").Value, out number);
             if (number != levelNumber)
             {
@@ -569,7 +567,7 @@ public partial class LevelController
             }
             // Comment nodes under a level have no Attributes collection, so each child is expected
             // to be an element.
-            foreach (XmlNode xmlNode in nodeLvl.ChildNodes)
+            foreach (XmlNode xmlNode in node.ChildNodes)
             {
                 if (xmlNode.Attributes.GetNamedItem("type") != null)
                 {
