@@ -1576,10 +1576,10 @@ public partial class LevelController
 
         XmlNode root = xmlDoc.SelectSingleNode("game");
         XmlNode levelsNode = root.SelectSingleNode("levels");
-        string[] convert = levelsNode.InnerText.Split(',');
-        foreach (var VARIABLE in convert)
+        string[] values = levelsNode.InnerText.Split(',');
+        foreach (var value in values)
         {
-            testMatch.Add(int.Parse(VARIABLE));
+            testMatch.Add(int.Parse(value));
         }
         return testMatch;
     }
