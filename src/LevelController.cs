@@ -1104,7 +1104,7 @@ public partial class LevelController
         {
             // The lambda captures index, so the return button restarts this same bonus child
             // rather than the regular level.
-            IngamePanel.instance.m_returnButton.onMouseClick = (a => IngamePanel.instance.OnResetButtonBonus(IngamePanel.instance.m_returnButton, index));
+            IngamePanel.instance.m_returnButton.onMouseClick = (button => IngamePanel.instance.OnResetButtonBonus(IngamePanel.instance.m_returnButton, index));
         }
 
         Profiles.current.lastLevel = number.ToString();
