@@ -1588,33 +1588,33 @@ public partial class LevelController
     /// Reads the five optional rating attributes into the attribute object chosen by mode.
     /// Attributes that are absent keep their current value, which defaults to 1000.
     /// </summary>
-    private static void SetRatingBots(XmlNode xmlNode, ILevelModel obj, LevelMode mode)
+    private static void SetRatingBots(XmlNode xmlNode, ILevelModel levelAttributes, LevelMode mode)
     {
-        // Only the MatchThree branch writes through obj. It is cast, so obj must be a
+        // Only the MatchThree branch writes through levelAttributes. It is cast, so levelAttributes must be a
         // MatchThreeAttributes or the cast throws. All other branches write to the shared static
-        // objects and ignore obj.
+        // objects and ignore levelAttributes.
         switch (mode)
         {
             case LevelMode.MatchThree:
                 if (xmlNode.Attributes.GetNamedItem("LordMarcus") != null)
                 {
-                    int.TryParse(xmlNode.Attributes.GetNamedItem("LordMarcus").Value, out ((MatchThreeAttributes) obj).LordMarcus);
+                    int.TryParse(xmlNode.Attributes.GetNamedItem("LordMarcus").Value, out ((MatchThreeAttributes) levelAttributes).LordMarcus);
                 }
                 if (xmlNode.Attributes.GetNamedItem("AdmiralKrigs") != null)
                 {
-                    int.TryParse(xmlNode.Attributes.GetNamedItem("AdmiralKrigs").Value, out ((MatchThreeAttributes)obj).AdmiralKrigs);
+                    int.TryParse(xmlNode.Attributes.GetNamedItem("AdmiralKrigs").Value, out ((MatchThreeAttributes)levelAttributes).AdmiralKrigs);
                 }
                 if (xmlNode.Attributes.GetNamedItem("Nostramus") != null)
                 {
-                    int.TryParse(xmlNode.Attributes.GetNamedItem("Nostramus").Value, out ((MatchThreeAttributes)obj).Nostramus);
+                    int.TryParse(xmlNode.Attributes.GetNamedItem("Nostramus").Value, out ((MatchThreeAttributes)levelAttributes).Nostramus);
                 }
                 if (xmlNode.Attributes.GetNamedItem("KingEdward") != null)
                 {
-                    int.TryParse(xmlNode.Attributes.GetNamedItem("KingEdward").Value, out ((MatchThreeAttributes)obj).KingEdward);
+                    int.TryParse(xmlNode.Attributes.GetNamedItem("KingEdward").Value, out ((MatchThreeAttributes)levelAttributes).KingEdward);
                 }
                 if (xmlNode.Attributes.GetNamedItem("Tom") != null)
                 {
-                    int.TryParse(xmlNode.Attributes.GetNamedItem("Tom").Value, out ((MatchThreeAttributes)obj).Tom);
+                    int.TryParse(xmlNode.Attributes.GetNamedItem("Tom").Value, out ((MatchThreeAttributes)levelAttributes).Tom);
                 }
                 break;
             case LevelMode.Memory:
