@@ -1501,20 +1501,20 @@ public partial class LevelController
         xmlDoc.LoadXml(scenario.text);
 
         XmlNode root = xmlDoc.SelectSingleNode("game");
-        XmlNode levelsNode = root.SelectSingleNode("explosions");
+        XmlNode explosionsNode = root.SelectSingleNode("explosions");
 
-        if (levelsNode == null)
+        if (explosionsNode == null)
         {
             Debug.Log("file reading error");
         }
 
         List<List<int>> expl = new List<List<int>>();
-        int count = levelsNode.ChildNodes.Count;
+        int count = explosionsNode.ChildNodes.Count;
         for (int i = 0; i < count; i++)
         {
-            if (levelsNode.ChildNodes.Item(i) != null)
+            if (explosionsNode.ChildNodes.Item(i) != null)
             {
-                string explString = levelsNode.ChildNodes.Item(i).Attributes.GetNamedItem("expl").Value;
+                string explString = explosionsNode.ChildNodes.Item(i).Attributes.GetNamedItem("expl").Value;
                 expl.Add(explString.Split(',').Select(int.Parse).ToList());
             }
         }
