@@ -1497,8 +1497,8 @@ public partial class LevelController
     public static List<List<int>> GetBombExplosionRange()
     {
         XmlDocument xmlDoc = new XmlDocument();
-        TextAsset scenario = (TextAsset)Resources.Load("match_three/bombExplosion/bombExplosion");
-        xmlDoc.LoadXml(scenario.text);
+        TextAsset explosionsAsset = (TextAsset)Resources.Load("match_three/bombExplosion/bombExplosion");
+        xmlDoc.LoadXml(explosionsAsset.text);
 
         XmlNode root = xmlDoc.SelectSingleNode("game");
         XmlNode explosionsNode = root.SelectSingleNode("explosions");
@@ -1530,8 +1530,8 @@ public partial class LevelController
     public static List<List<string>> GetMatchTilesLists(int levelNum)
     {
         XmlDocument xmlDoc = new XmlDocument();
-        TextAsset scenario = (TextAsset)Resources.Load("match_three/tilesList/matchTiles");
-        xmlDoc.LoadXml(scenario.text);
+        TextAsset tilesAsset = (TextAsset)Resources.Load("match_three/tilesList/matchTiles");
+        xmlDoc.LoadXml(tilesAsset.text);
 
         XmlNode root = xmlDoc.SelectSingleNode("tiles");
         string levelString = "level_" + levelNum.ToString();
@@ -1570,8 +1570,8 @@ public partial class LevelController
         }
         else
         {
-            TextAsset scenario = (TextAsset)Resources.Load("match_three/testMatch");
-            xmlDoc.LoadXml(scenario.text);
+            TextAsset testMatchAsset = (TextAsset)Resources.Load("match_three/testMatch");
+            xmlDoc.LoadXml(testMatchAsset.text);
         }
 
         XmlNode root = xmlDoc.SelectSingleNode("game");
