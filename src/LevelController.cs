@@ -1534,8 +1534,7 @@ public partial class LevelController
         xmlDoc.LoadXml(tilesAsset.text);
 
         XmlNode root = xmlDoc.SelectSingleNode("tiles");
-        string levelString = "level_" + levelNum.ToString();
-        XmlNode levelTiles = root.SelectSingleNode(levelString);
+        XmlNode levelTiles = root.SelectSingleNode("level_" + levelNum.ToString());
         List<string> col = new List<string>();
         List<List<string>> tiles = new List<List<string>>();
         for (int i = 0; i < levelTiles.ChildNodes.Count; i++)
