@@ -259,7 +259,6 @@ public partial class LevelController
         foreach (XmlNode node in levelsNode.ChildNodes)
         {
             int number = 0;
-            XmlNode nodeLvl = node;
             // Every level node must carry a "number" attribute, or GetNamedItem returns null and
             // .Value throws. A non-numeric number parses as 0.
             int.TryParse(node.Attributes.GetNamedItem("number").Value, out number);
@@ -497,7 +496,7 @@ public partial class LevelController
                 case LevelMode.Bonuse:
                     // The bonus node itself is passed on, and its child at position index decides
                     // the mode actually played.
-                    LoadBonuseLevel(nodeLvl, index);
+                    LoadBonuseLevel(node, index);
                     break;
             }
             // Only the first level whose number matches is applied. Later duplicates with the same
@@ -522,7 +521,7 @@ public partial class LevelController
                 pairsAttributes.baseTime -= Mathf.RoundToInt(pairsAttributes.baseTime * 0.2f);
                 heapAttributes.baseTime -= Mathf.RoundToInt(heapAttributes.baseTime * 0.2f);
                 memoryAttributes.baseTime -= Mathf.RoundToInt(memoryAttributes.baseTime * 0.2f);
-                matchThreeAttributes.moves -= Mathf.RoundToInt((float)matchThreeAttributes.moves * 0.2f);
+                matchThreeAttributes.moves -= Mathf.RoundToInt(matchThreeAttributes.moves * 0.2f);
                 break;
         }
     }
@@ -561,7 +560,6 @@ public partial class LevelController
         foreach (XmlNode node in levelsNode.ChildNodes)
         {
             int number = 0;
-            XmlNode nodeLvl = node;
             int.TryParse(node.Attributes.GetNamedItem("number").Value, out number);
             if (number != levelNumber)
             {
@@ -569,7 +567,7 @@ public partial class LevelController
             }
             // Comment nodes under a level have no Attributes collection, so each child is expected
             // to be an element.
-            foreach (XmlNode xmlNode in nodeLvl.ChildNodes)
+            foreach (XmlNode xmlNode in node.ChildNodes)
             {
                 if (xmlNode.Attributes.GetNamedItem("type") != null)
                 {
@@ -1106,7 +1104,7 @@ public partial class LevelController
         {
             // The lambda captures index, so the return button restarts this same bonus child
             // rather than the regular level.
-            IngamePanel.instance.m_returnButton.onMouseClick = (a => IngamePanel.instance.OnResetButtonBonus(IngamePanel.instance.m_returnButton, index));
+            IngamePanel.instance.m_returnButton.onMouseClick = (button => IngamePanel.instance.OnResetButtonBonus(IngamePanel.instance.m_returnButton, index));
         }
 
         Profiles.current.lastLevel = number.ToString();
@@ -1499,24 +1497,24 @@ public partial class LevelController
     public static List<List<int>> GetBombExplosionRange()
     {
         XmlDocument xmlDoc = new XmlDocument();
-        TextAsset scenario = (TextAsset)Resources.Load("match_three/bombExplosion/bombExplosion");
-        xmlDoc.LoadXml(scenario.text);
+        TextAsset explosionsAsset = (TextAsset)Resources.Load("match_three/bombExplosion/bombExplosion");
+        xmlDoc.LoadXml(explosionsAsset.text);
 
         XmlNode root = xmlDoc.SelectSingleNode("game");
-        XmlNode levelsNode = root.SelectSingleNode("explosions");
+        XmlNode explosionsNode = root.SelectSingleNode("explosions");
 
-        if (levelsNode == null)
+        if (explosionsNode == null)
         {
             Debug.Log("file reading error");
         }
 
         List<List<int>> expl = new List<List<int>>();
-        int count = levelsNode.ChildNodes.Count;
+        int count = explosionsNode.ChildNodes.Count;
         for (int i = 0; i < count; i++)
         {
-            if (levelsNode.ChildNodes.Item(i) != null)
+            if (explosionsNode.ChildNodes.Item(i) != null)
             {
-                string explString = levelsNode.ChildNodes.Item(i).Attributes.GetNamedItem("expl").Value;
+                string explString = explosionsNode.ChildNodes.Item(i).Attributes.GetNamedItem("expl").Value;
                 expl.Add(explString.Split(',').Select(int.Parse).ToList());
             }
         }
@@ -1532,12 +1530,11 @@ public partial class LevelController
     public static List<List<string>> GetMatchTilesLists(int levelNum)
     {
         XmlDocument xmlDoc = new XmlDocument();
-        TextAsset scenario = (TextAsset)Resources.Load("match_three/tilesList/matchTiles");
-        xmlDoc.LoadXml(scenario.text);
+        TextAsset tilesAsset = (TextAsset)Resources.Load("match_three/tilesList/matchTiles");
+        xmlDoc.LoadXml(tilesAsset.text);
 
         XmlNode root = xmlDoc.SelectSingleNode("tiles");
-        string levelString = "level_" + levelNum.ToString();
-        XmlNode levelTiles = root.SelectSingleNode(levelString);
+        XmlNode levelTiles = root.SelectSingleNode("level_" + levelNum.ToString());
         List<string> col = new List<string>();
         List<List<string>> tiles = new List<List<string>>();
         for (int i = 0; i < levelTiles.ChildNodes.Count; i++)
@@ -1572,16 +1569,16 @@ public partial class LevelController
         }
         else
         {
-            TextAsset scenario = (TextAsset)Resources.Load("match_three/testMatch");
-            xmlDoc.LoadXml(scenario.text);
+            TextAsset testMatchAsset = (TextAsset)Resources.Load("match_three/testMatch");
+            xmlDoc.LoadXml(testMatchAsset.text);
         }
 
         XmlNode root = xmlDoc.SelectSingleNode("game");
         XmlNode levelsNode = root.SelectSingleNode("levels");
-        string[] convert = levelsNode.InnerText.Split(',');
-        foreach (var VARIABLE in convert)
+        string[] values = levelsNode.InnerText.Split(',');
+        foreach (var value in values)
         {
-            testMatch.Add(int.Parse(VARIABLE));
+            testMatch.Add(int.Parse(value));
         }
         return testMatch;
     }
@@ -1590,33 +1587,33 @@ public partial class LevelController
     /// Reads the five optional rating attributes into the attribute object chosen by mode.
     /// Attributes that are absent keep their current value, which defaults to 1000.
     /// </summary>
-    private static void SetRatingBots(XmlNode xmlNode, ILevelModel obj, LevelMode mode)
+    private static void SetRatingBots(XmlNode xmlNode, ILevelModel levelAttributes, LevelMode mode)
     {
-        // Only the MatchThree branch writes through obj. It is cast, so obj must be a
+        // Only the MatchThree branch writes through levelAttributes. It is cast, so levelAttributes must be a
         // MatchThreeAttributes or the cast throws. All other branches write to the shared static
-        // objects and ignore obj.
+        // objects and ignore levelAttributes.
         switch (mode)
         {
             case LevelMode.MatchThree:
                 if (xmlNode.Attributes.GetNamedItem("LordMarcus") != null)
                 {
-                    int.TryParse(xmlNode.Attributes.GetNamedItem("LordMarcus").Value, out ((MatchThreeAttributes) obj).LordMarcus);
+                    int.TryParse(xmlNode.Attributes.GetNamedItem("LordMarcus").Value, out ((MatchThreeAttributes) levelAttributes).LordMarcus);
                 }
                 if (xmlNode.Attributes.GetNamedItem("AdmiralKrigs") != null)
                 {
-                    int.TryParse(xmlNode.Attributes.GetNamedItem("AdmiralKrigs").Value, out ((MatchThreeAttributes)obj).AdmiralKrigs);
+                    int.TryParse(xmlNode.Attributes.GetNamedItem("AdmiralKrigs").Value, out ((MatchThreeAttributes)levelAttributes).AdmiralKrigs);
                 }
                 if (xmlNode.Attributes.GetNamedItem("Nostramus") != null)
                 {
-                    int.TryParse(xmlNode.Attributes.GetNamedItem("Nostramus").Value, out ((MatchThreeAttributes)obj).Nostramus);
+                    int.TryParse(xmlNode.Attributes.GetNamedItem("Nostramus").Value, out ((MatchThreeAttributes)levelAttributes).Nostramus);
                 }
                 if (xmlNode.Attributes.GetNamedItem("KingEdward") != null)
                 {
-                    int.TryParse(xmlNode.Attributes.GetNamedItem("KingEdward").Value, out ((MatchThreeAttributes)obj).KingEdward);
+                    int.TryParse(xmlNode.Attributes.GetNamedItem("KingEdward").Value, out ((MatchThreeAttributes)levelAttributes).KingEdward);
                 }
                 if (xmlNode.Attributes.GetNamedItem("Tom") != null)
                 {
-                    int.TryParse(xmlNode.Attributes.GetNamedItem("Tom").Value, out ((MatchThreeAttributes)obj).Tom);
+                    int.TryParse(xmlNode.Attributes.GetNamedItem("Tom").Value, out ((MatchThreeAttributes)levelAttributes).Tom);
                 }
                 break;
             case LevelMode.Memory:
