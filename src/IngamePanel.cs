@@ -176,7 +176,7 @@ public class IngamePanel : MouseResponder {
 		}
 		m_satarsPanel.Hide();
 
-		m_hintButton.onDisabledClick += (a) => { AudioSystem.PlaySound("common/no_hint"); };
+		m_hintButton.onDisabledClick += (button) => { AudioSystem.PlaySound("common/no_hint"); };
 		m_hintButton.onMouseClick += OnHintButton;
 		m_menuButton.onMouseClick += OnMenuButton;
 		m_returnButton.onMouseClick += OnResetButtonNormal;
@@ -835,7 +835,7 @@ public class IngamePanel : MouseResponder {
 
 		// After the help text is closed, most modes show one free hint. Stars does not. Puzzle and
 		// Sliders are not in this switch, so they get no hint.
-		MessageDialog.DoShow("message_dialog", Localization.GetString(message, "help"), delegate(MessageDialog a) {
+		MessageDialog.DoShow("message_dialog", Localization.GetString(message, "help"), delegate(MessageDialog dialog) {
 			switch (LevelController.levelMode) {
 			case LevelController.LevelMode.Pairs:
 				s_instance.ActivateHint (Scene.CurrentScene, true);
