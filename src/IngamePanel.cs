@@ -379,11 +379,11 @@ public class IngamePanel : MouseResponder {
 						}
 					}
 					if (pairs.Count == 1) {
-						foreach (GameObject go1 in marks) {
+						foreach (GameObject mark in marks) {
 							// The partner must differ in scale from the first object, so one big
 							// and one small piece are highlighted, never two of the same size.
-							if (go1.name == pairs [0].name && go1.GetComponent<Sprite> ().scale != pairs [0].GetComponent<Sprite> ().scale) {
-								pairs.Add (go1);
+							if (mark.name == pairs [0].name && mark.GetComponent<Sprite> ().scale != pairs [0].GetComponent<Sprite> ().scale) {
+								pairs.Add (mark);
 								break;
 							}
 						}
