@@ -398,18 +398,18 @@ public class IngamePanel : MouseResponder {
 						string pairID= string.Empty;
 						// Unopened cells come first, so a partner that is already open is still
 						// found after the first cell.
-						foreach(MemoryGenerator.Cell cells in MemoryGenerator.gameCells.OrderBy(c => c.isOpened)){
+						foreach(MemoryGenerator.Cell cell in MemoryGenerator.gameCells.OrderBy(c => c.isOpened)){
 							if (!foundNext) {
 								// Only the first cell must be unopened. Its partner is matched by
 								// pairID alone on the same layer, so it may already be open.
-								if (cells.layer == i && !cells.isOpened) {
-									pairs.Add (cells.backImage.gameObject);
-									pairID = cells.pairID;
+								if (cell.layer == i && !cell.isOpened) {
+									pairs.Add (cell.backImage.gameObject);
+									pairID = cell.pairID;
 									foundNext = true;
 								}
 							} else {
-								if (cells.layer == i && cells.pairID==pairID) {
-									pairs.Add (cells.backImage.gameObject);
+								if (cell.layer == i && cell.pairID==pairID) {
+									pairs.Add (cell.backImage.gameObject);
 								}
 							}
 							if (pairs.Count > 1) {
