@@ -682,16 +682,16 @@ public class IngamePanel : MouseResponder {
 	public override void OnFreeze() {
 		base.OnFreeze();
 		MonoBehaviourEx[] behaviours = GetComponentsInChildren<MonoBehaviourEx>();
-		foreach(MonoBehaviourEx f in behaviours) {
-			f.Freeze();
+		foreach(MonoBehaviourEx behaviour in behaviours) {
+			behaviour.Freeze();
 		}
 	}
 
 	public override void OnUnFreeze() {
 		base.OnUnFreeze();
 		MonoBehaviourEx[] behaviours = GetComponentsInChildren<MonoBehaviourEx>();
-		foreach (MonoBehaviourEx f in behaviours) {
-			f.UnFreeze();
+		foreach (MonoBehaviourEx behaviour in behaviours) {
+			behaviour.UnFreeze();
 		}
 	}
 
