@@ -867,28 +867,28 @@ public class IngamePanel : MouseResponder {
 		}, 10);
 	}
 
-	public static void BacklightObject(GameElement ge) {
-		ScaleBy sb1 = ScaleBy.Create(0.3f, 1.2f);
-		SingleAction sb2 = Sequence.Create(sb1, sb1.Reverse());
-		ge.RunAction(Cyclic.Create(sb2 as ActionInterval));
+	public static void BacklightObject(GameElement element) {
+		ScaleBy scaleUp = ScaleBy.Create(0.3f, 1.2f);
+		SingleAction pulse = Sequence.Create(scaleUp, scaleUp.Reverse());
+		element.RunAction(Cyclic.Create(pulse as ActionInterval));
 	}
 
-	private static void BacklightObjectUntilClick(MouseResponder m) {
+	private static void BacklightObjectUntilClick(MouseResponder responder) {
 		bool cycle = true;
 		// The click handler is added on every call and never removed, so handlers pile up on the
 		// same responder.
-		m.onMouseClick += delegate(MouseResponder a) {
+		responder.onMouseClick += delegate(MouseResponder clicked) {
 			cycle = false;
 		};
-		ScaleTo sb1 = ScaleTo.Create(0.3f, 1.2f);
-		ScaleTo sb2 = ScaleTo.Create(0.3f, 1.0f);
-		SingleAction sb = Sequence.Create(sb1, sb2, CallFunc.Create(delegate() {
+		ScaleTo scaleUp = ScaleTo.Create(0.3f, 1.2f);
+		ScaleTo scaleDown = ScaleTo.Create(0.3f, 1.0f);
+		SingleAction pulse = Sequence.Create(scaleUp, scaleDown, CallFunc.Create(delegate() {
 			// The pulse repeats until the responder is clicked or stops taking mouse input.
-			if (cycle && !m.ignoreMouse) {
-				BacklightObjectUntilClick(m);
+			if (cycle && !responder.ignoreMouse) {
+				BacklightObjectUntilClick(responder);
 			}
 		}));
-		m.RunAction(sb);
+		responder.RunAction(pulse);
 	}
 
 	/*
