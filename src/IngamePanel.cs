@@ -898,8 +898,7 @@ public class IngamePanel : MouseResponder {
 	public int GetSandWatchCount(){		
 		// The count is read from the label text, so the label is the source of truth here. Text
 		// that is not a number throws.
-		int SandWatchCount = int.Parse(m_sandWatch.transform.GetChild(0).GetComponent<TextMesh>().text);
-		return SandWatchCount;
+		return int.Parse(m_sandWatch.transform.GetChild(0).GetComponent<TextMesh>().text);
 	}
 	/* 
 	 * set count of sand watch in win level  
