@@ -916,8 +916,8 @@ public class IngamePanel : MouseResponder {
 	 * get count of sand watch in win level
 	 * */
 	public void GetCorrectCountOfSW(){
-		float CSWCompLevel = LevelController.GetCountOfSandWatchXML (int.Parse (Profiles.current.lastLevel));
-		float star_price = LevelController.GetThreeStarsScore (int.Parse (Profiles.current.lastLevel),LevelController.LevelMode.None);
+		float levelSandWatchCount = LevelController.GetCountOfSandWatchXML (int.Parse (Profiles.current.lastLevel));
+		float threeStarScore = LevelController.GetThreeStarsScore (int.Parse (Profiles.current.lastLevel),LevelController.LevelMode.None);
 		int extraSWCount = 0;
 		float sand_watch_count = 0;
 		float.TryParse (GameState.Get ("sand_watch_count", 0).ToString (),out sand_watch_count);
@@ -930,14 +930,14 @@ public class IngamePanel : MouseResponder {
 		// Reward tiers from score divided by the three-star score. At 1 or more the full level
 		// amount is given. At 0.6 or more, 70%; at 0.1 or more, 35%; below that, none. With an
 		// amount of 10 and a ratio of 0.7 this gives 7.
-		float result = gscore / star_price;
+		float scoreRatio = gscore / threeStarScore;
 		
-		if (result >= 1) {
-			extraSWCount = (int)CSWCompLevel;
-		}else if (result >= 0.6) {
-			extraSWCount = (int)(CSWCompLevel * 0.7f);
-		}else if (result >= 0.1) {
-			extraSWCount = (int)(CSWCompLevel * 0.35f);
+		if (scoreRatio >= 1) {
+			extraSWCount = (int)levelSandWatchCount;
+		}else if (scoreRatio >= 0.6) {
+			extraSWCount = (int)(levelSandWatchCount * 0.7f);
+		}else if (scoreRatio >= 0.1) {
+			extraSWCount = (int)(levelSandWatchCount * 0.35f);
 		}
 		
 		// Only the gain over what this level already paid out is added. A replay earning 7 after
