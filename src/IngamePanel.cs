@@ -961,10 +961,10 @@ public class IngamePanel : MouseResponder {
 			}
 		}
 	}
-	private int DecreaseSandWatchCount(int descreaseArticle){
+	private int DecreaseSandWatchCount(int amount){
 		// A count of 0 stays 0. Otherwise one is subtracted from the label value.
 		if (GetSandWatchCount() > 0) {
-			return (GetSandWatchCount() - descreaseArticle);
+			return (GetSandWatchCount() - amount);
 		}
 		return 0;
 	}
