@@ -1048,29 +1048,29 @@ public class IngamePanel : MouseResponder {
 		float twoStarScore = needScore * LevelController.needProgresForTwoStar;
 		float threeStarScore = needScore * LevelController.needProgresForThreeStar;
 		int progres = 0;
-		float frame = 0;
+		float scorePerFrame = 0;
 		float lastStarScore = 0;
 
-		frame = oneStarScore/30;
+		scorePerFrame = oneStarScore/30;
 
 		if (oneStarScore <= LevelController.currentScore) {
 			s_starOne.visible = true;
 			progres = 30;
 			lastStarScore = oneStarScore;
-			frame = (twoStarScore - oneStarScore) / 30;
+			scorePerFrame = (twoStarScore - oneStarScore) / 30;
 		}
 		if (twoStarScore <= LevelController.currentScore) {
 			s_starTwo.visible = true;
 			progres = 60;
 			lastStarScore = twoStarScore;
-			frame = (threeStarScore - twoStarScore) / 30;
+			scorePerFrame = (threeStarScore - twoStarScore) / 30;
 		}
 		// Past three stars the bar stays full.
 		if (threeStarScore <= LevelController.currentScore) {
 			s_starThree.visible = true;
 			progresLine.frame = 95;
 		} else {
-			progresLine.frame = progres + (int)((LevelController.currentScore - lastStarScore)/frame);
+			progresLine.frame = progres + (int)((LevelController.currentScore - lastStarScore)/scorePerFrame);
 		}
 
 	}
