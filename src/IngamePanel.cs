@@ -824,11 +824,10 @@ public class IngamePanel : MouseResponder {
 		case LevelController.LevelMode.Stars:
 			message = "help_stars";
 
-			int starsTut = (int)LevelController.LevelMode.Stars;
 			matchThreeTutorial = new List<string>();
 			matchThreeTutorial.Add (Localization.GetString(message, "help"));
 
-			ShowTutorial ((LevelController.LevelMode)starsTut, matchThreeTutorial);
+			ShowTutorial (LevelController.LevelMode.Stars, matchThreeTutorial);
 
 			return;
 		}
