@@ -804,30 +804,30 @@ public class IngamePanel : MouseResponder {
 			break;
 		case LevelController.LevelMode.MatchThree:
 			
-			List<string> matchThreeTutorial = new List<string>();
-			matchThreeTutorial.Add(Localization.GetString("Help_match_tutorial_1", "help"));
-			matchThreeTutorial.Add(Localization.GetString("Help_match_tutorial_2", "help"));
-			matchThreeTutorial.Add(Localization.GetString("Help_match_tutorial_3", "help"));
-			matchThreeTutorial.Add(Localization.GetString("Help_match_tutorial_4", "help"));
+			List<string> helpPages = new List<string>();
+			helpPages.Add(Localization.GetString("Help_match_tutorial_1", "help"));
+			helpPages.Add(Localization.GetString("Help_match_tutorial_2", "help"));
+			helpPages.Add(Localization.GetString("Help_match_tutorial_3", "help"));
+			helpPages.Add(Localization.GetString("Help_match_tutorial_4", "help"));
 
 			// Match-three tutorial pages are chosen by index range. Empty-tile levels show only
 			// page 3 until the full tutorial flag is set. Then pages 0..3 are shown; otherwise
 			// 0..2.
 			if (LevelController.matchThreeAttributes.isEmptyTiles && !GameState.Has("Show_all_tuttorial_matchtree")) {
-				ShowTutorial(LevelController.LevelMode.MatchThree, matchThreeTutorial, null, 3,3);
+				ShowTutorial(LevelController.LevelMode.MatchThree, helpPages, null, 3,3);
 			} else if (GameState.Has("Show_all_tuttorial_matchtree")) {
-				ShowTutorial(LevelController.LevelMode.MatchThree, matchThreeTutorial, null, 0, 3);
+				ShowTutorial(LevelController.LevelMode.MatchThree, helpPages, null, 0, 3);
 			} else {
-				ShowTutorial (LevelController.LevelMode.MatchThree, matchThreeTutorial,null,0,2);
+				ShowTutorial (LevelController.LevelMode.MatchThree, helpPages,null,0,2);
 			}
 			return;
 		case LevelController.LevelMode.Stars:
 			message = "help_stars";
 
-			matchThreeTutorial = new List<string>();
-			matchThreeTutorial.Add (Localization.GetString(message, "help"));
+			helpPages = new List<string>();
+			helpPages.Add (Localization.GetString(message, "help"));
 
-			ShowTutorial (LevelController.LevelMode.Stars, matchThreeTutorial);
+			ShowTutorial (LevelController.LevelMode.Stars, helpPages);
 
 			return;
 		}
