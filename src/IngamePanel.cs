@@ -261,8 +261,7 @@ public class IngamePanel : MouseResponder {
 
 		Screen screen = App.screenStack.Top();
 		if (screen != null && screen is Scene) {
-			Scene scene = screen as Scene;
-			ActivateHint (scene);
+			ActivateHint (screen as Scene);
 		}
 	}
 
