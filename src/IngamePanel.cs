@@ -1392,7 +1392,7 @@ public class IngamePanel : MouseResponder {
 	/*
 	 * Show tutorial function
 	 */
-	public void ShowTutorial(LevelController.LevelMode levelMode, List<string> text, Action onOk = null, int startIndex = -1, int endIndex = -1)
+	public void ShowTutorial(LevelController.LevelMode levelMode, List<string> texts, Action onOk = null, int startIndex = -1, int endIndex = -1)
 	{
 		// A new tutorial object is created on every call. The close callback is wired both to
 		// m_onOk and passed in, so it may run twice.
@@ -1402,7 +1402,7 @@ public class IngamePanel : MouseResponder {
 		{
 			m_tutorialObgect.m_onOk += onOk;
 		}
-		m_tutorialObgect.ShowTutorial(levelMode, text, m_onTutorialClose, startIndex, endIndex);
+		m_tutorialObgect.ShowTutorial(levelMode, texts, m_onTutorialClose, startIndex, endIndex);
 		
 		if(m_onTutorialShow != null)
 		{
