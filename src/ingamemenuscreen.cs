@@ -159,10 +159,9 @@ public class IngameMenuScreen : Screen
         base.DoUpdate(timeDelta);
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            ScreenStack screenStack;
             // Escape closes the menu only while it is on top, so it does not close underneath a
             // dialog or options.
-            if ((screenStack = m_screenStack) != null && screenStack.Top() == this)
+            if (m_screenStack != null && m_screenStack.Top() == this)
             {
                 Close(null);
             }
