@@ -176,7 +176,7 @@ public class IngamePanel : MouseResponder {
 		}
 		m_satarsPanel.Hide();
 
-		m_hintButton.onDisabledClick += (a) => { AudioSystem.PlaySound("common/no_hint"); };
+		m_hintButton.onDisabledClick += (button) => { AudioSystem.PlaySound("common/no_hint"); };
 		m_hintButton.onMouseClick += OnHintButton;
 		m_menuButton.onMouseClick += OnMenuButton;
 		m_returnButton.onMouseClick += OnResetButtonNormal;
@@ -261,8 +261,7 @@ public class IngamePanel : MouseResponder {
 
 		Screen screen = App.screenStack.Top();
 		if (screen != null && screen is Scene) {
-			Scene scene = screen as Scene;
-			ActivateHint (scene);
+			ActivateHint (screen as Scene);
 		}
 	}
 
@@ -379,11 +378,11 @@ public class IngamePanel : MouseResponder {
 						}
 					}
 					if (pairs.Count == 1) {
-						foreach (GameObject go1 in marks) {
+						foreach (GameObject mark in marks) {
 							// The partner must differ in scale from the first object, so one big
 							// and one small piece are highlighted, never two of the same size.
-							if (go1.name == pairs [0].name && go1.GetComponent<Sprite> ().scale != pairs [0].GetComponent<Sprite> ().scale) {
-								pairs.Add (go1);
+							if (mark.name == pairs [0].name && mark.GetComponent<Sprite> ().scale != pairs [0].GetComponent<Sprite> ().scale) {
+								pairs.Add (mark);
 								break;
 							}
 						}
@@ -398,18 +397,18 @@ public class IngamePanel : MouseResponder {
 						string pairID= string.Empty;
 						// Unopened cells come first, so a partner that is already open is still
 						// found after the first cell.
-						foreach(MemoryGenerator.Cell cells in MemoryGenerator.gameCells.OrderBy(c => c.isOpened)){
+						foreach(MemoryGenerator.Cell cell in MemoryGenerator.gameCells.OrderBy(c => c.isOpened)){
 							if (!foundNext) {
 								// Only the first cell must be unopened. Its partner is matched by
 								// pairID alone on the same layer, so it may already be open.
-								if (cells.layer == i && !cells.isOpened) {
-									pairs.Add (cells.backImage.gameObject);
-									pairID = cells.pairID;
+								if (cell.layer == i && !cell.isOpened) {
+									pairs.Add (cell.backImage.gameObject);
+									pairID = cell.pairID;
 									foundNext = true;
 								}
 							} else {
-								if (cells.layer == i && cells.pairID==pairID) {
-									pairs.Add (cells.backImage.gameObject);
+								if (cell.layer == i && cell.pairID==pairID) {
+									pairs.Add (cell.backImage.gameObject);
 								}
 							}
 							if (pairs.Count > 1) {
@@ -682,16 +681,16 @@ public class IngamePanel : MouseResponder {
 	public override void OnFreeze() {
 		base.OnFreeze();
 		MonoBehaviourEx[] behaviours = GetComponentsInChildren<MonoBehaviourEx>();
-		foreach(MonoBehaviourEx f in behaviours) {
-			f.Freeze();
+		foreach(MonoBehaviourEx behaviour in behaviours) {
+			behaviour.Freeze();
 		}
 	}
 
 	public override void OnUnFreeze() {
 		base.OnUnFreeze();
 		MonoBehaviourEx[] behaviours = GetComponentsInChildren<MonoBehaviourEx>();
-		foreach (MonoBehaviourEx f in behaviours) {
-			f.UnFreeze();
+		foreach (MonoBehaviourEx behaviour in behaviours) {
+			behaviour.UnFreeze();
 		}
 	}
 
@@ -804,38 +803,37 @@ public class IngamePanel : MouseResponder {
 			break;
 		case LevelController.LevelMode.MatchThree:
 			
-			List<string> matchThreeTutorial = new List<string>();
-			matchThreeTutorial.Add(Localization.GetString("Help_match_tutorial_1", "help"));
-			matchThreeTutorial.Add(Localization.GetString("Help_match_tutorial_2", "help"));
-			matchThreeTutorial.Add(Localization.GetString("Help_match_tutorial_3", "help"));
-			matchThreeTutorial.Add(Localization.GetString("Help_match_tutorial_4", "help"));
+			List<string> helpPages = new List<string>();
+			helpPages.Add(Localization.GetString("Help_match_tutorial_1", "help"));
+			helpPages.Add(Localization.GetString("Help_match_tutorial_2", "help"));
+			helpPages.Add(Localization.GetString("Help_match_tutorial_3", "help"));
+			helpPages.Add(Localization.GetString("Help_match_tutorial_4", "help"));
 
 			// Match-three tutorial pages are chosen by index range. Empty-tile levels show only
 			// page 3 until the full tutorial flag is set. Then pages 0..3 are shown; otherwise
 			// 0..2.
 			if (LevelController.matchThreeAttributes.isEmptyTiles && !GameState.Has("Show_all_tuttorial_matchtree")) {
-				ShowTutorial(LevelController.LevelMode.MatchThree, matchThreeTutorial, null, 3,3);
+				ShowTutorial(LevelController.LevelMode.MatchThree, helpPages, null, 3,3);
 			} else if (GameState.Has("Show_all_tuttorial_matchtree")) {
-				ShowTutorial(LevelController.LevelMode.MatchThree, matchThreeTutorial, null, 0, 3);
+				ShowTutorial(LevelController.LevelMode.MatchThree, helpPages, null, 0, 3);
 			} else {
-				ShowTutorial (LevelController.LevelMode.MatchThree, matchThreeTutorial,null,0,2);
+				ShowTutorial (LevelController.LevelMode.MatchThree, helpPages,null,0,2);
 			}
 			return;
 		case LevelController.LevelMode.Stars:
 			message = "help_stars";
 
-			int starsTut = (int)LevelController.LevelMode.Stars;
-			matchThreeTutorial = new List<string>();
-			matchThreeTutorial.Add (Localization.GetString(message, "help"));
+			helpPages = new List<string>();
+			helpPages.Add (Localization.GetString(message, "help"));
 
-			ShowTutorial ((LevelController.LevelMode)starsTut, matchThreeTutorial);
+			ShowTutorial (LevelController.LevelMode.Stars, helpPages);
 
 			return;
 		}
 
 		// After the help text is closed, most modes show one free hint. Stars does not. Puzzle and
 		// Sliders are not in this switch, so they get no hint.
-		MessageDialog.DoShow("message_dialog", Localization.GetString(message, "help"), delegate(MessageDialog a) {
+		MessageDialog.DoShow("message_dialog", Localization.GetString(message, "help"), delegate(MessageDialog dialog) {
 			switch (LevelController.levelMode) {
 			case LevelController.LevelMode.Pairs:
 				s_instance.ActivateHint (Scene.CurrentScene, true);
@@ -867,28 +865,28 @@ public class IngamePanel : MouseResponder {
 		}, 10);
 	}
 
-	public static void BacklightObject(GameElement ge) {
-		ScaleBy sb1 = ScaleBy.Create(0.3f, 1.2f);
-		SingleAction sb2 = Sequence.Create(sb1, sb1.Reverse());
-		ge.RunAction(Cyclic.Create(sb2 as ActionInterval));
+	public static void BacklightObject(GameElement element) {
+		ScaleBy scaleUp = ScaleBy.Create(0.3f, 1.2f);
+		SingleAction pulse = Sequence.Create(scaleUp, scaleUp.Reverse());
+		element.RunAction(Cyclic.Create(pulse as ActionInterval));
 	}
 
-	private static void BacklightObjectUntilClick(MouseResponder m) {
+	private static void BacklightObjectUntilClick(MouseResponder responder) {
 		bool cycle = true;
 		// The click handler is added on every call and never removed, so handlers pile up on the
 		// same responder.
-		m.onMouseClick += delegate(MouseResponder a) {
+		responder.onMouseClick += delegate(MouseResponder clicked) {
 			cycle = false;
 		};
-		ScaleTo sb1 = ScaleTo.Create(0.3f, 1.2f);
-		ScaleTo sb2 = ScaleTo.Create(0.3f, 1.0f);
-		SingleAction sb = Sequence.Create(sb1, sb2, CallFunc.Create(delegate() {
+		ScaleTo scaleUp = ScaleTo.Create(0.3f, 1.2f);
+		ScaleTo scaleDown = ScaleTo.Create(0.3f, 1.0f);
+		SingleAction pulse = Sequence.Create(scaleUp, scaleDown, CallFunc.Create(delegate() {
 			// The pulse repeats until the responder is clicked or stops taking mouse input.
-			if (cycle && !m.ignoreMouse) {
-				BacklightObjectUntilClick(m);
+			if (cycle && !responder.ignoreMouse) {
+				BacklightObjectUntilClick(responder);
 			}
 		}));
-		m.RunAction(sb);
+		responder.RunAction(pulse);
 	}
 
 	/*
@@ -898,8 +896,7 @@ public class IngamePanel : MouseResponder {
 	public int GetSandWatchCount(){		
 		// The count is read from the label text, so the label is the source of truth here. Text
 		// that is not a number throws.
-		int SandWatchCount = int.Parse(m_sandWatch.transform.GetChild(0).GetComponent<TextMesh>().text);
-		return SandWatchCount;
+		return int.Parse(m_sandWatch.transform.GetChild(0).GetComponent<TextMesh>().text);
 	}
 	/* 
 	 * set count of sand watch in win level  
@@ -917,8 +914,8 @@ public class IngamePanel : MouseResponder {
 	 * get count of sand watch in win level
 	 * */
 	public void GetCorrectCountOfSW(){
-		float CSWCompLevel = LevelController.GetCountOfSandWatchXML (int.Parse (Profiles.current.lastLevel));
-		float star_price = LevelController.GetThreeStarsScore (int.Parse (Profiles.current.lastLevel),LevelController.LevelMode.None);
+		float levelSandWatchCount = LevelController.GetCountOfSandWatchXML (int.Parse (Profiles.current.lastLevel));
+		float threeStarScore = LevelController.GetThreeStarsScore (int.Parse (Profiles.current.lastLevel),LevelController.LevelMode.None);
 		int extraSWCount = 0;
 		float sand_watch_count = 0;
 		float.TryParse (GameState.Get ("sand_watch_count", 0).ToString (),out sand_watch_count);
@@ -931,14 +928,14 @@ public class IngamePanel : MouseResponder {
 		// Reward tiers from score divided by the three-star score. At 1 or more the full level
 		// amount is given. At 0.6 or more, 70%; at 0.1 or more, 35%; below that, none. With an
 		// amount of 10 and a ratio of 0.7 this gives 7.
-		float result = gscore / star_price;
+		float scoreRatio = gscore / threeStarScore;
 		
-		if (result >= 1) {
-			extraSWCount = (int)CSWCompLevel;
-		}else if (result >= 0.6) {
-			extraSWCount = (int)(CSWCompLevel * 0.7f);
-		}else if (result >= 0.1) {
-			extraSWCount = (int)(CSWCompLevel * 0.35f);
+		if (scoreRatio >= 1) {
+			extraSWCount = (int)levelSandWatchCount;
+		}else if (scoreRatio >= 0.6) {
+			extraSWCount = (int)(levelSandWatchCount * 0.7f);
+		}else if (scoreRatio >= 0.1) {
+			extraSWCount = (int)(levelSandWatchCount * 0.35f);
 		}
 		
 		// Only the gain over what this level already paid out is added. A replay earning 7 after
@@ -962,10 +959,10 @@ public class IngamePanel : MouseResponder {
 			}
 		}
 	}
-	private int DecreaseSandWatchCount(int descreaseArticle){
+	private int DecreaseSandWatchCount(int amount){
 		// A count of 0 stays 0. Otherwise one is subtracted from the label value.
 		if (GetSandWatchCount() > 0) {
-			return (GetSandWatchCount() - descreaseArticle);
+			return (GetSandWatchCount() - amount);
 		}
 		return 0;
 	}
@@ -1049,29 +1046,29 @@ public class IngamePanel : MouseResponder {
 		float twoStarScore = needScore * LevelController.needProgresForTwoStar;
 		float threeStarScore = needScore * LevelController.needProgresForThreeStar;
 		int progres = 0;
-		float frame = 0;
+		float scorePerFrame = 0;
 		float lastStarScore = 0;
 
-		frame = oneStarScore/30;
+		scorePerFrame = oneStarScore/30;
 
 		if (oneStarScore <= LevelController.currentScore) {
 			s_starOne.visible = true;
 			progres = 30;
 			lastStarScore = oneStarScore;
-			frame = (twoStarScore - oneStarScore) / 30;
+			scorePerFrame = (twoStarScore - oneStarScore) / 30;
 		}
 		if (twoStarScore <= LevelController.currentScore) {
 			s_starTwo.visible = true;
 			progres = 60;
 			lastStarScore = twoStarScore;
-			frame = (threeStarScore - twoStarScore) / 30;
+			scorePerFrame = (threeStarScore - twoStarScore) / 30;
 		}
 		// Past three stars the bar stays full.
 		if (threeStarScore <= LevelController.currentScore) {
 			s_starThree.visible = true;
 			progresLine.frame = 95;
 		} else {
-			progresLine.frame = progres + (int)((LevelController.currentScore - lastStarScore)/frame);
+			progresLine.frame = progres + (int)((LevelController.currentScore - lastStarScore)/scorePerFrame);
 		}
 
 	}
@@ -1395,7 +1392,7 @@ public class IngamePanel : MouseResponder {
 	/*
 	 * Show tutorial function
 	 */
-	public void ShowTutorial(LevelController.LevelMode levelMode, List<string> text, Action onOk = null, int startIndex = -1, int endIndex = -1)
+	public void ShowTutorial(LevelController.LevelMode levelMode, List<string> texts, Action onOk = null, int startIndex = -1, int endIndex = -1)
 	{
 		// A new tutorial object is created on every call. The close callback is wired both to
 		// m_onOk and passed in, so it may run twice.
@@ -1405,7 +1402,7 @@ public class IngamePanel : MouseResponder {
 		{
 			m_tutorialObgect.m_onOk += onOk;
 		}
-		m_tutorialObgect.ShowTutorial(levelMode, text, m_onTutorialClose, startIndex, endIndex);
+		m_tutorialObgect.ShowTutorial(levelMode, texts, m_onTutorialClose, startIndex, endIndex);
 		
 		if(m_onTutorialShow != null)
 		{
