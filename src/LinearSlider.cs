@@ -67,14 +67,14 @@ public class LinearSlider : MonoBehaviourEx
         };
     }
 
-    void UpdateTracking(Vector2 mp)
+    void UpdateTracking(Vector2 mousePosition)
     {
         // Maps the cursor x to the value, with the slider centre at 0.5; e.g. range 200 and cursor
         // 50 right of centre gives 0.75.
-        Value = Mathf.Clamp01((mp.x - transform.position.x) / range + 0.5f);
+        Value = Mathf.Clamp01((mousePosition.x - transform.position.x) / range + 0.5f);
     }
 
-    void FinishTracking(Vector2 mp)
+    void FinishTracking(Vector2 mousePosition)
     {
         App.OverrideCursor(null);
     }
