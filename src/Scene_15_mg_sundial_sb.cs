@@ -120,7 +120,7 @@ public class Scene_15_mg_sundial_sb : MinigameScene
 	void LoseLevel()
 	{
 		Debug.Log ("Lose!");
-		MessageDialog.DoShow("message_dialog", Localization.GetString("time_over", "common"), a => 
+		MessageDialog.DoShow("message_dialog", Localization.GetString("time_over", "common"), dialog => 
 		{
             // With no figure finished the level restarts; otherwise it is scored and ends as a
             // partial result.
