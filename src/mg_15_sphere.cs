@@ -438,39 +438,39 @@ public class mg_15_sphere : GameElement
 
 
     /// <summary>
-    /// Returns one frame's easing step from param1 toward param2. A target beyond ±720 loses its
+    /// Returns one frame's easing step from current toward target. A target beyond ±720 loses its
     /// whole turns, so 900 becomes 900 - 2 * 360 = 180. The difference is then wrapped
     /// into ±180 so the turn takes the short way. Going from 350 to 10 gives -340, which wraps to
     /// +20, and the step is 2.
     /// </summary>
-    private Vector3 easeDegrees(Vector2 param1, Vector2 param2)
+    private Vector3 easeDegrees(Vector2 current, Vector2 target)
     {
         Vector3 newPoint; 
-        if (param2.x > 720.0f)
+        if (target.x > 720.0f)
         {
-            int kef = (int)(param2.x / 360.0f);
-            param2.x = param2.x - kef * 360.0f;
+            int kef = (int)(target.x / 360.0f);
+            target.x = target.x - kef * 360.0f;
         }
 
-        if ((param2.y > 720.0f))
+        if ((target.y > 720.0f))
         {
-            int kef = (int)(param2.y / 360.0f);
-            param2.y = param2.y - kef * 360.0f;
+            int kef = (int)(target.y / 360.0f);
+            target.y = target.y - kef * 360.0f;
 
         }
 
-        if (param2.x < -720.0f)
+        if (target.x < -720.0f)
         {
-            int kef = (int)(Mathf.Abs(param2.x) / 360.0f);
-            param2.x = -(Mathf.Abs(param2.x) - kef * 360.0f);
+            int kef = (int)(Mathf.Abs(target.x) / 360.0f);
+            target.x = -(Mathf.Abs(target.x) - kef * 360.0f);
         }
 
-        if (param2.y < -720.0f)
+        if (target.y < -720.0f)
         {
-            int kef = (int)(Mathf.Abs(param2.y) / 360.0f); 
-            param2.y = -(Mathf.Abs(param2.y) - kef * 360.0f);
+            int kef = (int)(Mathf.Abs(target.y) / 360.0f); 
+            target.y = -(Mathf.Abs(target.y) - kef * 360.0f);
         }
-        var delta = param2 - param1;
+        var delta = target - current;
         if (delta.x > 180.0f)
         {
             delta -= new Vector2(360.0f, 0.0f);
