@@ -448,27 +448,27 @@ public class mg_15_sphere : GameElement
         Vector3 newPoint; 
         if (target.x > 720.0f)
         {
-            int kef = (int)(target.x / 360.0f);
-            target.x = target.x - kef * 360.0f;
+            int turns = (int)(target.x / 360.0f);
+            target.x = target.x - turns * 360.0f;
         }
 
         if ((target.y > 720.0f))
         {
-            int kef = (int)(target.y / 360.0f);
-            target.y = target.y - kef * 360.0f;
+            int turns = (int)(target.y / 360.0f);
+            target.y = target.y - turns * 360.0f;
 
         }
 
         if (target.x < -720.0f)
         {
-            int kef = (int)(Mathf.Abs(target.x) / 360.0f);
-            target.x = -(Mathf.Abs(target.x) - kef * 360.0f);
+            int turns = (int)(Mathf.Abs(target.x) / 360.0f);
+            target.x = -(Mathf.Abs(target.x) - turns * 360.0f);
         }
 
         if (target.y < -720.0f)
         {
-            int kef = (int)(Mathf.Abs(target.y) / 360.0f); 
-            target.y = -(Mathf.Abs(target.y) - kef * 360.0f);
+            int turns = (int)(Mathf.Abs(target.y) / 360.0f); 
+            target.y = -(Mathf.Abs(target.y) - turns * 360.0f);
         }
         var delta = target - current;
         if (delta.x > 180.0f)
