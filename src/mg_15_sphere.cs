@@ -445,7 +445,7 @@ public class mg_15_sphere : GameElement
     /// </summary>
     private Vector3 easeDegrees(Vector2 current, Vector2 target)
     {
-        Vector3 newPoint; 
+        Vector3 step; 
         if (target.x > 720.0f)
         {
             int turns = (int)(target.x / 360.0f);
@@ -492,9 +492,9 @@ public class mg_15_sphere : GameElement
             delta += new Vector2(0.0f, 360.0f);
         }
 
-            newPoint = delta * 0.1f;
+            step = delta * 0.1f;
 
-        return new Vector3(newPoint.x,newPoint.y,0.0f);
+        return new Vector3(step.x,step.y,0.0f);
     }
 
         
