@@ -250,10 +250,10 @@ public class mg_15_sphere : GameElement
                         Vector3 dif = (App.mousePosition - transform.position);
                         // Dividing by half the collider size maps the cursor offset to about
                         // -1..1. With a width of 200 and an offset of 50, the result is 0.5.
-                        float offsetX = 1.0f / (GetComponent<Collider>().bounds.size.x * 0.5f);
-                        float offsetY = 1.0f / (GetComponent<Collider>().bounds.size.y * 0.5f);
+                        float scaleX = 1.0f / (GetComponent<Collider>().bounds.size.x * 0.5f);
+                        float scaleY = 1.0f / (GetComponent<Collider>().bounds.size.y * 0.5f);
 
-                        dif = new Vector3(dif.x * offsetX, dif.y * offsetY, 0.0f);
+                        dif = new Vector3(dif.x * scaleX, dif.y * scaleY, 0.0f);
                         // A nonzero value here marks a drag that began on the sphere. The
                         // held-button block below tests for it.
                         m_prevAngl =new Vector3 (-dif.y,dif.x,0.0f);
@@ -269,9 +269,9 @@ public class mg_15_sphere : GameElement
 
 					if (m_isDrag) {
                         Vector3 dif = (App.mousePosition - transform.position);
-                        float offsetX = 1.0f / (GetComponent<Collider>().bounds.size.x * 0.5f);
-                        float offsetY = 1.0f / (GetComponent<Collider>().bounds.size.y * 0.5f);
-                        dif = new Vector3(dif.x * offsetX, dif.y * offsetY, 0.0f);
+                        float scaleX = 1.0f / (GetComponent<Collider>().bounds.size.x * 0.5f);
+                        float scaleY = 1.0f / (GetComponent<Collider>().bounds.size.y * 0.5f);
+                        dif = new Vector3(dif.x * scaleX, dif.y * scaleY, 0.0f);
 
                         Vector3 angl = new Vector3(-dif.y, dif.x, 0.0f);
                             m_prevAngl = angl; 
