@@ -273,8 +273,7 @@ public class mg_15_sphere : GameElement
                         float scaleY = 1.0f / (GetComponent<Collider>().bounds.size.y * 0.5f);
                         dif = new Vector3(dif.x * scaleX, dif.y * scaleY, 0.0f);
 
-                        Vector3 angl = new Vector3(-dif.y, dif.x, 0.0f);
-                            m_prevAngl = angl; 
+                        m_prevAngl = new Vector3(-dif.y, dif.x, 0.0f);
 
                     // Stars are held at zero world rotation so the sprites keep facing the camera
                     // while the sphere turns.
