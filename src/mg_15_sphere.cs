@@ -507,8 +507,7 @@ public class mg_15_sphere : GameElement
                 star.Show();
             }
         }
-        var opacity = starsOpacity;
-        RunAction(Actions.FloatAction.Create("starsOpacity", this, 0.5f, opacity, 0.8f));
+        RunAction(Actions.FloatAction.Create("starsOpacity", this, 0.5f, starsOpacity, 0.8f));
     }
 
     private void GenerateFigure(MG_Tools.PathVector3 t_Dots)
