@@ -112,12 +112,10 @@ public class mg_15_sphere : GameElement
         }
         set
         {
-            float opacity = value;
-
             if (lineRenderer != null)
             {
                 Color color = lineRenderer.sharedMaterial.color;
-                color.a = opacity;
+                color.a = value;
                 lineRenderer.sharedMaterial.color = color;
             }
 
@@ -125,7 +123,7 @@ public class mg_15_sphere : GameElement
             {
                 foreach (Sprite it in m_stars)
                 {
-                    it.opacity = opacity;
+                    it.opacity = value;
                 }
             }
         }
