@@ -370,22 +370,22 @@ public class mg_15_sphere : GameElement
     {
         // Removing the collider makes MeshCast miss, so the player can no longer start a drag.
         Destroy(GetComponent<SphereCollider>());
-        Actions.SingleAction action_0 = Actions.Vector3Action.Create("localEulerAngles", transform, 1.0f, transform.localEulerAngles, Vector3.zero);
+        Actions.SingleAction rotateToZero = Actions.Vector3Action.Create("localEulerAngles", transform, 1.0f, transform.localEulerAngles, Vector3.zero);
 
-        Actions.SingleAction action_1 = Actions.CallFunc.Create(() =>
+        Actions.SingleAction finishFigure = Actions.CallFunc.Create(() =>
         {
             // The snap in DoUpdate has already finished the figure (m_isBuild) when the sphere
             // came within its window on the way to zero; a second call would skip a figure.
             if (!m_isBuild) OnFigureDone();
         });
         
-        Actions.SingleAction action_2 = Actions.Nop.Create(2.0f);
+        Actions.SingleAction wait = Actions.Nop.Create(2.0f);
 
-        Actions.SingleAction sequence_0 = Actions.Sequence.Create(action_0, action_1, action_2);
+        Actions.SingleAction skipFigure = Actions.Sequence.Create(rotateToZero, finishFigure, wait);
 
         // Rotate to zero, finish the figure, then wait 2 s. This repeats for the current figure
         // and each one not chosen yet (figures are chosen at random, not in index order).
-        Actions.SingleAction repeat = Actions.Repeat.Create(sequence_0, m_currentFigures.Count - m_compliteFigures.Count + 1);
+        Actions.SingleAction repeat = Actions.Repeat.Create(skipFigure, m_currentFigures.Count - m_compliteFigures.Count + 1);
 
         RunAction(repeat);
     }
