@@ -573,21 +573,21 @@ public class script_scene_map : Screen
                     // Check
                     if (check >= LevelController.needProgresForOneStar)
                     {
-                        GameObject star1 = (GameObject)Instantiate(star);
+                        GameObject star1 = Instantiate(star);
                         star1.transform.parent = mybutton;
                         star1.name = "StarOne";
                         star1.transform.localPosition = posStarOne;
                     }
                     if (check >= LevelController.needProgresForTwoStar)
                     {
-                        GameObject star2 = (GameObject)Instantiate(star);
+                        GameObject star2 = Instantiate(star);
                         star2.transform.parent = mybutton;
                         star2.name = "StarTwo";
                         star2.transform.localPosition = posStarTwo;
                     }
                     if (check >= LevelController.needProgresForThreeStar)
                     {
-                        GameObject star3 = (GameObject)Instantiate(star);
+                        GameObject star3 = Instantiate(star);
                         star3.transform.parent = mybutton;
                         star3.name = "StarThree";
                         star3.transform.localPosition = posStarThree;
@@ -851,7 +851,7 @@ public class script_scene_map : Screen
                     // Each click handler captures its own copy of j, so each one starts its own
                     // game index.
                     int index = j;
-                    GameObject go = (GameObject)Instantiate(m_bonusGamePrefab, _currentZone.transform.GetChild(i));
+                    GameObject go = Instantiate(m_bonusGamePrefab, _currentZone.transform.GetChild(i));
                     go.transform.localPosition = new Vector3(0, 0, 10);
                     // For example, level 45 gives names "245", "246" and "247". Only their size
                     // above 200 is relied on.
