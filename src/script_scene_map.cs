@@ -43,7 +43,7 @@ public class script_scene_map : Screen
 
     int _currentLevelNum; // Max complete Level 
 
-    JournalPicture temp; // Script for aniamtion
+    JournalPicture animPicture; // Script for aniamtion
 
     private Vector3 posStarOne;
     private Vector3 posStarTwo;
@@ -311,7 +311,7 @@ public class script_scene_map : Screen
                     anim.transform.localPosition = zone0.transform.GetChild(childNumber).transform.localPosition + new Vector3(7.2f, 30, -1);
                     // Kept in fields, so a second unlock in the same pass would replace the first
                     // before its onFinish runs.
-                    temp = anim.GetComponent<JournalPicture>(); // Script for aniamtion
+                    animPicture = anim.GetComponent<JournalPicture>(); // Script for aniamtion
 
                     // Play animation of unlocking levele
                     RunAction(
@@ -321,7 +321,7 @@ public class script_scene_map : Screen
                         CallFunc.Create(() =>
                         {
                             sp.frame = 3;
-                            temp.PlayAnimation(ChangeType.StartToEnd).onFinish += () =>
+                            animPicture.PlayAnimation(ChangeType.StartToEnd).onFinish += () =>
                             {
                                 Destroy(anim);
 
