@@ -179,40 +179,40 @@ public class script_scene_map : Screen
         IngamePanel.instance.s_starTwo.transform.localPosition = new Vector3(IngamePanel.instance.s_starTwo.transform.localPosition.x, IngamePanel.instance.s_starTwo.transform.localPosition.y, -30);
         IngamePanel.instance.s_starThree.transform.localPosition = new Vector3(IngamePanel.instance.s_starThree.transform.localPosition.x, IngamePanel.instance.s_starThree.transform.localPosition.y, -30);
     }
-    void BonusGameBattonClick(MouseResponder mbr)
+    void BonusGameBattonClick(MouseResponder button)
     {
         // TryParse writes 0 on failure, so a non-numeric name looks up key 0. The name must be a
         // key in m_bonusgames, or the indexer throws.
         int number = -1;
-        int.TryParse(mbr.name, out number);
-        JournalPicture temp = mbr.GetComponent<JournalPicture>();
+        int.TryParse(button.name, out number);
+        JournalPicture buttonPicture = button.GetComponent<JournalPicture>();
         Vector3 newPos;
 
         int i = 0;
         foreach (GameObject obj in m_bonusgames[number])
         {
-            JournalPicture temp2 = obj.GetComponent<JournalPicture>();
+            JournalPicture gamePicture = obj.GetComponent<JournalPicture>();
             // An open button collapses its games back to (0,0,10) behind the button. A closed one
             // fans them out, using one PositionForBonusGame entry per game, so it needs at least
             // three.
-            newPos = temp.IsCliced ? new Vector3(0, 0, 10) : temp.PositionForBonusGame[i];
+            newPos = buttonPicture.IsCliced ? new Vector3(0, 0, 10) : buttonPicture.PositionForBonusGame[i];
             // Input stays off for each game during its 0.4 s move, so a click cannot start a level
             // halfway through the move.
-            temp2.ignoreMouse = true;
-            temp2.RunAction(
+            gamePicture.ignoreMouse = true;
+            gamePicture.RunAction(
 
                 Sequence.Create(
                     LocalMoveTo.Create(0.4f, newPos),
                     CallFunc.Create(() =>
                     {
-                        temp2.ignoreMouse = false;
+                        gamePicture.ignoreMouse = false;
                     })
                 )
                 );
             i++;
         }
         // Flipped after the loop, because the loop reads the old state to choose the direction.
-        temp.IsCliced = !temp.IsCliced;
+        buttonPicture.IsCliced = !buttonPicture.IsCliced;
         IngamePanel.instance.s_starOne.transform.localPosition = new Vector3(IngamePanel.instance.s_starOne.transform.localPosition.x, IngamePanel.instance.s_starOne.transform.localPosition.y, -30);
         IngamePanel.instance.s_starTwo.transform.localPosition = new Vector3(IngamePanel.instance.s_starTwo.transform.localPosition.x, IngamePanel.instance.s_starTwo.transform.localPosition.y, -30);
         IngamePanel.instance.s_starThree.transform.localPosition = new Vector3(IngamePanel.instance.s_starThree.transform.localPosition.x, IngamePanel.instance.s_starThree.transform.localPosition.y, -30);
