@@ -168,11 +168,11 @@ public class script_scene_map : Screen
     }//
 
     // Button to load a level
-    public void ButtonLoadLevel(MouseResponder mrb)
+    public void ButtonLoadLevel(MouseResponder button)
     {
         // Button names are level numbers. int.Parse throws on any other name.
-        Profiles.current.lastLevel = mrb.name;
-        LevelController.StartLevel(int.Parse(mrb.name));
+        Profiles.current.lastLevel = button.name;
+        LevelController.StartLevel(int.Parse(button.name));
         // The three result-panel stars are set to z -30 before the level runs, and this happens on
         // every level start.
         IngamePanel.instance.s_starOne.transform.localPosition = new Vector3(IngamePanel.instance.s_starOne.transform.localPosition.x, IngamePanel.instance.s_starOne.transform.localPosition.y, -30);
