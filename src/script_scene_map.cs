@@ -607,13 +607,13 @@ public class script_scene_map : Screen
 
 
     //  Mouse is over the button
-    public void MouseEntered(MouseResponder mp)
+    public void MouseEntered(MouseResponder button)
     {
         AudioSystem.PlaySound("map/map_level_btn_over");
 
         // Bonus-game objects are named OFFSET_TOP + level + j, so their names are above 200. They
         // get a smaller highlight, 0.6 scale, with a fixed hotspot.
-        if (int.Parse(mp.name) > OFFSET_TOP) //If Bonuse LEVEL different High Light Tip
+        if (int.Parse(button.name) > OFFSET_TOP) //If Bonuse LEVEL different High Light Tip
         {
             s_highLight.transform.localScale = new Vector3(0.6f, 0.6f, 1);
             s_highLight.m_hotSpot = new Vector2(64f, 56f);
@@ -626,11 +626,11 @@ public class script_scene_map : Screen
         }
 
         // The highlight goes to the button's world x and y, at z -1000 in front of the map.
-        s_highLight.transform.localPosition = new Vector3(mp.transform.position.x, mp.transform.position.y, -1.0f * 1000f);
+        s_highLight.transform.localPosition = new Vector3(button.transform.position.x, button.transform.position.y, -1.0f * 1000f);
     }  //
 
     // Mouse is not over the button
-    public void MouseExit(MouseResponder mp)
+    public void MouseExit(MouseResponder button)
     {
         // The highlight is moved to a fixed parking position rather than hidden.
         s_highLight.transform.localPosition = new Vector3(-600, 780, -1.0f * 1000f);
