@@ -784,11 +784,11 @@ public class script_scene_map : Screen
     {
         // The remaining count is clamped at 0. For example, need 25 and have 20 gives "5", and
         // have 27 gives "0".
-        int temp = need - have;
-        if (temp < 0)
-            temp = 0;
+        int remaining = need - have;
+        if (remaining < 0)
+            remaining = 0;
         // The door opens only when nothing is left and exactly 8 ordinary levels are done.
-        if (temp == 0 && countLevelComplete == 8)
+        if (remaining == 0 && countLevelComplete == 8)
         {
             // The first time the zone completes, the level after lastLevel gets a score of -8.
             // lastLevel must be numeric. SetIfNot keeps this from running twice for the same
@@ -824,7 +824,7 @@ public class script_scene_map : Screen
             s_btnDoor.GetComponent<Sprite>().frame = 4;
         }
 
-        return temp.ToString();
+        return remaining.ToString();
     } //
     /// <summary>
     /// Spawns three bonus-game objects, stacked behind each "BonusLevel" button, and records them
