@@ -808,11 +808,11 @@ public class script_scene_map : Screen
             GameState.Set("zone_" + _currentZoneNum + "_complete");
 
             // Remember of Complited Zone
-            int iZones = 0;
-            int.TryParse(GameState.Get("Max_complete_zone", 0).ToString(), out iZones);
+            int savedMaxZone = 0;
+            int.TryParse(GameState.Get("Max_complete_zone", 0).ToString(), out savedMaxZone);
             // Max_complete_zone only ever increases. Returning to an earlier zone does not lower
             // it.
-            if (_currentZoneNum > iZones)
+            if (_currentZoneNum > savedMaxZone)
                 GameState.Set("Max_complete_zone", _currentZoneNum);
             int.TryParse(GameState.Get("Max_complete_zone", 0).ToString(), out _maxCompleteZone);
         }
