@@ -538,9 +538,9 @@ public class script_scene_map : Screen
     {
         Transform zone = null; // current zone
         Transform mybutton = null;  // actual button chack the complite posibility
-        int name = 0;  // name of the current levele
+        int level = 0;  // name of the current levele
         float score = 0;  // score of the certain level
-        float check = 0; // see ho meny stars gets
+        float progress = 0; // see ho meny stars gets
         for (int i = 0; i < zones.transform.childCount; i++)
         {
             zone = zones.transform.GetChild(i); // Get zone
@@ -548,44 +548,44 @@ public class script_scene_map : Screen
             {
                 mybutton = zone.transform.GetChild(j); // Get button
                 // Every zone child must have a numeric name, or int.Parse throws.
-                name = int.Parse(mybutton.name); // Get level
+                level = int.Parse(mybutton.name); // Get level
 
                 // Have we something to do with this button, or not
-                if (GameState.Has("level_" + name + "_score"))
+                if (GameState.Has("level_" + level + "_score"))
                 {
                     // A score that is missing or cannot be parsed counts as 0.
-                    float.TryParse(GameState.Get("level_" + name + "_score", 0).ToString(), out score);
+                    float.TryParse(GameState.Get("level_" + level + "_score", 0).ToString(), out score);
                     LevelController.LevelMode type = LevelController.LevelMode.None;
-                    if (GameState.Has("levelMode_" + name))
+                    if (GameState.Has("levelMode_" + level))
                     {
-                        int mod = -1;
-                        int.TryParse(GameState.Get("levelMode_" + name, -1).ToString(), out mod);
+                        int mode = -1;
+                        int.TryParse(GameState.Get("levelMode_" + level, -1).ToString(), out mode);
                         // levelMode_ selects which three-star target applies. When it is absent,
                         // None is used.
-                        type = (LevelController.LevelMode)mod;
+                        type = (LevelController.LevelMode)mode;
                     }
-                    check = LevelController.GetThreeStarsScore(name, type); // Get progress from the levelcontroller
+                    progress = LevelController.GetThreeStarsScore(level, type); // Get progress from the levelcontroller
 
                     // Stars are based on score / three-star score. For example, a score of 900
                     // against a target of 1000 gives 0.9, which is then compared with each of the
                     // three thresholds.
-                    check = score / check;
+                    progress = score / progress;
                     // Check
-                    if (check >= LevelController.needProgresForOneStar)
+                    if (progress >= LevelController.needProgresForOneStar)
                     {
                         GameObject star1 = Instantiate(star);
                         star1.transform.parent = mybutton;
                         star1.name = "StarOne";
                         star1.transform.localPosition = posStarOne;
                     }
-                    if (check >= LevelController.needProgresForTwoStar)
+                    if (progress >= LevelController.needProgresForTwoStar)
                     {
                         GameObject star2 = Instantiate(star);
                         star2.transform.parent = mybutton;
                         star2.name = "StarTwo";
                         star2.transform.localPosition = posStarTwo;
                     }
-                    if (check >= LevelController.needProgresForThreeStar)
+                    if (progress >= LevelController.needProgresForThreeStar)
                     {
                         GameObject star3 = Instantiate(star);
                         star3.transform.parent = mybutton;
