@@ -841,7 +841,7 @@ public class script_scene_map : Screen
                 int.TryParse(_currentZone.transform.GetChild(i).name, out levelNumber);
 
                 // Type of each levels
-                List<LevelController.LevelMode> list = LevelController.GetTypeBonuseGames(levelNumber);
+                List<LevelController.LevelMode> modes = LevelController.GetTypeBonuseGames(levelNumber);
                 // Two bonus buttons with the same number make Add throw.
                 m_bonusgames.Add(levelNumber, new List<GameObject>());
 
@@ -856,7 +856,7 @@ public class script_scene_map : Screen
                     // For example, level 45 gives names "245", "246" and "247". Only their size
                     // above 200 is relied on.
                     go.name = (OFFSET_TOP + levelNumber + j).ToString(); // Little offset for convinint name corection
-                    go.GetComponent<JournalPicture>().SetTextureForBonuseGame(list[index]);
+                    go.GetComponent<JournalPicture>().SetTextureForBonuseGame(modes[index]);
                     go.GetComponent<JournalPicture>().onMouseClick = delegate (MouseResponder obj)
                     {
 
