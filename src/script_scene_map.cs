@@ -55,7 +55,7 @@ public class script_scene_map : Screen
     #region DEMO MAP
 
     [SerializeField]
-    private Vector2 Size = new Vector2(1920, 1080);
+    private Vector2 Size = new Vector2(App.ScreenWidth, App.ScreenHeight);
     /// <summary>
     /// Besides the "new" offsets, OFFSET_TOP (200) is added to bonus-game object names, and
     /// MouseEntered treats any name above 200 as a bonus game. Level buttons must therefore keep
