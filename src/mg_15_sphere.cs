@@ -112,12 +112,10 @@ public class mg_15_sphere : GameElement
         }
         set
         {
-            float opacity = value;
-
             if (lineRenderer != null)
             {
                 Color color = lineRenderer.sharedMaterial.color;
-                color.a = opacity;
+                color.a = value;
                 lineRenderer.sharedMaterial.color = color;
             }
 
@@ -125,7 +123,7 @@ public class mg_15_sphere : GameElement
             {
                 foreach (Sprite it in m_stars)
                 {
-                    it.opacity = opacity;
+                    it.opacity = value;
                 }
             }
         }
@@ -250,10 +248,10 @@ public class mg_15_sphere : GameElement
                         Vector3 dif = (App.mousePosition - transform.position);
                         // Dividing by half the collider size maps the cursor offset to about
                         // -1..1. With a width of 200 and an offset of 50, the result is 0.5.
-                        float offsetX = 1.0f / (GetComponent<Collider>().bounds.size.x * 0.5f);
-                        float offsetY = 1.0f / (GetComponent<Collider>().bounds.size.y * 0.5f);
+                        float scaleX = 1.0f / (GetComponent<Collider>().bounds.size.x * 0.5f);
+                        float scaleY = 1.0f / (GetComponent<Collider>().bounds.size.y * 0.5f);
 
-                        dif = new Vector3(dif.x * offsetX, dif.y * offsetY, 0.0f);
+                        dif = new Vector3(dif.x * scaleX, dif.y * scaleY, 0.0f);
                         // A nonzero value here marks a drag that began on the sphere. The
                         // held-button block below tests for it.
                         m_prevAngl =new Vector3 (-dif.y,dif.x,0.0f);
@@ -269,12 +267,11 @@ public class mg_15_sphere : GameElement
 
 					if (m_isDrag) {
                         Vector3 dif = (App.mousePosition - transform.position);
-                        float offsetX = 1.0f / (GetComponent<Collider>().bounds.size.x * 0.5f);
-                        float offsetY = 1.0f / (GetComponent<Collider>().bounds.size.y * 0.5f);
-                        dif = new Vector3(dif.x * offsetX, dif.y * offsetY, 0.0f);
+                        float scaleX = 1.0f / (GetComponent<Collider>().bounds.size.x * 0.5f);
+                        float scaleY = 1.0f / (GetComponent<Collider>().bounds.size.y * 0.5f);
+                        dif = new Vector3(dif.x * scaleX, dif.y * scaleY, 0.0f);
 
-                        Vector3 angl = new Vector3(-dif.y, dif.x, 0.0f);
-                            m_prevAngl = angl; 
+                        m_prevAngl = new Vector3(-dif.y, dif.x, 0.0f);
 
                     // Stars are held at zero world rotation so the sprites keep facing the camera
                     // while the sphere turns.
@@ -373,22 +370,22 @@ public class mg_15_sphere : GameElement
     {
         // Removing the collider makes MeshCast miss, so the player can no longer start a drag.
         Destroy(GetComponent<SphereCollider>());
-        Actions.SingleAction action_0 = Actions.Vector3Action.Create("localEulerAngles", transform, 1.0f, transform.localEulerAngles, Vector3.zero);
+        Actions.SingleAction rotateToZero = Actions.Vector3Action.Create("localEulerAngles", transform, 1.0f, transform.localEulerAngles, Vector3.zero);
 
-        Actions.SingleAction action_1 = Actions.CallFunc.Create(() =>
+        Actions.SingleAction finishFigure = Actions.CallFunc.Create(() =>
         {
             // The snap in DoUpdate has already finished the figure (m_isBuild) when the sphere
             // came within its window on the way to zero; a second call would skip a figure.
             if (!m_isBuild) OnFigureDone();
         });
         
-        Actions.SingleAction action_2 = Actions.Nop.Create(2.0f);
+        Actions.SingleAction wait = Actions.Nop.Create(2.0f);
 
-        Actions.SingleAction sequence_0 = Actions.Sequence.Create(action_0, action_1, action_2);
+        Actions.SingleAction skipFigure = Actions.Sequence.Create(rotateToZero, finishFigure, wait);
 
         // Rotate to zero, finish the figure, then wait 2 s. This repeats for the current figure
         // and each one not chosen yet (figures are chosen at random, not in index order).
-        Actions.SingleAction repeat = Actions.Repeat.Create(sequence_0, m_currentFigures.Count - m_compliteFigures.Count + 1);
+        Actions.SingleAction repeat = Actions.Repeat.Create(skipFigure, m_currentFigures.Count - m_compliteFigures.Count + 1);
 
         RunAction(repeat);
     }
@@ -438,39 +435,39 @@ public class mg_15_sphere : GameElement
 
 
     /// <summary>
-    /// Returns one frame's easing step from param1 toward param2. A target beyond ±720 loses its
+    /// Returns one frame's easing step from current toward target. A target beyond ±720 loses its
     /// whole turns, so 900 becomes 900 - 2 * 360 = 180. The difference is then wrapped
     /// into ±180 so the turn takes the short way. Going from 350 to 10 gives -340, which wraps to
     /// +20, and the step is 2.
     /// </summary>
-    private Vector3 easeDegrees(Vector2 param1, Vector2 param2)
+    private Vector3 easeDegrees(Vector2 current, Vector2 target)
     {
-        Vector3 newPoint; 
-        if (param2.x > 720.0f)
+        Vector3 step; 
+        if (target.x > 720.0f)
         {
-            int kef = (int)(param2.x / 360.0f);
-            param2.x = param2.x - kef * 360.0f;
+            int turns = (int)(target.x / 360.0f);
+            target.x = target.x - turns * 360.0f;
         }
 
-        if ((param2.y > 720.0f))
+        if ((target.y > 720.0f))
         {
-            int kef = (int)(param2.y / 360.0f);
-            param2.y = param2.y - kef * 360.0f;
+            int turns = (int)(target.y / 360.0f);
+            target.y = target.y - turns * 360.0f;
 
         }
 
-        if (param2.x < -720.0f)
+        if (target.x < -720.0f)
         {
-            int kef = (int)(Mathf.Abs(param2.x) / 360.0f);
-            param2.x = -(Mathf.Abs(param2.x) - kef * 360.0f);
+            int turns = (int)(Mathf.Abs(target.x) / 360.0f);
+            target.x = -(Mathf.Abs(target.x) - turns * 360.0f);
         }
 
-        if (param2.y < -720.0f)
+        if (target.y < -720.0f)
         {
-            int kef = (int)(Mathf.Abs(param2.y) / 360.0f); 
-            param2.y = -(Mathf.Abs(param2.y) - kef * 360.0f);
+            int turns = (int)(Mathf.Abs(target.y) / 360.0f); 
+            target.y = -(Mathf.Abs(target.y) - turns * 360.0f);
         }
-        var delta = param2 - param1;
+        var delta = target - current;
         if (delta.x > 180.0f)
         {
             delta -= new Vector2(360.0f, 0.0f);
@@ -492,9 +489,9 @@ public class mg_15_sphere : GameElement
             delta += new Vector2(0.0f, 360.0f);
         }
 
-            newPoint = delta * 0.1f;
+            step = delta * 0.1f;
 
-        return new Vector3(newPoint.x,newPoint.y,0.0f);
+        return new Vector3(step.x,step.y,0.0f);
     }
 
         
@@ -508,8 +505,7 @@ public class mg_15_sphere : GameElement
                 star.Show();
             }
         }
-        var opacity = starsOpacity;
-        RunAction(Actions.FloatAction.Create("starsOpacity", this, 0.5f, opacity, 0.8f));
+        RunAction(Actions.FloatAction.Create("starsOpacity", this, 0.5f, starsOpacity, 0.8f));
     }
 
     private void GenerateFigure(MG_Tools.PathVector3 t_Dots)

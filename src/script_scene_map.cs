@@ -43,7 +43,7 @@ public class script_scene_map : Screen
 
     int _currentLevelNum; // Max complete Level 
 
-    JournalPicture temp; // Script for aniamtion
+    JournalPicture animPicture; // Script for aniamtion
 
     private Vector3 posStarOne;
     private Vector3 posStarTwo;
@@ -55,7 +55,7 @@ public class script_scene_map : Screen
     #region DEMO MAP
 
     [SerializeField]
-    private Vector2 Size = new Vector2(1920, 1080);
+    private Vector2 Size = new Vector2(App.ScreenWidth, App.ScreenHeight);
     /// <summary>
     /// Besides the "new" offsets, OFFSET_TOP (200) is added to bonus-game object names, and
     /// MouseEntered treats any name above 200 as a bonus game. Level buttons must therefore keep
@@ -168,51 +168,51 @@ public class script_scene_map : Screen
     }//
 
     // Button to load a level
-    public void ButtonLoadLevel(MouseResponder mrb)
+    public void ButtonLoadLevel(MouseResponder button)
     {
         // Button names are level numbers. int.Parse throws on any other name.
-        Profiles.current.lastLevel = mrb.name;
-        LevelController.StartLevel(int.Parse(mrb.name));
+        Profiles.current.lastLevel = button.name;
+        LevelController.StartLevel(int.Parse(button.name));
         // The three result-panel stars are set to z -30 before the level runs, and this happens on
         // every level start.
         IngamePanel.instance.s_starOne.transform.localPosition = new Vector3(IngamePanel.instance.s_starOne.transform.localPosition.x, IngamePanel.instance.s_starOne.transform.localPosition.y, -30);
         IngamePanel.instance.s_starTwo.transform.localPosition = new Vector3(IngamePanel.instance.s_starTwo.transform.localPosition.x, IngamePanel.instance.s_starTwo.transform.localPosition.y, -30);
         IngamePanel.instance.s_starThree.transform.localPosition = new Vector3(IngamePanel.instance.s_starThree.transform.localPosition.x, IngamePanel.instance.s_starThree.transform.localPosition.y, -30);
     }
-    void BonusGameBattonClick(MouseResponder mbr)
+    void BonusGameBattonClick(MouseResponder button)
     {
         // TryParse writes 0 on failure, so a non-numeric name looks up key 0. The name must be a
         // key in m_bonusgames, or the indexer throws.
         int number = -1;
-        int.TryParse(mbr.name, out number);
-        JournalPicture temp = mbr.GetComponent<JournalPicture>();
+        int.TryParse(button.name, out number);
+        JournalPicture buttonPicture = button.GetComponent<JournalPicture>();
         Vector3 newPos;
 
         int i = 0;
         foreach (GameObject obj in m_bonusgames[number])
         {
-            JournalPicture temp2 = obj.GetComponent<JournalPicture>();
+            JournalPicture gamePicture = obj.GetComponent<JournalPicture>();
             // An open button collapses its games back to (0,0,10) behind the button. A closed one
             // fans them out, using one PositionForBonusGame entry per game, so it needs at least
             // three.
-            newPos = temp.IsCliced ? new Vector3(0, 0, 10) : temp.PositionForBonusGame[i];
+            newPos = buttonPicture.IsCliced ? new Vector3(0, 0, 10) : buttonPicture.PositionForBonusGame[i];
             // Input stays off for each game during its 0.4 s move, so a click cannot start a level
             // halfway through the move.
-            temp2.ignoreMouse = true;
-            temp2.RunAction(
+            gamePicture.ignoreMouse = true;
+            gamePicture.RunAction(
 
                 Sequence.Create(
                     LocalMoveTo.Create(0.4f, newPos),
                     CallFunc.Create(() =>
                     {
-                        temp2.ignoreMouse = false;
+                        gamePicture.ignoreMouse = false;
                     })
                 )
                 );
             i++;
         }
         // Flipped after the loop, because the loop reads the old state to choose the direction.
-        temp.IsCliced = !temp.IsCliced;
+        buttonPicture.IsCliced = !buttonPicture.IsCliced;
         IngamePanel.instance.s_starOne.transform.localPosition = new Vector3(IngamePanel.instance.s_starOne.transform.localPosition.x, IngamePanel.instance.s_starOne.transform.localPosition.y, -30);
         IngamePanel.instance.s_starTwo.transform.localPosition = new Vector3(IngamePanel.instance.s_starTwo.transform.localPosition.x, IngamePanel.instance.s_starTwo.transform.localPosition.y, -30);
         IngamePanel.instance.s_starThree.transform.localPosition = new Vector3(IngamePanel.instance.s_starThree.transform.localPosition.x, IngamePanel.instance.s_starThree.transform.localPosition.y, -30);
@@ -311,7 +311,7 @@ public class script_scene_map : Screen
                     anim.transform.localPosition = zone0.transform.GetChild(childNumber).transform.localPosition + new Vector3(7.2f, 30, -1);
                     // Kept in fields, so a second unlock in the same pass would replace the first
                     // before its onFinish runs.
-                    temp = anim.GetComponent<JournalPicture>(); // Script for aniamtion
+                    animPicture = anim.GetComponent<JournalPicture>(); // Script for aniamtion
 
                     // Play animation of unlocking levele
                     RunAction(
@@ -321,7 +321,7 @@ public class script_scene_map : Screen
                         CallFunc.Create(() =>
                         {
                             sp.frame = 3;
-                            temp.PlayAnimation(ChangeType.StartToEnd).onFinish += () =>
+                            animPicture.PlayAnimation(ChangeType.StartToEnd).onFinish += () =>
                             {
                                 Destroy(anim);
 
@@ -538,9 +538,9 @@ public class script_scene_map : Screen
     {
         Transform zone = null; // current zone
         Transform mybutton = null;  // actual button chack the complite posibility
-        int name = 0;  // name of the current levele
+        int level = 0;  // name of the current levele
         float score = 0;  // score of the certain level
-        float check = 0; // see ho meny stars gets
+        float progress = 0; // see ho meny stars gets
         for (int i = 0; i < zones.transform.childCount; i++)
         {
             zone = zones.transform.GetChild(i); // Get zone
@@ -548,46 +548,46 @@ public class script_scene_map : Screen
             {
                 mybutton = zone.transform.GetChild(j); // Get button
                 // Every zone child must have a numeric name, or int.Parse throws.
-                name = int.Parse(mybutton.name); // Get level
+                level = int.Parse(mybutton.name); // Get level
 
                 // Have we something to do with this button, or not
-                if (GameState.Has("level_" + name + "_score"))
+                if (GameState.Has("level_" + level + "_score"))
                 {
                     // A score that is missing or cannot be parsed counts as 0.
-                    float.TryParse(GameState.Get("level_" + name + "_score", 0).ToString(), out score);
+                    float.TryParse(GameState.Get("level_" + level + "_score", 0).ToString(), out score);
                     LevelController.LevelMode type = LevelController.LevelMode.None;
-                    if (GameState.Has("levelMode_" + name))
+                    if (GameState.Has("levelMode_" + level))
                     {
-                        int mod = -1;
-                        int.TryParse(GameState.Get("levelMode_" + name, -1).ToString(), out mod);
+                        int mode = -1;
+                        int.TryParse(GameState.Get("levelMode_" + level, -1).ToString(), out mode);
                         // levelMode_ selects which three-star target applies. When it is absent,
                         // None is used.
-                        type = (LevelController.LevelMode)mod;
+                        type = (LevelController.LevelMode)mode;
                     }
-                    check = LevelController.GetThreeStarsScore(name, type); // Get progress from the levelcontroller
+                    progress = LevelController.GetThreeStarsScore(level, type); // Get progress from the levelcontroller
 
                     // Stars are based on score / three-star score. For example, a score of 900
                     // against a target of 1000 gives 0.9, which is then compared with each of the
                     // three thresholds.
-                    check = score / check;
+                    progress = score / progress;
                     // Check
-                    if (check >= LevelController.needProgresForOneStar)
+                    if (progress >= LevelController.needProgresForOneStar)
                     {
-                        GameObject star1 = (GameObject)Instantiate(star);
+                        GameObject star1 = Instantiate(star);
                         star1.transform.parent = mybutton;
                         star1.name = "StarOne";
                         star1.transform.localPosition = posStarOne;
                     }
-                    if (check >= LevelController.needProgresForTwoStar)
+                    if (progress >= LevelController.needProgresForTwoStar)
                     {
-                        GameObject star2 = (GameObject)Instantiate(star);
+                        GameObject star2 = Instantiate(star);
                         star2.transform.parent = mybutton;
                         star2.name = "StarTwo";
                         star2.transform.localPosition = posStarTwo;
                     }
-                    if (check >= LevelController.needProgresForThreeStar)
+                    if (progress >= LevelController.needProgresForThreeStar)
                     {
-                        GameObject star3 = (GameObject)Instantiate(star);
+                        GameObject star3 = Instantiate(star);
                         star3.transform.parent = mybutton;
                         star3.name = "StarThree";
                         star3.transform.localPosition = posStarThree;
@@ -607,13 +607,13 @@ public class script_scene_map : Screen
 
 
     //  Mouse is over the button
-    public void MouseEntered(MouseResponder mp)
+    public void MouseEntered(MouseResponder button)
     {
         AudioSystem.PlaySound("map/map_level_btn_over");
 
         // Bonus-game objects are named OFFSET_TOP + level + j, so their names are above 200. They
         // get a smaller highlight, 0.6 scale, with a fixed hotspot.
-        if (int.Parse(mp.name) > OFFSET_TOP) //If Bonuse LEVEL different High Light Tip
+        if (int.Parse(button.name) > OFFSET_TOP) //If Bonuse LEVEL different High Light Tip
         {
             s_highLight.transform.localScale = new Vector3(0.6f, 0.6f, 1);
             s_highLight.m_hotSpot = new Vector2(64f, 56f);
@@ -626,11 +626,11 @@ public class script_scene_map : Screen
         }
 
         // The highlight goes to the button's world x and y, at z -1000 in front of the map.
-        s_highLight.transform.localPosition = new Vector3(mp.transform.position.x, mp.transform.position.y, -1.0f * 1000f);
+        s_highLight.transform.localPosition = new Vector3(button.transform.position.x, button.transform.position.y, -1.0f * 1000f);
     }  //
 
     // Mouse is not over the button
-    public void MouseExit(MouseResponder mp)
+    public void MouseExit(MouseResponder button)
     {
         // The highlight is moved to a fixed parking position rather than hidden.
         s_highLight.transform.localPosition = new Vector3(-600, 780, -1.0f * 1000f);
@@ -784,11 +784,11 @@ public class script_scene_map : Screen
     {
         // The remaining count is clamped at 0. For example, need 25 and have 20 gives "5", and
         // have 27 gives "0".
-        int temp = need - have;
-        if (temp < 0)
-            temp = 0;
+        int remaining = need - have;
+        if (remaining < 0)
+            remaining = 0;
         // The door opens only when nothing is left and exactly 8 ordinary levels are done.
-        if (temp == 0 && countLevelComplete == 8)
+        if (remaining == 0 && countLevelComplete == 8)
         {
             // The first time the zone completes, the level after lastLevel gets a score of -8.
             // lastLevel must be numeric. SetIfNot keeps this from running twice for the same
@@ -808,11 +808,11 @@ public class script_scene_map : Screen
             GameState.Set("zone_" + _currentZoneNum + "_complete");
 
             // Remember of Complited Zone
-            int iZones = 0;
-            int.TryParse(GameState.Get("Max_complete_zone", 0).ToString(), out iZones);
+            int savedMaxZone = 0;
+            int.TryParse(GameState.Get("Max_complete_zone", 0).ToString(), out savedMaxZone);
             // Max_complete_zone only ever increases. Returning to an earlier zone does not lower
             // it.
-            if (_currentZoneNum > iZones)
+            if (_currentZoneNum > savedMaxZone)
                 GameState.Set("Max_complete_zone", _currentZoneNum);
             int.TryParse(GameState.Get("Max_complete_zone", 0).ToString(), out _maxCompleteZone);
         }
@@ -824,7 +824,7 @@ public class script_scene_map : Screen
             s_btnDoor.GetComponent<Sprite>().frame = 4;
         }
 
-        return temp.ToString();
+        return remaining.ToString();
     } //
     /// <summary>
     /// Spawns three bonus-game objects, stacked behind each "BonusLevel" button, and records them
@@ -841,7 +841,7 @@ public class script_scene_map : Screen
                 int.TryParse(_currentZone.transform.GetChild(i).name, out levelNumber);
 
                 // Type of each levels
-                List<LevelController.LevelMode> list = LevelController.GetTypeBonuseGames(levelNumber);
+                List<LevelController.LevelMode> modes = LevelController.GetTypeBonuseGames(levelNumber);
                 // Two bonus buttons with the same number make Add throw.
                 m_bonusgames.Add(levelNumber, new List<GameObject>());
 
@@ -851,12 +851,12 @@ public class script_scene_map : Screen
                     // Each click handler captures its own copy of j, so each one starts its own
                     // game index.
                     int index = j;
-                    GameObject go = (GameObject)Instantiate(m_bonusGamePrefab, _currentZone.transform.GetChild(i));
+                    GameObject go = Instantiate(m_bonusGamePrefab, _currentZone.transform.GetChild(i));
                     go.transform.localPosition = new Vector3(0, 0, 10);
                     // For example, level 45 gives names "245", "246" and "247". Only their size
                     // above 200 is relied on.
                     go.name = (OFFSET_TOP + levelNumber + j).ToString(); // Little offset for convinint name corection
-                    go.GetComponent<JournalPicture>().SetTextureForBonuseGame(list[index]);
+                    go.GetComponent<JournalPicture>().SetTextureForBonuseGame(modes[index]);
                     go.GetComponent<JournalPicture>().onMouseClick = delegate (MouseResponder obj)
                     {
 
