@@ -187,7 +187,7 @@ public class Script_scene_endlevel : QuestScene
 			IngamePanel.instance.m_restartArrow.Hide ();
 			IngamePanel.instance.m_sandWatch.Hide ();
 			IngamePanel.instance.m_panel4.Show ();
-			if (Profiles.current.options.gameType == (int)Profiles.GameType.UNLIMITED) {
+			if (Profiles.current.options.gameType == Profiles.GameType.UNLIMITED) {
 				t_timeLeftBonusLabe.GetComponent<MeshRenderer> ().enabled = false;
 				t_timeLeftBonus.GetComponent<MeshRenderer> ().enabled = false;
 			}
@@ -228,7 +228,7 @@ public class Script_scene_endlevel : QuestScene
 
 		AudioSystem.PlayMusic ("level_end");
 		AudioSystem.PlaySound("common/level_finish_1");
-		if(Profiles.current.options.gameType == (int)Profiles.GameType.UNLIMITED){
+		if(Profiles.current.options.gameType == Profiles.GameType.UNLIMITED){
 			t_timeLeftBonus.GetComponent<MeshRenderer>().enabled=false;
 		}else{
 			// The time-left bonus is 50 per remaining unit; for example 30 left shows 1500.
@@ -281,7 +281,7 @@ public class Script_scene_endlevel : QuestScene
 
 				// Game types above unlimited show the moves-left bonus; the value is set in both
 				// branches so the text is current even while hidden.
-				if(Profiles.current.options.gameType > (int)Profiles.GameType.UNLIMITED){
+				if(Profiles.current.options.gameType > Profiles.GameType.UNLIMITED){
 					m_moves_left_bonus_labe.Show();
 					t_moves_left_bonus_num.GetComponent<MeshRenderer>().enabled = true;
 					t_moves_left_bonus_num.text = GameState.Get("moves_left_bonus", "0").ToString();
@@ -312,7 +312,7 @@ public class Script_scene_endlevel : QuestScene
 		
 		// For example 125 seconds shows "2:05".
 		m_levelTime.text = string.Format("{0}:{1:00}",seconds/60, seconds%60);
-		if(Profiles.current.options.gameType == (int)Profiles.GameType.UNLIMITED){
+		if(Profiles.current.options.gameType == Profiles.GameType.UNLIMITED){
 			m_levelTimeText.Hide();
 		}
 
