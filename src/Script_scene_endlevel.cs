@@ -402,7 +402,7 @@ public class Script_scene_endlevel : QuestScene
 		}
                       
 		/* Обработка таррометра */
-		float barX = ((float)LevelController.currentScore)/((float)LevelController.GetThreeStarsScore(int.Parse(Profiles.current.lastLevel), LevelController.LevelMode.None));
+		float barX = ((float)LevelController.currentScore)/LevelController.GetThreeStarsScore(int.Parse(Profiles.current.lastLevel), LevelController.LevelMode.None);
 
 		// Clamped so the bar and the star checks never go past full.
 		if(barX > 1){
@@ -532,7 +532,7 @@ public class Script_scene_endlevel : QuestScene
 		while(IngamePanel.instance.progresLine.frame < endFrame){
 			// The percentage is read before incrementing, so a star appears one step after its
 			// threshold frame is reached.
-			float currentPercent = (float)IngamePanel.instance.progresLine.frame / (float)IngamePanel.instance.progresLine.framesCount;
+			float currentPercent = (float)IngamePanel.instance.progresLine.frame / IngamePanel.instance.progresLine.framesCount;
 			IngamePanel.instance.progresLine.frame++;
 
 			if(!IngamePanel.instance.s_starOne.visible){
