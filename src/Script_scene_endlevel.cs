@@ -504,7 +504,7 @@ public class Script_scene_endlevel : QuestScene
 		// is 45.
 		int endFrame = (int)((IngamePanel.instance.progresLine.framesCount - 1)*barX);
 		IngamePanel.instance.StarsResetValue();
-		float temp = 0;
+		float bandFrames = 0;
 
 
 		// In Stars mode each star band maps to 30 frames; for example barX 0.1 above the two-star
@@ -513,14 +513,14 @@ public class Script_scene_endlevel : QuestScene
 		if(LevelController.levelMode == LevelController.LevelMode.Stars){
 			if(barX > LevelController.needProgresForOneStar){
 				endFrame = 30;
-				temp = (barX - LevelController.needProgresForOneStar) * 30;
-				endFrame += (int)temp;
+				bandFrames = (barX - LevelController.needProgresForOneStar) * 30;
+				endFrame += (int)bandFrames;
 			}
 
 			if(barX > LevelController.needProgresForTwoStar){
 				endFrame = 60;
-				temp = (barX - LevelController.needProgresForTwoStar) * 30;
-				endFrame += (int)temp;
+				bandFrames = (barX - LevelController.needProgresForTwoStar) * 30;
+				endFrame += (int)bandFrames;
 			}
 
 			if(barX > LevelController.needProgresForThreeStar){
