@@ -48,7 +48,7 @@ public class ModeSelect : RequestDialog<int>
         m_buttonOK.onMouseClick += (ok) =>
             {
 
-                bool temp = true;
+                bool confirmed = true;
                 System.Action apply = null;
                 if (LevelController.isInLevel)
                 {
@@ -61,10 +61,10 @@ public class ModeSelect : RequestDialog<int>
 
                         // The confirmation is asynchronous, so the mode is saved and the dialog
                         // closed only once the answer arrives, and only a yes saves it.
-                        temp = false;
+                        confirmed = false;
                         RequestDialog<bool>.DoShow(dialog, (d) =>
                             {
-                                temp = d.result;
+                                confirmed = d.result;
                                 apply();
                                 if (d.result && IngamePanel.instance != null)
                                 {
@@ -90,7 +90,7 @@ public class ModeSelect : RequestDialog<int>
 
                 apply = () =>
                 {
-                    if (temp)
+                    if (confirmed)
                     {
                         if (m_checkBoxCasual.Value)
                         {
@@ -116,7 +116,7 @@ public class ModeSelect : RequestDialog<int>
                     }
                     Close();
                 };
-                if (temp) apply();
+                if (confirmed) apply();
             };
     }
 
