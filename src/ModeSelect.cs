@@ -14,7 +14,7 @@ public class ModeSelect : RequestDialog<int>
     public override void Start()
     {
         base.Start();
-        if (Profiles.current.options.gameType == 0)
+        if (Profiles.current.options.gameType == Profiles.GameType.UNLIMITED)
         {
             m_checkBoxCasual.Value = true;
             RefreshDesc();
@@ -54,7 +54,7 @@ public class ModeSelect : RequestDialog<int>
                 {
                     // Only a real mode switch while inside a level asks for confirmation and may
                     // reset the current level.
-                    if ((Profiles.current.options.gameType == 0 && m_checkBoxHard.Value) || (Profiles.current.options.gameType == 1 && m_checkBoxCasual.Value))
+                    if ((Profiles.current.options.gameType == Profiles.GameType.UNLIMITED && m_checkBoxHard.Value) || (Profiles.current.options.gameType == 1 && m_checkBoxCasual.Value))
                     {
                         Debug.Log(LevelController.levelsCount);
                         string dialog =  App.isPhone? "yesno_dialog_mobile" : "yesno_dialog";
@@ -94,7 +94,7 @@ public class ModeSelect : RequestDialog<int>
                     {
                         if (m_checkBoxCasual.Value)
                         {
-                            Profiles.current.options.gameType = 0;
+                            Profiles.current.options.gameType = Profiles.GameType.UNLIMITED;
                         }
                         else if (m_checkBoxHard.Value)
                         {
