@@ -68,14 +68,14 @@ public class NewProfileScreen : RequestDialog<string>
                 
                 if (firstChange)
                 {
-                    var cmp = Localization.GetString("profile_name").Length;
+                    var placeholderLength = Localization.GetString("profile_name").Length;
 
 
                     firstChange = false;
                     m_layerNameSelection.Hide();
                     // Drops the placeholder prefix from the typed text, e.g. a placeholder of
                     // length 11 followed by "A" leaves "A"; shorter text becomes empty.
-                    text.Text = text.Text.Length < cmp ? string.Empty : text.Text.Substring(cmp);
+                    text.Text = text.Text.Length < placeholderLength ? string.Empty : text.Text.Substring(placeholderLength);
                 }
                 if (text.Text.Length == 1 && text.Text == " ")
                 {
