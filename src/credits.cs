@@ -17,7 +17,7 @@ public class credits : Screen
     private Texture m_gameLogoTexture;
 	
 	[SerializeField] float ScrollSpeed = 30;
-	[SerializeField] Vector2 Size = new Vector2(1920, 1080);
+	[SerializeField] Vector2 Size = new Vector2(App.ScreenWidth, App.ScreenHeight);
 
     [SerializeField]
     private Button m_btnClose;
