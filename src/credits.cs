@@ -82,8 +82,7 @@ public class credits : Screen
         m_MaxPositionY -= 25;
 
 		// One text block per key of the "credits" localization table, laid out in table order.
-		Dictionary<string, string>.KeyCollection ks = Localization.TableKeys("credits");
-		foreach (var k in ks)
+		foreach (var k in Localization.TableKeys("credits"))
 		{
 			LocalizedText lt = LocalizedText.Create(k, "credits");
 			lt.AttachTo(m_ScrolledObject);
