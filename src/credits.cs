@@ -82,9 +82,9 @@ public class credits : Screen
         m_MaxPositionY -= 25;
 
 		// One text block per key of the "credits" localization table, laid out in table order.
-		foreach (var k in Localization.TableKeys("credits"))
+		foreach (var key in Localization.TableKeys("credits"))
 		{
-			LocalizedText lt = LocalizedText.Create(k, "credits");
+			LocalizedText lt = LocalizedText.Create(key, "credits");
 			lt.AttachTo(m_ScrolledObject);
 			lt.transform.localScale = new Vector3(15, 15, 1);
 
@@ -98,7 +98,7 @@ public class credits : Screen
 			textMesh.anchor = TextAnchor.UpperCenter;
 
             // Keys containing "title" are tinted yellow and get an extra 20 units of space above.
-            if (k.Contains("title"))
+            if (key.Contains("title"))
 			{
 				textMesh.GetComponent<Renderer>().material.color = Color.yellow;
 				m_MaxPositionY -= 20;
