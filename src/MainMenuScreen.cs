@@ -260,14 +260,14 @@ public class MainMenuScreen : Screen
     #region private methods
     void ReportCorruptedProfiles()
     {
-        int cnt = Profiles.corruptProfiles.Count;
+        int count = Profiles.corruptProfiles.Count;
         int i = 0;
         System.Action<MessageDialog> showNextCorruptProfile = null;
         showNextCorruptProfile = (a) =>
         {
             string name = Profiles.corruptProfiles[i];
 
-            MessageDialog.DoShow("message_dialog", '"' + name + '"' + ' ' + Localization.GetString("PROFILE_CORRUPT", "common"), (i == cnt - 1) ? (m) =>
+            MessageDialog.DoShow("message_dialog", '"' + name + '"' + ' ' + Localization.GetString("PROFILE_CORRUPT", "common"), (i == count - 1) ? (m) =>
             {
                 m_inputBlocker.Hide();
                 ShowNewProfileDialog();
