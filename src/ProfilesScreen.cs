@@ -26,12 +26,12 @@ public class ProfilesScreen : Screen
 
         // Text zones are collected in GetObjects order, and label i is parented to zone i, so that
         // order decides slot placement.
-        foreach (var inOne in this.GetObjects<Sprite>())
+        foreach (var sprite in this.GetObjects<Sprite>())
         {
-            if (inOne.name.Contains("textZone"))
+            if (sprite.name.Contains("textZone"))
             {
-                _textZones.Add(inOne);
-                inOne.onMouseClick += (responder) =>
+                _textZones.Add(sprite);
+                sprite.onMouseClick += (responder) =>
                     {
                         // Ignores clicks on empty zones, which have no TextMesh child.
                         if (responder.GetObject<TextMesh>() != null)
@@ -108,9 +108,9 @@ public class ProfilesScreen : Screen
         };
         // Each AddLabel also selects that label, so the last one is selected unless a label
         // matching the current profile is found below.
-        foreach (var inOneName in Profiles.GetProfileNames())
+        foreach (var profileName in Profiles.GetProfileNames())
         {
-            AddLabel(inOneName);
+            AddLabel(profileName);
         }
         for (int i = 0; i < _lables.Count; i++)
         {
@@ -186,10 +186,10 @@ public class ProfilesScreen : Screen
     {
 
         name = name.Trim();
-        foreach (var inOne in _lables)
+        foreach (var label in _lables)
         {
 
-            if (name.ToUpper() == inOne.text.Trim().ToUpper())
+            if (name.ToUpper() == label.text.Trim().ToUpper())
             {
                 return true;
             }
