@@ -55,8 +55,8 @@ public class PublisherLogoScreen : LogoScreen
         }
         else
         {
-            string PATH = (Application.isEditor) ? Path.Combine(Directory.GetCurrentDirectory(), "build" + (App.COLLECTORS_EDITION ? "_CE" : string.Empty)) : (Application.dataPath + "/..");
-            string path = PATH + "/splash.ini";
+            string folder = (Application.isEditor) ? Path.Combine(Directory.GetCurrentDirectory(), "build" + (App.COLLECTORS_EDITION ? "_CE" : string.Empty)) : (Application.dataPath + "/..");
+            string path = folder + "/splash.ini";
             if (File.Exists(path))
             {
                 StringTable st = new StringTable();
@@ -74,7 +74,7 @@ public class PublisherLogoScreen : LogoScreen
                     if (key.IndexOf("logo") == 0)
                     {
                         var image = st[key];
-                        string fullPath = Path.Combine(PATH, image);
+                        string fullPath = Path.Combine(folder, image);
                         if (File.Exists(fullPath))
                         {
                             var tex = new Texture2D(App.ScreenWidth, App.ScreenHeight);
