@@ -113,8 +113,7 @@ public class OptionsScreen : Screen
     /// </summary>
     private void PlayAnimationRandom(Sprite sprite)
     {
-        float time = Randomizer.Float(2f, 4f);
-        this.AddTimer(time, callback => {
+        this.AddTimer(Randomizer.Float(2f, 4f), callback => {
                 sprite.Show();
                 sprite.PlayAnimation(ChangeType.StartToEnd).onFinish = () => {
                     sprite.Hide();
