@@ -14,7 +14,7 @@ public class ModeSelect : RequestDialog<int>
     public override void Start()
     {
         base.Start();
-        if (Profiles.current.options.gameType == 0)
+        if (Profiles.current.options.gameType == Profiles.GameType.UNLIMITED)
         {
             m_checkBoxCasual.Value = true;
             RefreshDesc();
@@ -48,23 +48,23 @@ public class ModeSelect : RequestDialog<int>
         m_buttonOK.onMouseClick += (ok) =>
             {
 
-                bool temp = true;
+                bool confirmed = true;
                 System.Action apply = null;
                 if (LevelController.isInLevel)
                 {
                     // Only a real mode switch while inside a level asks for confirmation and may
                     // reset the current level.
-                    if ((Profiles.current.options.gameType == 0 && m_checkBoxHard.Value) || (Profiles.current.options.gameType == 1 && m_checkBoxCasual.Value))
+                    if ((Profiles.current.options.gameType == Profiles.GameType.UNLIMITED && m_checkBoxHard.Value) || (Profiles.current.options.gameType == 1 && m_checkBoxCasual.Value))
                     {
                         Debug.Log(LevelController.levelsCount);
                         string dialog =  App.isPhone? "yesno_dialog_mobile" : "yesno_dialog";
 
                         // The confirmation is asynchronous, so the mode is saved and the dialog
                         // closed only once the answer arrives, and only a yes saves it.
-                        temp = false;
+                        confirmed = false;
                         RequestDialog<bool>.DoShow(dialog, (d) =>
                             {
-                                temp = d.result;
+                                confirmed = d.result;
                                 apply();
                                 if (d.result && IngamePanel.instance != null)
                                 {
@@ -90,11 +90,11 @@ public class ModeSelect : RequestDialog<int>
 
                 apply = () =>
                 {
-                    if (temp)
+                    if (confirmed)
                     {
                         if (m_checkBoxCasual.Value)
                         {
-                            Profiles.current.options.gameType = 0;
+                            Profiles.current.options.gameType = Profiles.GameType.UNLIMITED;
                         }
                         else if (m_checkBoxHard.Value)
                         {
@@ -116,7 +116,7 @@ public class ModeSelect : RequestDialog<int>
                     }
                     Close();
                 };
-                if (temp) apply();
+                if (confirmed) apply();
             };
     }
 

@@ -187,7 +187,7 @@ public class Script_scene_endlevel : QuestScene
 			IngamePanel.instance.m_restartArrow.Hide ();
 			IngamePanel.instance.m_sandWatch.Hide ();
 			IngamePanel.instance.m_panel4.Show ();
-			if (Profiles.current.options.gameType == (int)Profiles.GameType.UNLIMITED) {
+			if (Profiles.current.options.gameType == Profiles.GameType.UNLIMITED) {
 				t_timeLeftBonusLabe.GetComponent<MeshRenderer> ().enabled = false;
 				t_timeLeftBonus.GetComponent<MeshRenderer> ().enabled = false;
 			}
@@ -228,7 +228,7 @@ public class Script_scene_endlevel : QuestScene
 
 		AudioSystem.PlayMusic ("level_end");
 		AudioSystem.PlaySound("common/level_finish_1");
-		if(Profiles.current.options.gameType == (int)Profiles.GameType.UNLIMITED){
+		if(Profiles.current.options.gameType == Profiles.GameType.UNLIMITED){
 			t_timeLeftBonus.GetComponent<MeshRenderer>().enabled=false;
 		}else{
 			// The time-left bonus is 50 per remaining unit; for example 30 left shows 1500.
@@ -281,7 +281,7 @@ public class Script_scene_endlevel : QuestScene
 
 				// Game types above unlimited show the moves-left bonus; the value is set in both
 				// branches so the text is current even while hidden.
-				if(Profiles.current.options.gameType > (int)Profiles.GameType.UNLIMITED){
+				if(Profiles.current.options.gameType > Profiles.GameType.UNLIMITED){
 					m_moves_left_bonus_labe.Show();
 					t_moves_left_bonus_num.GetComponent<MeshRenderer>().enabled = true;
 					t_moves_left_bonus_num.text = GameState.Get("moves_left_bonus", "0").ToString();
@@ -312,7 +312,7 @@ public class Script_scene_endlevel : QuestScene
 		
 		// For example 125 seconds shows "2:05".
 		m_levelTime.text = string.Format("{0}:{1:00}",seconds/60, seconds%60);
-		if(Profiles.current.options.gameType == (int)Profiles.GameType.UNLIMITED){
+		if(Profiles.current.options.gameType == Profiles.GameType.UNLIMITED){
 			m_levelTimeText.Hide();
 		}
 
@@ -402,7 +402,7 @@ public class Script_scene_endlevel : QuestScene
 		}
                       
 		/* Обработка таррометра */
-		float barX = ((float)LevelController.currentScore)/((float)LevelController.GetThreeStarsScore(int.Parse(Profiles.current.lastLevel), LevelController.LevelMode.None));
+		float barX = ((float)LevelController.currentScore)/LevelController.GetThreeStarsScore(int.Parse(Profiles.current.lastLevel), LevelController.LevelMode.None);
 
 		// Clamped so the bar and the star checks never go past full.
 		if(barX > 1){
@@ -504,7 +504,7 @@ public class Script_scene_endlevel : QuestScene
 		// is 45.
 		int endFrame = (int)((IngamePanel.instance.progresLine.framesCount - 1)*barX);
 		IngamePanel.instance.StarsResetValue();
-		float temp = 0;
+		float bandFrames = 0;
 
 
 		// In Stars mode each star band maps to 30 frames; for example barX 0.1 above the two-star
@@ -513,14 +513,14 @@ public class Script_scene_endlevel : QuestScene
 		if(LevelController.levelMode == LevelController.LevelMode.Stars){
 			if(barX > LevelController.needProgresForOneStar){
 				endFrame = 30;
-				temp = (barX - LevelController.needProgresForOneStar) * 30;
-				endFrame += (int)temp;
+				bandFrames = (barX - LevelController.needProgresForOneStar) * 30;
+				endFrame += (int)bandFrames;
 			}
 
 			if(barX > LevelController.needProgresForTwoStar){
 				endFrame = 60;
-				temp = (barX - LevelController.needProgresForTwoStar) * 30;
-				endFrame += (int)temp;
+				bandFrames = (barX - LevelController.needProgresForTwoStar) * 30;
+				endFrame += (int)bandFrames;
 			}
 
 			if(barX > LevelController.needProgresForThreeStar){
@@ -532,7 +532,7 @@ public class Script_scene_endlevel : QuestScene
 		while(IngamePanel.instance.progresLine.frame < endFrame){
 			// The percentage is read before incrementing, so a star appears one step after its
 			// threshold frame is reached.
-			float currentPercent = (float)IngamePanel.instance.progresLine.frame / (float)IngamePanel.instance.progresLine.framesCount;
+			float currentPercent = (float)IngamePanel.instance.progresLine.frame / IngamePanel.instance.progresLine.framesCount;
 			IngamePanel.instance.progresLine.frame++;
 
 			if(!IngamePanel.instance.s_starOne.visible){
