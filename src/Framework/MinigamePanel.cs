@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class MinigamePanel : GenericPanel<MinigamePanel>
 {
-	// The first commit gives the skip's waiting time nowhere; a minute is this build's choice.
+	// The skip's waiting time: a minute.
 	public const float SKIP_COOLDOWN = 60f;
 
 	public static float skipCooldown;
