@@ -13,9 +13,9 @@ namespace Actions
 			m_factor = factor;
 		}
 
-		public static ScaleBy Create(float duration, float scale)
+		public static ScaleBy Create(float duration, float factor)
 		{
-			return new ScaleBy(duration, scale);
+			return new ScaleBy(duration, factor);
 		}
 
 		protected override void OnStart()
