@@ -29,9 +29,9 @@ public class MatchThreeGenerator
     private static int _anchorOnLevel;
     private static int _anchorOnMoment;
 
-    private static int _firstСToF;
-    private static int _countFirstСToF; // count first chip to find
-    private static int _secondСToF;
+    private static int _firstCToF;
+    private static int _countFirstCToF; // count first chip to find
+    private static int _secondCToF;
     private static int _countSecondCToF;//count second chip to find
     public static Timer levelTimer = null;
     private static int _whiteChipsCount, _blueChipsCount, _redChipsCsount, _greenChipsCount, _purpleChipsCount, _yellowChipsCount;
@@ -111,7 +111,7 @@ public class MatchThreeGenerator
     private static List<List<string>> _tiles;
     private static float _checkPotentionalMatchCooldown = 5f;
 
-    private static bool _isСollectingMatch = false; //flag for control match limit
+    private static bool _isCollectingMatch = false; //flag for control match limit
     private static GameObject _tileCollectAnim;
 
     private static List<GameObject> _emptyTilesList;
@@ -263,9 +263,9 @@ public class MatchThreeGenerator
         _isAnchor = LevelController.matchThreeAttributes.isAnchor;
         _anchorOnLevel = LevelController.matchThreeAttributes.anchorsOnLevel;
         _anchorOnMoment = LevelController.matchThreeAttributes.anchorsOnMoment;
-        _firstСToF = LevelController.matchThreeAttributes.firstCToF;
-        _countFirstСToF = LevelController.matchThreeAttributes.countFirstCToF;
-        _secondСToF = LevelController.matchThreeAttributes.secondCToF;
+        _firstCToF = LevelController.matchThreeAttributes.firstCToF;
+        _countFirstCToF = LevelController.matchThreeAttributes.countFirstCToF;
+        _secondCToF = LevelController.matchThreeAttributes.secondCToF;
         _countSecondCToF = LevelController.matchThreeAttributes.countSecondCToF;
 
         _whiteChipsCount = LevelController.matchThreeAttributes.whiteChipsCount;
@@ -371,27 +371,27 @@ public class MatchThreeGenerator
         if (_isAnchor)
             IngamePanel.instance.t_anchor_Num.Text = _anchorOnLevel.ToString();
 
-        if (_firstСToF > 0)
+        if (_firstCToF > 0)
         {
             // Config colour ids are 1-based. Id 3, for example, selects _chipsTexture[2] and tag
             // "MatchRed".
-            int colour = _firstСToF - 1;
+            int colour = _firstCToF - 1;
             IngamePanel.instance.s_firstCToF_Icon.texture = _chipsTexture[colour];
-            IngamePanel.instance.t_firstCTof_Num.Text = _countFirstСToF.ToString();
+            IngamePanel.instance.t_firstCTof_Num.Text = _countFirstCToF.ToString();
             // The panel icon takes the colour's tag. MakeMatching and GetPotentialMathes then find
             // goal chips by comparing tags with this icon.
             SetTagToIngamePanelNeedToFindOnMatchTools(IngamePanel.instance.s_firstCToF_Icon.gameObject, colour);
             // Turns on the hint filter that prefers moves clearing goal colours.
-            _isСollectingMatch = true;
+            _isCollectingMatch = true;
         }
 
-        if (_secondСToF > 0)
+        if (_secondCToF > 0)
         {
-            int colour = _secondСToF - 1;
+            int colour = _secondCToF - 1;
             IngamePanel.instance.s_secondCTOf_Icon.texture = _chipsTexture[colour];
             IngamePanel.instance.t_secondCTof_Num.Text = _countSecondCToF.ToString();
             SetTagToIngamePanelNeedToFindOnMatchTools(IngamePanel.instance.s_secondCTOf_Icon.gameObject, colour);
-            _isСollectingMatch = true;
+            _isCollectingMatch = true;
         }
 
         _isTiles = LevelController.matchThreeAttributes.isTiles;
@@ -2538,7 +2538,7 @@ public class MatchThreeGenerator
                 // Goal chips go to the first goal, then the second. Only while that goal's counter
                 // is above 0.
                 if (item.tag == IngamePanel.instance.s_firstCToF_Icon.tag
-                    && _countFirstСToF > 0)
+                    && _countFirstCToF > 0)
                 {
                     DecreaseCountChipsToWin(1, 0);
                     item.GetComponent<Sprite>()
@@ -3216,12 +3216,12 @@ public class MatchThreeGenerator
         }
 
         // When a goal colour can be matched, only candidates of goal colours are kept.
-        if (_isСollectingMatch)
+        if (_isCollectingMatch)
         {
             bool goalMoveFound = false;
             foreach (var item in listOfpotentionalMatchesLists.ToList())
             {
-                if (item.First().tag == IngamePanel.instance.s_firstCToF_Icon.tag && _countFirstСToF >= 0 ||
+                if (item.First().tag == IngamePanel.instance.s_firstCToF_Icon.tag && _countFirstCToF >= 0 ||
                     item.First().tag == IngamePanel.instance.s_secondCTOf_Icon.tag && _countSecondCToF >= 0
                 )
                 {
@@ -3233,7 +3233,7 @@ public class MatchThreeGenerator
             {
                 foreach (var item in listOfpotentionalMatchesLists.ToList())
                 {
-                    if (item.First().tag == IngamePanel.instance.s_firstCToF_Icon.tag && _countFirstСToF >= 0 ||
+                    if (item.First().tag == IngamePanel.instance.s_firstCToF_Icon.tag && _countFirstCToF >= 0 ||
                         item.First().tag == IngamePanel.instance.s_secondCTOf_Icon.tag && _countSecondCToF >= 0
                     )
                     {
@@ -3471,10 +3471,10 @@ public class MatchThreeGenerator
     /// </summary>
     private static void DecreaseCountChipsToWin(int fctCount, int sctCount)
     {
-        if (_countFirstСToF > 0)
+        if (_countFirstCToF > 0)
         {
-            _countFirstСToF -= fctCount;
-            IngamePanel.instance.t_firstCTof_Num.Text = _countFirstСToF.ToString();
+            _countFirstCToF -= fctCount;
+            IngamePanel.instance.t_firstCTof_Num.Text = _countFirstCToF.ToString();
         }
 
         if (_countSecondCToF > 0)
@@ -3492,7 +3492,7 @@ public class MatchThreeGenerator
     /// </summary>
     private static void ResetData()
     {
-        _countFirstСToF = -1;
+        _countFirstCToF = -1;
         _countSecondCToF = -1;
         _anchorOnLevel = -1;
         _tilesCountToFind = -1;
@@ -3510,8 +3510,8 @@ public class MatchThreeGenerator
     {
         if (!_getWin)
         {
-            if (_countFirstСToF == 0 && _countSecondCToF < 0
-                || _countFirstСToF == 0 && _countSecondCToF == 0
+            if (_countFirstCToF == 0 && _countSecondCToF < 0
+                || _countFirstCToF == 0 && _countSecondCToF == 0
                 || _anchorOnLevel == 0
                 || _tilesCountToFind == 0
                 || _amountOfTiles == 0
