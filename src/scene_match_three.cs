@@ -25,7 +25,7 @@ public class Scene_match_three : QuestScene
 		CreateBackground();
 
 		// UnityEngine.Random.Range with int arguments excludes its upper bound, so the index runs
-		// from 0 to Count - 2.
+		// from 0 to Count - 1.
 		AudioSystem.PlayMusic(randomMusic[UnityEngine.Random.Range(0, randomMusic.Count)], randomMusic);
 		
 		IngamePanel.instance.textLevelNumber = Profiles.current.lastLevel;
