@@ -908,7 +908,6 @@ public class MatchThreeGenerator
                             DisableCanAnimFunc(chip);
                             if (chip.Row == currRow)
                             {
-                                Sprite temp = item.GetComponent<Sprite>();
                                 float duration = (dur) * chip.moveDistance;
                                 if (duration <= 0)
                                 {
@@ -1615,7 +1614,7 @@ public class MatchThreeGenerator
     {
         if (forMove != null)
         {
-            Actions.Action mover = forMove.GetComponent<MouseResponder>()
+            forMove.GetComponent<MouseResponder>()
                                   .RunAction(MoveAndBounce.Create(duration, endPos));
         }
     }
@@ -1630,7 +1629,6 @@ public class MatchThreeGenerator
         AudioSystem.PlaySound("matchthree/sobrali_match", false);
         List<GameObject> newChips = new List<GameObject>();
         _createdChips = new List<GameObject>();
-        List<Chips> tempChips = new List<Chips>();
 
         // The result of Reverse() is discarded, so the source order is kept.
         l_totalMatches.Reverse();
